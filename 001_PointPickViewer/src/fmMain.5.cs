@@ -1,0 +1,8 @@
+using System.Collections.Concurrent;
+using System.Windows.Forms;
+
+namespace PointPickViewer {
+    public partial class fmMain : Form {
+       
+    }
+}
