@@ -467,6 +467,10 @@ namespace PointPickViewer
         /// </summary>
         public int Start;
         public int Last;
+        /// <summary>Start (the callers of fmMain read the range as Min/Max)</summary>
+        public int Min { get { return Start; } }
+        /// <summary>Last</summary>
+        public int Max { get { return Last; } }
         public stIntRange(int iStart, int iLast)
         {
             this.Start = iStart;

@@ -90,14 +90,6 @@ namespace PointPickViewer
 
             if (this._gilState.Equals(IntPtr.Zero))
             {
-                try
-                {
-                    PythonEngine.ReleaseLock(this._gilState);
-                }
-                catch (Exception)
-                {
-
-                }
             }
 
             if (this._threadState.Equals(IntPtr.Zero))
@@ -336,11 +328,9 @@ namespace PointPickViewer
             }
             
             
-            // Releases the GIL held by this thread, then takes it back through AcquireLock. The
-            // using block below nests one more acquire inside that. They are undone in reverse
-            // order after the block, ReleaseLock before EndAllowThreads.
+            // Releases the GIL held by this thread; the using block below takes it back through
+            // Py.GIL(), and EndAllowThreads after the block restores this thread's state.
             this._threadState = PythonEngine.BeginAllowThreads();
-            this._gilState = PythonEngine.AcquireLock();
 
             // Adds the "py" folder under the startup path to sys.path, so the module named by
             // sImportPy can be imported from there.
@@ -407,7 +397,6 @@ namespace PointPickViewer
             }
 
 
-            PythonEngine.ReleaseLock(this._gilState);
             PythonEngine.EndAllowThreads(this._threadState);
 
 

@@ -77,6 +77,9 @@ namespace PointPickViewer
 
         /// <summary>"絶対値差分化"</summary>
         AbsSubtract = 5,
+
+        /// <summary>"結合平均差分化" (Flounder)</summary>
+        MgdAverage = 6,
     }
 
     /// <summary>Python等で処理するグラフの内容</summary>

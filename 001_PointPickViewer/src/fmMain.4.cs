@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using clsImgAggrPrj;
-using RemoteTrace;
 
 namespace PointPickViewer
 {

@@ -6,10 +6,6 @@ using RemoteTrance;
 
 namespace PointPickViewer {
     public partial class fmMain : Form {
-        public fmMain(string[] args) {
-            m_sArgument = args;
-            InitializeComponent();
-        }
 
         /// <summary>
         /// フォームイベントの接続

@@ -329,7 +329,7 @@ namespace PointPickViewer {
         /// ステータスバー表示を指定する
         /// </summary>
         /// <param name="sMsg"></param>
-        public void SetStatuslbl(string sMsg) {
+        public void SetStatuslbl(string sMsg = "") {
             m_sStatusMsg = sMsg;
             tsStatus_SetText(m_sStatusMsg);
         }

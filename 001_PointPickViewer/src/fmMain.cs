@@ -222,7 +222,6 @@ namespace PointPickViewer
 		private string _sBeforePath = "";
 
 		// コントロール
-		private System.ComponentModel.IContainer components;
 		private Timer tmDraw;
 		private StatusStrip sttStatus;
 		private ToolStripStatusLabel tsStatus;
@@ -336,7 +335,17 @@ namespace PointPickViewer
 			/// <summary>
 			/// 色指標＋透過率の表示
 			/// </summary>
-			Both = PointPick | Transmittance
+			Both = PointPick | Transmittance,
+
+			/// <summary>
+			/// 色指標の表示 (PointPick)
+			/// </summary>
+			POINTPICK_ONLY = PointPick,
+
+			/// <summary>
+			/// 透過率の表示 (Transmittance)
+			/// </summary>
+			BIO_INFO = Transmittance
 		}
 
 		/// <summary>

@@ -32,6 +32,9 @@ namespace Flounder
             DarkCount,       //sampleFile->sampleEx->NormalizeByDarkCount
             DarkFactor,      //sampleFile->sampleEx->NormalizeByDarkFactor
             Factor,          //指定Factorの倍数で正規化する
+            NoNormalize = None,                 //規格化なし (clsSetup)
+            NormalizedIntegralValue = DarkCount, //0x01：規格化係数に基づき規格化 (clsSetup)
+            UserSpecification = Factor,         //ユーザー指定の係数 (clsSetup)
         }
         #endregion
         #region property

@@ -126,7 +126,7 @@ namespace Flounder
         /// notice. Concentration is kept only for Sample, and a repeat call for the same category
         /// overwrites the earlier values.
         /// </summary>
-        public void SetCategoryCondition(emFileCategory emCat, string sFile, double dMulti, double dConc)
+        public void SetCategoryCondition(emFileCategory emCat, string sFile, double dMulti, double dConc = -1)
         {
             switch (emCat)
             {

@@ -20,8 +20,6 @@ using Microsoft.Win32;
 
 
 using Flounder;
-using Flounder.Forms;
-using RemoteTrace;
 
 using System.IO.Pipes;
 using System.Management;

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.ComponentModel;
 
 using clsImgAggrPrj;
-using Message;
 using System.Windows.Forms;
 using System.IO;
 

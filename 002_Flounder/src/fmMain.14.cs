@@ -1148,7 +1148,7 @@ namespace Flounder
                             bool bres = false;
                             if(cFacility != null)
                             {
-                                bres = CheckCounterFileEntry(cFacility, sFile, sCheckFileName);
+                                bres = CheckCounterFileEntry(cFacility, sFile, sCheckFileName, false);
                             }
                             if (!bres)
                             {

@@ -820,7 +820,7 @@ namespace Flounder
             txtDetcOutput.DragDrop += new System.Windows.Forms.DragEventHandler(this.txtFile_DragDrop);
 
             // The target count label starts at zero before any input folder is chosen.
-            lblFileNum_SetText(lblDetcTargetNum, 0);
+            lblFileNum_SetText(lblDetcTargetNum, 0, false);
             this.btnDetcOutput.Click += new System.EventHandler(this.btnDetcOutput_Click);
         }
 

@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
-using nsCalcDice;
 
 
 using clsImgAggrPrj;
 
-using FrameConv;
 
 namespace Flounder
 {

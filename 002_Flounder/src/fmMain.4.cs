@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
 using clsImgAggrPrj;
-using RemoteTrace;
 using System.Reflection;
 using System.Management;
 

@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using clsImgAggrPrj;
-using RemoteTrace;
 namespace Flounder
 {
 	public partial class fmMain : clsInvisibleForm

@@ -8,11 +8,8 @@ using System.IO;
 
 using System.Drawing.Imaging;
 
-using Detectors;
 
 using clsImgAggrPrj;
-using FuncWin32;
-using Args;
 
 namespace Flounder
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Diagnostics;
-using RemoteTrace;
 
 using clsImgAggrPrj;
 

@@ -14,21 +14,17 @@ using System.Threading;
 using System.ComponentModel;
 using clsImgAggrPrj;
 using clsImgAggrPrj.Math;
-using CsPnlSizeing;
-using RemoteTrace;
 using System.Xml.Serialization;
 
 using FileTypeInfo = clsImgAggrPrj.clsFileTypeInfo;
 using Detector = clsImgAggrPrj.clsDetector;
 using CLS_DLG = clsImgAggrPrj.clsDialogs;
-using Ctrl = AutoClosingMessageBox;
 using Rangespec = clsImgAggrPrj.clsRangeSpecification;
 using Scale = clsImgAggrPrj.emCalibrantScale;
 using NormParam = clsImgAggrPrj.clsNormalizationParam;
 using FacilitySearch = clsImgAggrPrj.emFacilitySearch;
 using clsImgAggrPrj;
 using ScaleCvt = clsImgAggrPrj.clsScaleUnit.emUnit;
-using CntrlUtil = AutoClosingMessageBox.clsCntrlUtil;
 
 
 namespace Flounder

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using clsImgAggrPrj;
 using Microsoft.Win32;
 using System.Xml.Serialization;
-using RemoteTrace;
 
 
 namespace Flounder {

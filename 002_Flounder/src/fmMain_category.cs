@@ -190,10 +190,10 @@ namespace Flounder
         /// </summary>
         private void dgvCategory_Set()
         {
-            string sCategory = this.DEF_STR;
-            string sFileNum = this.DEF_STR;
-            string sAverage = this.DEF_STR;
-            string sCounterFile = this.DEF_STR;
+            string sCategory = DEF_STR;
+            string sFileNum = DEF_STR;
+            string sAverage = DEF_STR;
+            string sCounterFile = DEF_STR;
 
             Color clrSelecting = Color.Red;
             int iAlignAverage = (int)DataGridViewContentAlignment.MiddleCenter;    // =32

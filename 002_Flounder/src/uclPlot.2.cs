@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using RemoteTrace;
 
 namespace Flounder
 {
@@ -196,7 +195,7 @@ namespace Flounder
 				num4 = (double)mainAreaValueLast.Y;
 			}
 			// The Y range is always treated as log, while the X range follows LOG_MODE_X.
-			this.SetMainRange(true, uclPlot.LOG_MODE_X, num, num3);
+			this.SetMainRange(true, this.LOG_MODE_X, num, num3);
 			this.SetMainRange(false, true, num2, num4);
 		}
 
@@ -255,7 +254,7 @@ namespace Flounder
 			double num2 = Math.Round((double)mainAreaValueLast.X, 5, MidpointRounding.AwayFromZero);
 			// In log mode the exponents are scaled by 100 to make integer scroll units. For
 			// example, 1.234 becomes 123.
-			if (uclPlot.LOG_MODE_X)
+			if (this.LOG_MODE_X)
 			{
 				num = Math.Round(num * 100.0, 0, MidpointRounding.AwayFromZero);
 				num2 = Math.Round(num2 * 100.0, 0, MidpointRounding.AwayFromZero);
@@ -325,7 +324,7 @@ namespace Flounder
 		private int GetMainScrollHorizontalValue(double St)
 		{
 			double num = Math.Round(St, 5, MidpointRounding.AwayFromZero);
-			if (uclPlot.LOG_MODE_X)
+			if (this.LOG_MODE_X)
 			{
 				num *= 100.0;
 			}
@@ -340,9 +339,9 @@ namespace Flounder
 			// The scale is inverted so that the top of the bar maps to MAIN_ALL_VAL_Y.Max. For
 			// example, with Max = 3, Lt = 1.5 and MAIN_SCRL_MIN_Y = 0, the result is (3 - 1.5) *
 			// 100 = 150.
-			double num2 = uclPlot.MAIN_ALL_VAL_Y.Max - num;
+			double num2 = this.MAIN_ALL_VAL_Y.Max - num;
 			num2 *= 100.0;
-			double num3 = (double)uclPlot.MAIN_SCRL_MIN_Y + num2;
+			double num3 = (double)this.MAIN_SCRL_MIN_Y + num2;
 			num3 = Math.Round(num3, 0, MidpointRounding.AwayFromZero);
 			return (int)num3;
 		}
@@ -354,8 +353,8 @@ namespace Flounder
 		/// </summary>
 		private double SetMainScrollVarticalLtValue(int scrlValue)
 		{
-			double num = (double)(scrlValue - uclPlot.MAIN_SCRL_MIN_Y);
-			double num2 = (double)uclPlot.MAIN_SCRL_MAX_Y - num;
+			double num = (double)(scrlValue - this.MAIN_SCRL_MIN_Y);
+			double num2 = (double)this.MAIN_SCRL_MAX_Y - num;
 			num2 /= 100.0;
 			return num2;
 		}
@@ -720,8 +719,8 @@ namespace Flounder
 
 		private void ResetShowExArea()
 		{
-			uclPlot.EXCERPT_SCL_AREA_VL_ST = 0.0;
-			uclPlot.EXCERPT_SCL_AREA_VL_LT = 0.0;
+			this.EXCERPT_SCL_AREA_VL_ST = 0.0;
+			this.EXCERPT_SCL_AREA_VL_LT = 0.0;
 		}
 
 		private void ResetMainMsCapVal()
@@ -736,18 +735,18 @@ namespace Flounder
 			double num = 0.0;
 			if (flgX)
 			{
-				if (uclPlot.LOG_MODE_X)
+				if (this.LOG_MODE_X)
 				{
 					// The number of decimals grows as the axis minimum falls. For example, with
 					// Min = -2.3, Floor gives -3 and |-3 - 3| = 6, so values are rounded to 6
 					// decimals. The X axis is only rounded this way in log mode. Otherwise num
 					// stays 0, which rounds to an integer.
-					num = Math.Abs(Math.Floor(uclPlot.MAIN_ALL_VAL_X.Min) - 3.0);
+					num = Math.Abs(Math.Floor(this.MAIN_ALL_VAL_X.Min) - 3.0);
 				}
 			}
 			else
 			{
-				num = Math.Abs(Math.Floor(uclPlot.MAIN_ALL_VAL_Y.Min) - 3.0);
+				num = Math.Abs(Math.Floor(this.MAIN_ALL_VAL_Y.Min) - 3.0);
 			}
 			double num2 = Math.Round(value * Math.Pow(10.0, num), 0, MidpointRounding.AwayFromZero) / Math.Pow(10.0, num);
 			empty = this.GetScaleStr(num2, false);

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 using clsImgAggrPrj;
-using RemoteTrace;
 using static clsImgAggrPrj.clsCommonDef;
 using System.Windows.Forms.DataVisualization.Charting;
 

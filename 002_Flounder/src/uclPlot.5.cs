@@ -6,7 +6,6 @@ using System.Data;
 using System.Drawing.Imaging;
 using System.Linq;
 
-using clsTextTrace4;
 using System.Windows.Forms.DataVisualization.Charting;
 
 using DefImgAggr = clsImgAggrPrj.clsDefImgAggr;

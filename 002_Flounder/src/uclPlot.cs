@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using RemoteTrace;
 using static Flounder.Properties.Resources;
 
 namespace Flounder

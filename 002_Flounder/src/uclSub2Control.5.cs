@@ -1187,6 +1187,25 @@ namespace Flounder
         #region lblラベル共通
 
         /// <summary>
+        /// ファイル数表示 (bDef true: DEF_STR)
+        /// </summary>
+        /// <param name="lbl"></param>
+        /// <param name="iFileNum"></param>
+        /// <param name="bDef"></param>
+        private void lblFileNum_SetText(Label lbl, int iFileNum, bool bDef)
+        {
+            string sText = bDef ? DEF_STR : clsCommonUtil.getFileNumStr(iFileNum);
+            if (FORM_MAIN.InvokeRequired)
+            {
+                FORM_MAIN.Invoke(new MethodInvoker(() => lbl.Text = sText));
+            }
+            else
+            {
+                lbl.Text = sText;
+            }
+        }
+
+        /// <summary>
         /// 指定ラベルの右端移動
         /// </summary>
         /// <param name="lbl"></param>

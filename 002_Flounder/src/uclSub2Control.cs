@@ -168,11 +168,6 @@ namespace Flounder {
         private clsCategoryDataInfo m_cCategorySample = null;
 
         /// <summary>
-        /// コントロール
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
-        /// <summary>
         /// コンストラクタ
         /// </summary>
         public uclSub2Control() {

@@ -692,7 +692,7 @@ namespace Flounder {
 				}
 
 				dgvSample_SetAll(true);
-				lblFileNum_SetText(this.lblSampleNum, this.dgvSample, this.m_arrSubSample.Count);
+				lblFileNum_SetText(this.lblSampleNum, this.dgvSample, this.m_arrSubSample.Count, false);
 			}
 			#endregion
 
@@ -751,7 +751,7 @@ namespace Flounder {
 				this.dgvCategory.Rows[i].Cells[3].Value = sNum;
 			}
 
-			lblFileNum_SetText(this.lblCounterFileNum, this.CounterFiles.Count);
+			lblFileNum_SetText(this.lblCounterFileNum, this.CounterFiles.Count, false);
 
 			//描画処理を再開する。
 			clsGuiUtil.EndUpdate(this.dgvCategory);
@@ -938,7 +938,7 @@ namespace Flounder {
 			}
 
 			dgvSample_SetAll(true);
-			lblFileNum_SetText(this.lblSampleNum, this.dgvSample, this.m_arrSubSample.Count);
+			lblFileNum_SetText(this.lblSampleNum, this.dgvSample, this.m_arrSubSample.Count, false);
 		}
 
 		//サンプルパス入力チェック

@@ -9,7 +9,6 @@ using System.IO;
 
 using clsImgAggrPrj;
 
-using RemoteTrace;
 
 using System.Windows.Forms.DataVisualization.Charting;
 

@@ -7,7 +7,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using clsImgAggrPrj;
-using RemoteTrace;
 
 namespace Flounder {
     public partial class uclSub3Control : UserControl {

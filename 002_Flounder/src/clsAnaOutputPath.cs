@@ -1,0 +1,12 @@
+// PLACEHOLDER (to be written for real by its issue): declarations only
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+
+namespace Flounder
+{
+    public class clsAnaOutputPath { public string sPath; }
+}

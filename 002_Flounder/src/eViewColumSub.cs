@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Flounder
+{
+    public enum eViewColumSub { Multi, Conc }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Flounder
+{
+    /// detector-output image mode: average or sum
+    public enum emDetcOutputType
+    {
+        Add,
+        Ave,
+        None,
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Flounder
+{
+    /// folder-monitor filter mode
+    public enum emMonitorRefine
+    {
+        None,
+        Prefix,
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace clsImgAggrPrj
+{
+    /// existence only (alias Detector in fmMain.9.cs, unused)
+    public class clsDetector
+    {
+    }
+}

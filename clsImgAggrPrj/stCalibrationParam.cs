@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace clsImgAggrPrj
+{
+    /// calibration geometry + result statistics
+    public struct stCalibrationParam
+    {
+        public PointF Center;
+        public double D;
+        public double Distance;
+        public int EnableDataNum;
+        public double Horizontal;
+        public int ImgHeight;
+        public int ImgWidth;
+        public double Match;
+        public int N;
+        public double PixPitch;
+        public double Reliability;
+        public double Vertical;
+        public double WaveLength;
+    }
+}

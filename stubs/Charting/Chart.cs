@@ -1,0 +1,2 @@
+// PLACEHOLDER: chart stand-in (issue 4)
+namespace System.Windows.Forms.DataVisualization.Charting { }
