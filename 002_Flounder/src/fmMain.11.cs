@@ -780,6 +780,9 @@ namespace Flounder
         }
 
 
+        // PLACEHOLDER (issue: RemoteTrance): the handler that fmMain.15.cs wires
+        private void clsFileInfo_OnTrance(RemoteTranceObject.clsFileInfo.clsFileInfoEventArg e) { }
+
         /// <summary>
         /// Remote data can arrive off the UI thread. Each control update is marshalled separately,
         /// in a fixed order: the threshold is set before drawing, and the draw runs before the

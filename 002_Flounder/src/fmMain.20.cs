@@ -10,7 +10,6 @@ namespace Flounder
 {
     public partial class fmMain
     {
-        private void clsFileInfo_OnTrance(RemoteTranceObject.clsFileInfo.clsFileInfoEventArg e) { } // PPV has one: fmMain.8.cs:559
         private void ctrlAveDark_SetEnabled() { }
         private void cmbDetcOutputFileType_SetItem() { }
         private void pnlAuto_MouseDown(object s, MouseEventArgs e) { }
