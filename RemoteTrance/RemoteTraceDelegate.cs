@@ -1,7 +1,7 @@
-// PLACEHOLDER (to be written for real by its issue)
-using System;
-
 namespace RemoteTrance
 {
-    public delegate void RemoteTraceDelegate();   // PPV only (fmMain.7.cs:625-753: Invoke(new RemoteTraceDelegate(method)))
+    /// <summary>
+    /// 受信スレッドから UI スレッドへ処理を渡す (Invoke 用)
+    /// </summary>
+    public delegate void RemoteTraceDelegate();
 }

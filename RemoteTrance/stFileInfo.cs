@@ -1,5 +1,17 @@
-// PLACEHOLDER (to be written for real by its issue)
 namespace RemoteTrance
 {
-    public struct stFileInfo { public string sFileName, sDate; public stFileInfo(string f, string d){sFileName=f;sDate=d;} }
+    /// <summary>
+    /// ファイル名と日時
+    /// </summary>
+    public struct stFileInfo
+    {
+        public string sFileName;
+        public string sDate;
+
+        public stFileInfo(string sFile, string sDateTime)
+        {
+            sFileName = sFile;
+            sDate = sDateTime;
+        }
+    }
 }

@@ -11,13 +11,81 @@ namespace clsImgAggrPrj
     /// statistics of one ring (radius bin)
     public class clsAggregateData
     {
-        public double Average; // mean intensity of valid pixels (NaN if none)
-        public int Count; // number of pixels on the ring
-        public int Dead; // dead (negative) pixels
-        public double Distance; // ring radius in px (output multiplies by PixWidth*PixPitch*1e7 then converts to X unit)
-        public int Invalid; // invalid (masked/over threshold) pixels
-        public double StdDev; // standard error / deviation written as "SE" column
-        public double Total; // sum of valid intensities
-        public bool SetAggregateDist(clsImgData image, Point[] ringCoords, int[][] mask, int ringNo, int fileCount, double adoptionThreshold, double threshold, bool defaultFile, ref string notExists, ref string counterErr, ref string aggrErr) => throw null; // aggregate the pixel values of one ring: fill Count, Dead, Invalid, Total, Average, StdDev ("SE"), Distance (ring radius px); false = ring dropped. Inferred from output columns (FL:clsOutputAveraging.cs:499-577) and names: masked/dead/over-threshold pixels excluded, ring kept only if valid ratio >= adoptionThreshold
+        public double Average; // mean intensity of the adopted pixels (NaN if none)
+        public int Count; // number of in-image pixels on the ring
+        public int Dead; // dead pixels (negative value)
+        public double Distance; // ring number = radius / pixel pitch (output: Distance * PixWidth * PixPitch * 1e7)
+        public int Invalid; // masked or over-threshold pixels
+        public double StdDev; // standard error of the mean ("SE" column)
+        public double Total; // sum of the adopted intensities
+
+        /// aggregate one ring of the summed image of fileCount files (values are divided by fileCount, i.e. the average image).
+        /// Masked pixels and pixels over threshold (threshold > 0) count as Invalid, negative pixels as Dead; the ring is dropped
+        /// (false) when no pixel is left or the adopted share (Count - Dead - Invalid) / Count is below adoptionThreshold (> 0).
+        public bool SetAggregateDist(clsImgData image, Point[] ringCoords, int[][] mask, int ringNo, int fileCount, double adoptionThreshold, double threshold, bool defaultFile, ref string notExists, ref string counterErr, ref string aggrErr)
+        {
+            Distance = ringNo;
+            Count = 0;
+            Dead = 0;
+            Invalid = 0;
+            Total = 0;
+            Average = double.NaN;
+            StdDev = double.NaN;
+
+            double dDiv = fileCount > 0 ? fileCount : 1;
+            double dMean = 0;
+            double dM2 = 0; // 平均からの偏差の二乗和 (Welford)
+            int n = 0;
+            if (ringCoords != null)
+            {
+                foreach (Point p in ringCoords)
+                {
+                    if (p.X < 0 || p.Y < 0 || p.X >= image.Width || p.Y >= image.Height) continue;
+                    Count++;
+                    if (mask != null && p.Y < mask.Length && mask[p.Y] != null && p.X < mask[p.Y].Length && mask[p.Y][p.X] != 0)
+                    {
+                        Invalid++;
+                        continue;
+                    }
+                    double d = image.getImgData(p.X, p.Y);
+                    if (double.IsNaN(d) || d < 0)
+                    {
+                        Dead++;
+                        continue;
+                    }
+                    d /= dDiv;
+                    if (threshold > 0 && d > threshold)
+                    {
+                        Invalid++;
+                        continue;
+                    }
+                    Total += d;
+                    n++;
+                    double dDelta = d - dMean;
+                    dMean += dDelta / n;
+                    dM2 += dDelta * (d - dMean);
+                }
+            }
+
+            if (n == 0)
+            {
+                aggrErr = string.Format("Ring {0}: no usable point ({1} points, {2} dead, {3} invalid).", ringNo, Count, Dead, Invalid);
+                return false;
+            }
+            if (adoptionThreshold > 0 && (double)n / Count < adoptionThreshold)
+            {
+                aggrErr = string.Format("Ring {0}: adopted {1}/{2} points is below {3}.", ringNo, n, Count, adoptionThreshold);
+                return false;
+            }
+
+            Average = Total / n;
+            // 標準誤差 = 標本標準偏差 / √n (1 点のときは 0)
+            StdDev = 0;
+            if (n > 1)
+            {
+                StdDev = System.Math.Sqrt(dM2 / (n - 1) / n);
+            }
+            return true;
+        }
     }
 }

@@ -1,20 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// type of CONFIG_INFO.Autorun
+    /// <summary>
+    /// Autorun settings (CONFIG_INFO.Autorun); Mode is an emAutorunMode value.
+    /// </summary>
     public class clsAutorunSetting
     {
         public int Mode;
-        public string OutputFolder;
         public double Point;
-        public string RefinePrefix;
-        public string SampleCounterNo;
+        public string OutputFolder = "";
+        public string RefinePrefix = "";
+        public string SampleCounterNo = "";
     }
 }

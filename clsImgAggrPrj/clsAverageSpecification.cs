@@ -1,16 +1,12 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
 
 namespace clsImgAggrPrj
 {
-    /// list of files for dat averaging
+    /// <summary>
+    /// Files of a .dat averaging.
+    /// </summary>
     public class clsAverageSpecification
     {
-        public List<clsFileItem> AveItem;
+        public List<clsFileItem> AveItem = new List<clsFileItem>();
     }
 }

@@ -1,16 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// type of CALIBRANT_INFO (never named by callers)
+    /// <summary>
+    /// Contents of Calibrant.xml.
+    /// </summary>
+    [XmlRoot("CalibrantInfo")]
     public class clsCalibrantInfo
     {
-        public List<clsCalibrantItem> Calibrant;
+        [XmlElement("Calibrant")]
+        public List<clsCalibrantItem> Calibrant = new List<clsCalibrantItem>();
     }
 }

@@ -1,18 +1,16 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// calibrant: id, name, d-spacings
+    /// <summary>
+    /// Calibrant: its d-spacings [A], one per ring.
+    /// </summary>
     public class clsCalibrantItem
     {
-        public List<double?> D;
-        public string Id;
-        public string Name;
+        public string Id = "";
+        public string Name = "";
+        [XmlElement("D")]
+        public List<double?> D = new List<double?>();
     }
 }

@@ -1,30 +1,28 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// type of CALIBRATION_INFO
+    /// <summary>
+    /// Calibration result (.cal file): geometry, detector and the calibrant it was made with.
+    /// </summary>
+    [XmlRoot("Calibration")]
     public class clsCalibrationInfo
     {
-        public string Calibrant;
         public PointF Center;
-        public string DetectorType;
+        public double WaveLength;
         public double Distance;
-        public string FileType;
-        public string ImgExtension;
-        public long ImgHeight;
-        public long ImgWidth;
-        public double Match;
-        public double PixHeight;
-        public double PixWidth;
-        public int Sector;
         public double SlopeH;
         public double SlopeV;
-        public double WaveLength;
+        public string Calibrant = "";
+        public string FileType = "";
+        public string DetectorType = "";
+        public string ImgExtension = "";
+        public double PixWidth;
+        public double PixHeight;
+        public long ImgWidth;
+        public long ImgHeight;
+        public int Sector;
+        public double Match;        // ring match ratio (0..1)
     }
 }

@@ -1,18 +1,14 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
 
 namespace clsImgAggrPrj
 {
-    /// config entry: a file category (Type) with files and counter number
+    /// <summary>
+    /// Files of one category (Type = emFileCategory name) and the number of their counter file.
+    /// </summary>
     public class clsCategoryItem
     {
-        public string CounterNo;
-        public List<string> File;
-        public string Type;
+        public string Type = "";
+        public string CounterNo = "";
+        public List<string> File = new List<string>();
     }
 }

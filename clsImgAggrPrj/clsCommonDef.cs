@@ -1,14 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// existence only (using static in uclPlot.3.cs; no member resolved through it)
+    /// existence only (using static in Flounder uclPlot.3.cs)
     public static class clsCommonDef
     {
     }

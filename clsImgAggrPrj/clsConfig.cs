@@ -1,68 +1,110 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Reflection;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// user/measurement configuration (CONFIG_INFO)
+    /// <summary>
+    /// User/measurement configuration (Config.xml): the last state of every tab. A new clsConfig is
+    /// the empty config.
+    /// </summary>
+    [XmlRoot("Config")]
     public class clsConfig
     {
-        public clsConfig(clsConfig source) { } // copy constructor
-        public clsConfig() { } // defaults
-        public string AbsGcGcFile;
-        public string AbsWWaterFile;
-        public clsSubtractFile Air;
-        public clsAutorunSetting Autorun;
-        public clsSubtractFile Background;
-        public string Calibrant;
-        public List<clsCategoryItem> Categories;
-        public clsSubtractFile Cell;
-        public PointF Center; // beam centre px (struct field mutated by callers)
-        public string Col0;
-        public string Col1;
+        // facility and counters (Col0/Col1/NormCol are counter column Ids)
+        public string FacilityId = "";
+        public string Col0 = "";
+        public string Col1 = "";
         public double ConversionFactor;
-        public int ConversionFactorType; // (int)emAbsBaseType
-        public List<clsCounterFileItem> CounterFiles;
-        public string DatAverageInputFolder;
-        public string DatAverageOutputFolder;
-        public string DetectorType;
-        public double Distance; // sample-detector distance (unit not visible; callers multiply by 1e7 "to 10 nm units", FL:fmMain.12.cs:92)
-        public string FacilityId;
-        public string FileType;
-        public string ImgExtension;
-        public long ImgHeight;
-        public long ImgWidth;
-        public string InputFolder;
-        public string MaskFile;
-        public int MaskFlg; // 1 = use MaskFile
-        public clsNormalizationParam Normalize;
-        public string NormCol;
-        public string OutputFolder;
-        public int OutputType; // (int)emOutputType
-        public double Phi; // phi value (subtraction 2)
-        public double PixelPitch;
-        public double PixHeight; // pixel height (same unit as PixWidth)
-        public double PixWidth; // pixel width (example value 0.172 in FL:clsOutputAveraging.cs:580 comment, i.e. mm)
-        public int ProcessAll;
-        public string ProcessAllName;
-        public double Psv; // PSV value (subtraction 2) used when UsePsv=1
-        public List<clsRangeSpecification> Range;
-        public double SlopeH; // horizontal tilt (deg)
-        public double SlopeV; // vertical tilt (deg)
-        public clsSubtractFile Sub1Background;
-        public string Sub1OutputFolder;
-        public List<clsSubtractFile> Sub1Samples;
-        public string Sub2OutputFolder;
-        public string Sub3OutputFolder;
-        public string Sub3SampleCounterNo;
-        public List<clsSubtractFile> Sub3Samples;
+        public int ConversionFactorType;        // (int)emAbsBaseType
+        public List<clsCounterFileItem> CounterFiles = new List<clsCounterFileItem>();
+        public List<clsCategoryItem> Categories = new List<clsCategoryItem>();
+
+        // detector
+        public string FileType = "";            // clsFileType.Id
+        public string DetectorType = "";        // clsDetectorType.Id
+        public string ImgExtension = "";        // ".tif"
+        public double PixWidth;                 // [mm]
+        public double PixHeight;                // [mm]
+        public long ImgWidth;                   // [px]
+        public long ImgHeight;                  // [px]
+
+        // geometry and calibration
+        public PointF Center;                   // beam centre [px]
+        public double WaveLength;
+        public double Distance;
+        public double SlopeH;                   // horizontal tilt [deg]
+        public double SlopeV;                   // vertical tilt [deg]
+        public string Calibrant = "";           // clsCalibrantItem.Id
+
+        // averaging
+        public string InputFolder = "";
+        public string OutputFolder = "";
+        public int MaskFlg;                     // 1 = use MaskFile
+        public string MaskFile = "";
+        public int OutputType = (int)emOutputType.Q_nm;
+        public double PixelPitch = 1.0;
+        public int ProcessAll = 1;              // bits: 1 individual, 2 all averaged
+        public string ProcessAllName = "";
+        public List<clsRangeSpecification> Range = new List<clsRangeSpecification>();
+        public clsNormalizationParam Normalize = new clsNormalizationParam();
+        public string NormCol = "";
+
+        // subtraction
+        public clsSubtractFile Air = new clsSubtractFile();
+        public clsSubtractFile Cell = new clsSubtractFile();
+        public clsSubtractFile Background = new clsSubtractFile();
+        public string DatAverageInputFolder = "";
+        public string DatAverageOutputFolder = "";
+        public clsSubtractFile Sub1Background = new clsSubtractFile();
+        public string Sub1OutputFolder = "";
+        public List<clsSubtractFile> Sub1Samples = new List<clsSubtractFile>();
+        public string Sub2OutputFolder = "";
         public int UsePsv;
-        public double WaveLength; // wavelength
-        public clsConfig Clone() => throw null; // deep copy
-        public string getCounterFilePath(string counterNo) => throw null; // path of the counter file with that number from CounterFiles
+        public double Psv;
+        public double Phi;
+        public string Sub3OutputFolder = "";
+        public string Sub3SampleCounterNo = "";
+        public List<clsSubtractFile> Sub3Samples = new List<clsSubtractFile>();
+        public string AbsWWaterFile = "";
+        public string AbsGcGcFile = "";
+
+        // autorun
+        public clsAutorunSetting Autorun = new clsAutorunSetting();
+
+        public clsConfig()
+        {
+        }
+
+        /// <summary>
+        /// Deep copy; a member that is null in source stays null.
+        /// </summary>
+        public clsConfig(clsConfig source)
+        {
+            foreach (FieldInfo f in typeof(clsConfig).GetFields())
+            {
+                object value = f.GetValue(source);
+                if (value != null && !(value is string) && !f.FieldType.IsValueType)
+                {
+                    value = clsConfigProcess.copyObject(value);
+                }
+                f.SetValue(this, value);
+            }
+        }
+
+        public clsConfig Clone()
+        {
+            return new clsConfig(this);
+        }
+
+        /// <summary>
+        /// Path of the counter file numbered counterNo in CounterFiles, "" if none.
+        /// </summary>
+        public string getCounterFilePath(string counterNo)
+        {
+            clsCounterFileItem item = CounterFiles?.Find(c => c.No == counterNo);
+            return item == null ? "" : item.File;
+        }
     }
 }

@@ -1,19 +1,17 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// one counter column definition of a facility counter file
+    /// <summary>
+    /// One counter column of a facility's counter file (Col is 1-based).
+    /// </summary>
     public class clsCounterFile
     {
+        public string Id = "";
+        public string Name = "";
         public int Col;
-        public string Id;
-        public string Name;
-        public clsCounterFile Clone() => throw null; // copy
+
+        public clsCounterFile Clone()
+        {
+            return (clsCounterFile)MemberwiseClone();
+        }
     }
 }

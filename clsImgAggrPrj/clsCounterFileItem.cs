@@ -1,17 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// config entry: counter file number + path
+    /// <summary>
+    /// Counter file of the config: its number and path.
+    /// </summary>
     public class clsCounterFileItem
     {
-        public string File;
-        public string No;
+        public string No = "";
+        public string File = "";
     }
 }

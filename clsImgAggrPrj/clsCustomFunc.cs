@@ -1,18 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// element of SYSTEM_INFO.CustomFunc (external tool menu entry)
+    /// <summary>
+    /// External program of a menu entry (Flounder's Tools menu, PointPickViewer's own menus).
+    /// </summary>
     public class clsCustomFunc
     {
-        public string Args;
-        public string Exe;
-        public string Menu;
+        public string Menu = "";    // menu text
+        public string Exe = "";     // program path
+        public string Args = "";    // arguments
     }
 }

@@ -1,18 +1,17 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// Min/Max pair of doubles
+    /// <summary>
+    /// Min/Max pair of doubles (NaN = not set)
+    /// </summary>
     public class clsDblRange
     {
-        public clsDblRange(double min, double max) { } // closed range (NaN = unset)
-        public double Max; // upper bound
-        public double Min; // lower bound
+        public double Min;  // lower bound
+        public double Max;  // upper bound
+
+        public clsDblRange(double min, double max)
+        {
+            Min = min;
+            Max = max;
+        }
     }
 }

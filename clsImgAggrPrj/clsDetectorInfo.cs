@@ -1,16 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// type of DETECTOR_INFO
+    /// <summary>
+    /// Contents of Detector.xml.
+    /// </summary>
+    [XmlRoot("DetectorInfo")]
     public class clsDetectorInfo
     {
-        public List<clsFileType> FileType;
+        [XmlElement("FileType")]
+        public List<clsFileType> FileType = new List<clsFileType>();
     }
 }

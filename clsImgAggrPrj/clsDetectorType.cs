@@ -1,19 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// detector model: id, name, size in px
+    /// <summary>
+    /// Detector model: size in pixels. An Id ending in "_" + clsConfigProcess.CODE_CUSTOM is the
+    /// user-sized model.
+    /// </summary>
     public class clsDetectorType
     {
-        public decimal Height;
-        public string Id;
-        public string Name;
+        public string Id = "";
+        public string Name = "";
         public decimal Width;
+        public decimal Height;
     }
 }

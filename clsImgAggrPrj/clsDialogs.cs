@@ -1,14 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// existence only (alias CLS_DLG in fmMain.9.cs, unused)
+    /// existence only (alias CLS_DLG in Flounder fmMain.9.cs)
     public static class clsDialogs
     {
     }

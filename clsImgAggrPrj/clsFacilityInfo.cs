@@ -1,16 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// type of FACILITY_INFO
+    /// <summary>
+    /// Contents of Facility.xml.
+    /// </summary>
+    [XmlRoot("FacilityInfo")]
     public class clsFacilityInfo
     {
-        public List<clsFacility> Facility;
+        [XmlElement("Facility")]
+        public List<clsFacility> Facility = new List<clsFacility>();
     }
 }

@@ -1,17 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// numbered file entry
+    /// <summary>
+    /// Numbered file entry.
+    /// </summary>
     public class clsFileItem
     {
-        public string FileName;
-        public string No;
+        public string No = "";
+        public string FileName = "";
     }
 }

@@ -1,14 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// existence only (alias FileListUtil in uclPlot.5.cs, unused)
+    /// existence only (alias FileListUtil in Flounder uclPlot.5.cs)
     public static class clsFileListUtil
     {
     }

@@ -1,21 +1,19 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// detector file type: id, name, pixel size, models, extension
+    /// <summary>
+    /// Detector (file type): pixel size [mm], image extensions (";" or "," separated) and its models.
+    /// </summary>
     public class clsFileType
     {
-        public List<clsDetectorType> DetectorType;
-        public string Id;
-        public string ImgExtension;
-        public string Name;
-        public double PixHeight;
+        public string Id = "";
+        public string Name = "";
         public double PixWidth;
+        public double PixHeight;
+        public string ImgExtension = "";
+        [XmlElement("DetectorType")]
+        public List<clsDetectorType> DetectorType = new List<clsDetectorType>();
     }
 }

@@ -11,22 +11,155 @@ namespace clsImgAggrPrj
     /// holds loaded images + mask and does the radial (circular) aggregation around the beam centre
     public class clsImgAggr
     {
-        public clsImgAggr(clsConfigProcess config, bool debug) { } // image aggregator bound to the loaded configuration
-        public clsImgAggr(clsConfigProcess config, bool debug, object reserved) { } // same; 3rd argument is always null at callers
+        private clsConfigProcess m_cConfig = null;
+        private bool m_bDebug = false;
+        private double m_dCenterX = 0;
+        private double m_dCenterY = 0;
+
+        public clsImgAggr(clsConfigProcess config, bool debug) : this(config, debug, null)
+        {
+        }
+
+        public clsImgAggr(clsConfigProcess config, bool debug, object reserved)
+        {
+            m_cConfig = config;
+            m_bDebug = debug;
+            ErrMsg = "";
+            ResultData = new clsResultData();
+        }
+
         public bool[] bMaskArr; // internal flattened mask; callers only null it
         public string ErrMsg; // last error text
-        public dynamic[] ImageObjectList; // loaded/summed images; [0] is a clsImgData (or subclass). CONFLICT: assigned new object[1] (clsSetup.cs:1016) and read as [0].Width (fmMain.5.cs:283) -> dynamic[] or fix callers
-        public int[][] MaskData; // mask set by SetMaskData
+        public dynamic[] ImageObjectList; // [0] is a clsImgData (or subclass); dynamic because callers assign new object[1] and read [0].Width without a cast
+        public int[][] MaskData; // [y][x], 0 以外 = マスク
         public clsResultData ResultData; // radial aggregation result holder
-        public clsImgAggr Clone() => throw null; // deep copy (image list, mask, result)
-        public void Dispose() => throw null; // release image buffers
-        public void GetAllCoordinatesCircle(clsSlopeCoordinate slope, int width, int height, double radius, ref Point[] coords) => throw null; // all integer pixel coordinates inside the image lying on the tilt-corrected ring of the given radius (radius step = pixel pitch); core of circular averaging
-        public long GetCenterEdge(double cx, double cy) => throw null; // distance in px from beam centre to the farthest image corner/edge of the loaded image
-        public long GetCenterEdge(float cx, float cy, long width, long height) => throw null; // same for an explicit image size; sizes the radius loop
-        public void GetCircleCenter(ref double cx, ref double cy) => throw null; // return the centre set by SetCircleCenter
-        public void GetImgMaxMin(ref double max, ref double min) => throw null; // max/min pixel value of ImageObjectList[0] (display scaling)
-        public string[] GetOutputHeaderLine(emDataImage imageType) => throw null; // header lines (detector/image metadata, e.g. Pilatus TIFF header) to copy into the .dat output
-        public void SetCircleCenter(float cx, float cy) => throw null; // set beam centre (px) for the radial aggregation
-        public void SetMaskData(int[][] mask) => throw null; // store mask [y][x] (1 = masked) used by aggregation
+
+        public clsImgAggr Clone()
+        {
+            clsImgAggr ret = new clsImgAggr(m_cConfig, m_bDebug);
+            ret.ErrMsg = ErrMsg;
+            ret.m_dCenterX = m_dCenterX;
+            ret.m_dCenterY = m_dCenterY;
+            if (ImageObjectList != null) ret.ImageObjectList = (dynamic[])ImageObjectList.Clone();
+            if (bMaskArr != null) ret.bMaskArr = (bool[])bMaskArr.Clone();
+            if (MaskData != null)
+            {
+                ret.MaskData = new int[MaskData.Length][];
+                for (int i = 0; i < MaskData.Length; i++)
+                {
+                    if (MaskData[i] != null) ret.MaskData[i] = (int[])MaskData[i].Clone();
+                }
+            }
+            for (int i = 0; i < ResultData.GetAggrCnt(); i++)
+            {
+                ret.ResultData.AddrangeAggrData(new clsAggregateData[] { ResultData.GetAggrData(i) });
+            }
+            return ret;
+        }
+
+        public void Dispose()
+        {
+            ImageObjectList = null;
+            MaskData = null;
+            bMaskArr = null;
+            ResultData.ClearAggrData();
+        }
+
+        /// in-image pixels on the tilt-corrected ring of the given radius [px]: equivalent radius within radius ± pitch/2
+        public void GetAllCoordinatesCircle(clsSlopeCoordinate slope, int width, int height, double radius, ref Point[] coords)
+        {
+            List<Point>[] arrRing = slope.GetRingPoints(width, height);
+            int k = (int)System.Math.Round(radius / slope.PixPitch, MidpointRounding.AwayFromZero);
+            if (k < 0 || k >= arrRing.Length || arrRing[k] == null)
+            {
+                coords = new Point[0];
+                return;
+            }
+            coords = arrRing[k].ToArray();
+        }
+
+        public long GetCenterEdge(double cx, double cy)
+        {
+            if (ImageObjectList == null || ImageObjectList.Length == 0 || ImageObjectList[0] == null) return 0;
+            clsImgData img = (clsImgData)ImageObjectList[0];
+            return GetCenterEdge((float)cx, (float)cy, img.Width, img.Height);
+        }
+
+        /// distance [px] from the centre to the farthest image corner (rounded up)
+        public long GetCenterEdge(float cx, float cy, long width, long height)
+        {
+            double dMax = 0;
+            double[] xs = new double[] { 0, width - 1 };
+            double[] ys = new double[] { 0, height - 1 };
+            foreach (double x in xs)
+            {
+                foreach (double y in ys)
+                {
+                    dMax = System.Math.Max(dMax, clsSettingUtil.getDistance2Point(cx, cy, x, y));
+                }
+            }
+            return (long)System.Math.Ceiling(dMax);
+        }
+
+        public void GetCircleCenter(ref double cx, ref double cy)
+        {
+            cx = m_dCenterX;
+            cy = m_dCenterY;
+        }
+
+        /// max/min pixel value of ImageObjectList[0]
+        public void GetImgMaxMin(ref double max, ref double min)
+        {
+            max = 0;
+            min = 0;
+            if (ImageObjectList == null || ImageObjectList.Length == 0 || ImageObjectList[0] == null) return;
+            clsImgData img = (clsImgData)ImageObjectList[0];
+            bool bFirst = true;
+            for (int y = 0; y < img.Height; y++)
+            {
+                for (int x = 0; x < img.Width; x++)
+                {
+                    double d = img.getImgData(x, y);
+                    if (double.IsNaN(d) || double.IsInfinity(d)) continue;
+                    if (bFirst || d > max) max = d;
+                    if (bFirst || d < min) min = d;
+                    bFirst = false;
+                }
+            }
+        }
+
+        /// header lines for the .dat output: image format and size, then the header lines of the image file (Pilatus "# Exposure_time ..." etc.)
+        public string[] GetOutputHeaderLine(emDataImage imageType)
+        {
+            List<string> arr = new List<string>();
+            arr.Add("# Image format: " + imageType.ToString());
+            if (ImageObjectList == null || ImageObjectList.Length == 0 || ImageObjectList[0] == null) return arr.ToArray();
+            clsImgData img = (clsImgData)ImageObjectList[0];
+            arr.Add("# Image width: " + img.Width.ToString());
+            arr.Add("# Image height: " + img.Height.ToString());
+            if (img.HeaderLines != null)
+            {
+                foreach (string s in img.HeaderLines)
+                {
+                    string t = s.Trim();
+                    if (t.Length == 0) continue;
+                    if (!t.StartsWith("#")) t = "# " + t;
+                    // "# Image: " は .dat の読込で画像ファイル名と扱われるので写さない
+                    if (!t.StartsWith("# Image: ")) arr.Add(t);
+                }
+            }
+            return arr.ToArray();
+        }
+
+        public void SetCircleCenter(float cx, float cy)
+        {
+            m_dCenterX = cx;
+            m_dCenterY = cy;
+        }
+
+        public void SetMaskData(int[][] mask)
+        {
+            MaskData = mask;
+        }
     }
 }

@@ -1,23 +1,17 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// normalisation settings (type of CONFIG_INFO.Normalize is an assumption: alias NormParam exists in fmMain.9.cs but is unused)
+    /// <summary>
+    /// Normalisation of the averaging (CONFIG_INFO.Normalize); the flags are 1 = on.
+    /// </summary>
     public class clsNormalizationParam
     {
+        public int NormFlg;                     // normalise
+        public int UseFactor;                   // by the fixed factor Multiplier (else by counter file)
+        public double Multiplier = 1.0;
+        public int SubDark;                     // subtract the dark
+        public int UseDarkCount;                // dark counts (else DarkFactor)
         public double DarkFactor;
-        public double Multiplier;
-        public int NormFlg;
-        public string SampleCounterNo;
-        public double SampleThickness;
-        public int SubDark;
-        public int UseDarkCount;
-        public int UseFactor;
+        public double SampleThickness = 0.1;
+        public string SampleCounterNo = "";
     }
 }

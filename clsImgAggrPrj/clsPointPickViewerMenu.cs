@@ -1,17 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// element of SYSTEM_INFO.PointPickViewerMenu (PPV only)
+    /// <summary>
+    /// One menu of PointPickViewer's menu bar with its entries.
+    /// </summary>
     public class clsPointPickViewerMenu
     {
-        public List<clsCustomFunc> CustomFunc;
-        public string MenuName;
+        public string MenuName = "";
+        [XmlElement("CustomFunc")]
+        public List<clsCustomFunc> CustomFunc = new List<clsCustomFunc>();
     }
 }

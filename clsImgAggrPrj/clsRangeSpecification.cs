@@ -1,19 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
 
 namespace clsImgAggrPrj
 {
-    /// named averaging range: a list of files and a process flag
+    /// <summary>
+    /// Averaging range: its files and the process bits (1 individual, 2 all-averaged as Name).
+    /// </summary>
     public class clsRangeSpecification
     {
-        public string Id;
-        public string Name;
+        public string Id = "";
+        public string Name = "";
         public int Process;
-        public List<clsFileItem> RangeItem;
+        public List<clsFileItem> RangeItem = new List<clsFileItem>();
     }
 }

@@ -1,19 +1,75 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
 using System.IO;
-using System.Windows.Forms;
 
 namespace clsImgAggrPrj
 {
     /// Rigaku R-AXIS (.osc/.stl) reader
     public class clsRaxisImg : clsImgData
     {
-        public string ErrMsg;
-        public string ErrTrace;
-        public bool SetImageFile(string path) => throw null; // read a Rigaku R-AXIS image (.osc/.stl; app maps both to emDataImage.STL, FL:clsAveragingFunc.cs:238) [domain knowledge: big-endian header, 16-bit pixels with overflow scaling]
-        public bool SumImgData(clsRaxisImg other) => throw null; // add other image pixel-wise
+        // big-endian header: nFast 768, nSlow 772, record length 784, photomultiplier ratio 800 (float)
+        private const int POS_FAST = 768, POS_SLOW = 772, POS_RECORD = 784, POS_RATIO = 800, HEAD_MIN = 804;
+
+        /// read a Rigaku R-AXIS image: header of one record, then nFast x nSlow 16-bit unsigned big-endian pixels;
+        /// a pixel with the high bit set holds (value & 0x7FFF) * ratio
+        public bool SetImageFile(string path)
+        {
+            ErrMsg = "";
+            ErrTrace = "";
+            try
+            {
+                byte[] b = File.ReadAllBytes(path);
+                if (b.Length < HEAD_MIN)
+                {
+                    ErrMsg = "R-AXIS header is truncated: " + path;
+                    return false;
+                }
+                long lFast = rdInt(b, POS_FAST);
+                long lSlow = rdInt(b, POS_SLOW);
+                long lRecord = rdInt(b, POS_RECORD);
+                float fRatio = BitConverter.ToSingle(BitConverter.GetBytes((int)rdInt(b, POS_RATIO)), 0);
+                if (lFast <= 0 || lSlow <= 0 || lFast > 100000 || lSlow > 100000 || lRecord < HEAD_MIN || lRecord > b.Length)
+                {
+                    ErrMsg = "Not an R-AXIS image: " + path;
+                    return false;
+                }
+                if (lRecord + lFast * lSlow * 2 > b.Length)
+                {
+                    ErrMsg = "R-AXIS image data is truncated: " + path;
+                    return false;
+                }
+                double[] arrPix = new double[lFast * lSlow];
+                int p = (int)lRecord;
+                for (int i = 0; i < arrPix.Length; i++, p += 2)
+                {
+                    int v = (b[p] << 8) | b[p + 1];
+                    arrPix[i] = (v & 0x8000) != 0 ? (v & 0x7FFF) * (double)fRatio : v;
+                }
+                setImage(path, (int)lFast, (int)lSlow, arrPix, null);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                return setError(ex);
+            }
+        }
+
+        /// add other image pixel-wise
+        public bool SumImgData(clsRaxisImg other)
+        {
+            try
+            {
+                return sumImage(other);
+            }
+            catch (Exception ex)
+            {
+                return setError(ex);
+            }
+        }
+
+        // signed 32-bit big-endian
+        private static long rdInt(byte[] b, int p)
+        {
+            return (int)((uint)b[p] << 24 | (uint)b[p + 1] << 16 | (uint)b[p + 2] << 8 | b[p + 3]);
+        }
     }
 }

@@ -11,9 +11,26 @@ namespace clsImgAggrPrj
     /// list of clsAggregateData (one per ring)
     public class clsResultData
     {
-        public void AddrangeAggrData(clsAggregateData[] rings) => throw null; // append ring results
-        public void ClearAggrData() => throw null; // clear results
-        public int GetAggrCnt() => throw null; // number of ring results
-        public clsAggregateData GetAggrData(int index) => throw null; // ring result by index
+        private List<clsAggregateData> m_arrAggr = new List<clsAggregateData>();
+
+        public void AddrangeAggrData(clsAggregateData[] rings)
+        {
+            m_arrAggr.AddRange(rings);
+        }
+
+        public void ClearAggrData()
+        {
+            m_arrAggr.Clear();
+        }
+
+        public int GetAggrCnt()
+        {
+            return m_arrAggr.Count;
+        }
+
+        public clsAggregateData GetAggrData(int index)
+        {
+            return m_arrAggr[index];
+        }
     }
 }

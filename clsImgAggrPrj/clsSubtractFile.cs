@@ -1,20 +1,23 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// file + multiplier + concentration used by subtraction
+    /// <summary>
+    /// A file of a subtraction with its concentration and multiplier.
+    /// </summary>
     public class clsSubtractFile
     {
-        public clsSubtractFile(string file, double multi, double conc) { } // subtraction file entry
-        public clsSubtractFile() { } // empty
+        public string File = "";
         public double Conc;
-        public string File;
-        public double Multi;
+        public double Multi = 1.0;
+
+        public clsSubtractFile()
+        {
+        }
+
+        public clsSubtractFile(string file, double conc, double multi)
+        {
+            File = file;
+            Conc = conc;
+            Multi = multi;
+        }
     }
 }

@@ -1,32 +1,32 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
+using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
 {
-    /// type of SYSTEM_INFO (system config)
+    /// <summary>
+    /// System settings (System.xml), shared by Flounder and PointPickViewer.
+    /// </summary>
+    [XmlRoot("System")]
     public class clsSystemSetting
     {
-        public int AdoptionDetailOutput; // 1 = write Total/Count/Dead+Invalid/Proportion columns
-        public double AdoptionThreshold; // minimum valid-pixel ratio for a ring to be kept
-        public int AnalysisMaxPlot;
-        public int AutoCycle;
-        public List<clsCustomFunc> CustomFunc;
-        public string Debug; // debug switch text
-        public int ImgMarginHeight;
+        public string SysLogPath = "";          // log folder (relative = under the exe folder)
+        public int SysLogDelFlg;                // 1 = delete old logs
+        public int SysLogDelDays;               // log retention days
+        public string Debug = "";               // integer > 0 = debug mode
+        public int MaxParallelism = 1;          // worker count; -1 = half the logical processors (asked at start), 1 = serial
+        public double AdoptionThreshold;        // minimum valid-pixel ratio for a ring to be kept
+        public int AdoptionDetailOutput;        // 1 = write Total/Count/Dead+Invalid/Proportion columns
+        public string PixPitch = "1";           // averaging pitch divisors ("8,-3,-5": 1/1..1/8 without 1/3, 1/5)
         public int ImgMarginWidth;
-        public int LinkageAutorg;
-        public int MaxParallelism; // worker count; 1 = serial
-        public string PixPitch; // averaging pixel-pitch choices (text list)
-        public List<clsPointPickViewerMenu> PointPickViewerMenu;
-        public int PreviousSetting;
-        public int PreviousSettingType;
-        public int SysLogDelDays; // log retention days
-        public int SysLogDelFlg; // 1 = delete old logs
-        public string SysLogPath;
+        public int ImgMarginHeight;
+        public int LinkageAutorg;               // index of the autorg program (0 autorg, 1 autorg_talvitec)
+        public int AnalysisMaxPlot = 10;
+        public int AutoCycle = 5000;            // autorun interval [ms]
+        public int PreviousSetting;             // 1 = ask at closing whether to keep the previous settings
+        public int PreviousSettingType = 255;   // emSettingType bits kept (255 = all)
+        [XmlElement("CustomFunc")]
+        public List<clsCustomFunc> CustomFunc = new List<clsCustomFunc>();
+        [XmlElement("PointPickViewerMenu")]
+        public List<clsPointPickViewerMenu> PointPickViewerMenu = new List<clsPointPickViewerMenu>();
     }
 }

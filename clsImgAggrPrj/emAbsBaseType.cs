@@ -1,26 +1,20 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// absolute-intensity / conversion-factor base (water, glassy carbon, thickness, ...)
-    /// VALUES: persisted as int CONFIG_INFO.ConversionFactorType (FL:fmMain.8.cs:347); default(emAbsBaseType) used as "unset"; both None and none are used
+    /// <summary>
+    /// Base of the conversion factor (absolute intensity); kept as int in CONFIG_INFO.ConversionFactorType,
+    /// 0 (None/none, default) = unset. Names are written to and read from .dat "# CF Type:" lines.
+    /// </summary>
     public enum emAbsBaseType
     {
-        absorbance,
-        Calc,
-        EXP_TIME,
-        GlassyCarbon,
-        LiquidChromatography,
-        none,
-        None,
-        Thickness,
-        Verification,
-        Water,
+        None = 0,
+        none = None,
+        Water = 1,
+        GlassyCarbon = 2,
+        Thickness = 3,
+        absorbance = 4,
+        EXP_TIME = 5,
+        Calc = 6,
+        LiquidChromatography = 7,
+        Verification = 8,
     }
 }

@@ -1,14 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// existence only (alias Scale in FL:fmMain.9.cs:26)
+    /// existence only (alias Scale in Flounder fmMain.9.cs)
     public enum emCalibrantScale
     {
     }

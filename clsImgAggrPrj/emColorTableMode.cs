@@ -1,18 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// colour table style
+    /// <summary>
+    /// colour table style of clsColorFunc.createColorTable
+    /// </summary>
     public enum emColorTableMode
     {
-        GC_CUSTOM_16_2,
         MONOCHROME,
         SpectrumRevRGB,
+        GC_CUSTOM_16_2,
     }
 }

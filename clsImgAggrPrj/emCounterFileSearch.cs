@@ -1,32 +1,27 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// search key kind for clsConfigProcess.getCounterFileInfo and app counter look-ups
-    /// VALUES: many case/spelling variants of the same few keys (ID/byId, Name/eName, No/NO/Counter_No, FileName/FILENAME, ...)
+    /// <summary>
+    /// Search key of counter look-ups. Three keys under many spellings:
+    /// No = the number/Id (counter file number in Flounder's clsCounterFiles, column Id in
+    /// clsConfigProcess.getCounterFileInfo), FileName = the counter file path, Text = the column name.
+    /// </summary>
     public enum emCounterFileSearch
     {
-        Both,
-        byId,
-        CODE,
-        Counter_No,
-        eName,
-        ePath,
-        FILENAME,
-        FileName,
-        FullPath,
-        ID,
-        KEY,
-        Name,
-        NearFileName,
-        NO,
-        No,
-        Text,
+        No = 0,
+        NO = No,
+        ID = No,
+        byId = No,
+        Counter_No = No,
+        KEY = No,
+        CODE = No,
+        eName = No,
+        FileName = 1,
+        FILENAME = FileName,
+        FullPath = FileName,
+        ePath = FileName,
+        Name = FileName,
+        Both = FileName,
+        NearFileName = FileName,
+        Text = 2,
     }
 }

@@ -1,15 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// pixel data type (Float / Long)
-    /// VALUES: (emDataType)(-1) = "use the file's own type" (FL:clsImageObject.cs:490)
+    /// pixel data type (Float / Long); (emDataType)(-1) = the file's own type
     public enum emDataType
     {
         Float,

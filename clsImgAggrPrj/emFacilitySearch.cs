@@ -1,26 +1,19 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// search key kind for clsConfigProcess.getFacilityInfo
-    /// VALUES: variants of id / name search keys
+    /// <summary>
+    /// Search key of clsConfigProcess.getFacilityInfo: every spelling is either the facility Id or its Name.
+    /// </summary>
     public enum emFacilitySearch
     {
-        BY_FACILITY_ID,
-        byId,
-        byName,
-        eNo,
-        FACILITY,
-        Id,
-        ID,
-        NAME,
-        Name,
-        Text,
+        Id = 0,
+        ID = Id,
+        byId = Id,
+        BY_FACILITY_ID = Id,
+        FACILITY = Id,
+        eNo = Id,
+        Name = 1,
+        NAME = Name,
+        byName = Name,
+        Text = Name,
     }
 }

@@ -1,19 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// bit flags returned by clsCommonUtil.CheckFileDirEntry
+    /// <summary>
+    /// bit flags returned by clsCommonUtil.CheckFileDirEntry (two spellings of each flag)
+    /// </summary>
     public enum emFileDirErrCode
     {
-        eExpectWrong,
-        eNoInput,
-        Enty,
-        FileNothing,
+        Enty = 1,           // nothing entered
+        eNoInput = 1,
+        FileNothing = 2,    // file/folder does not exist
+        eExpectWrong = 2,
     }
 }

@@ -1,17 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// search key kind for clsConfigProcess.getFileType
+    /// <summary>
+    /// Search key of clsConfigProcess.getFileType: Id = the file type Id; KEY = its Id or its Name.
+    /// </summary>
     public enum emFileTypeSearch
     {
-        Id,
-        KEY,
+        Id = 0,
+        KEY = 1,
     }
 }

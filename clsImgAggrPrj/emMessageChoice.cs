@@ -1,18 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// message box buttons (int-cast)
-    /// VALUES: passed as (int) to showMsg(string,int)
+    /// <summary>
+    /// message box buttons, passed as (int) to clsCommonUtil.showMsg(string, int)
+    /// </summary>
     public enum emMessageChoice
     {
-        OK,
-        YES_NO,
+        OK = 0,
+        YES_NO = 3,
     }
 }

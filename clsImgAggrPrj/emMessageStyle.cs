@@ -1,18 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// message box style (int-cast)
-    /// VALUES: passed as (int) to showMsg(string,int); showMsg(msg, 0) = plain information
+    /// <summary>
+    /// message box style, passed as (int) to clsCommonUtil.showMsg(string, int)
+    /// </summary>
     public enum emMessageStyle
     {
-        Question,
-        Warning,
+        Warning = 1,
+        Question = 3,
     }
 }

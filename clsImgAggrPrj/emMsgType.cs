@@ -1,14 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// message kind (FL fmMain.6.cs spelling)
+    /// <summary>
+    /// message kind for clsCommonUtil.showMsg
+    /// </summary>
     public enum emMsgType
     {
         Information,

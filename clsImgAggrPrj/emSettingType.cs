@@ -1,24 +1,18 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// config groups restored from the previous setting
-    /// VALUES: FIRST..NINETH = config groups tested by clsConfigProcess.checkSettingType (bit or ordinal)
+    /// <summary>
+    /// Config groups kept from the previous setting; bit (1 &lt;&lt; value) of SYSTEM_INFO.PreviousSettingType
+    /// (255 = all). The third group has no name in the callers.
+    /// </summary>
     public enum emSettingType
     {
-        EIGHTTH,
-        FIRST,
-        FIVETH,
-        FOURTH,
-        NINETH,
-        SECOND,
-        SEVENTH,
-        SIXTH,
+        FIRST = 0,
+        SECOND = 1,
+        FOURTH = 3,
+        FIVETH = 4,
+        SIXTH = 5,
+        SEVENTH = 6,
+        EIGHTTH = 7,
+        NINETH = 8,
     }
 }

@@ -1,20 +1,24 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
+    /// <summary>
     /// one counter channel value
+    /// </summary>
     public struct stChCount
     {
-        public stChCount(string colName, double value) { } // channel value
-        public stChCount(string colName, double value, double valueSubDark) { } // channel value and dark-subtracted value
-        public double dCh; // counter value
-        public double dChSubDark; // counter value minus dark
-        public string sColName; // counter column name
+        public string sColName;     // counter column name
+        public double dCh;          // counter value
+        public double dChSubDark;   // counter value minus dark
+
+        /// <summary>a value with no dark to subtract (read from a .dat file)</summary>
+        public stChCount(string colName, double value) : this(colName, value, value)
+        {
+        }
+
+        public stChCount(string colName, double value, double valueSubDark)
+        {
+            sColName = colName;
+            dCh = value;
+            dChSubDark = valueSubDark;
+        }
     }
 }

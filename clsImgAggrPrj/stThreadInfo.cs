@@ -1,16 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// thread diagnostics
+    /// <summary>
+    /// thread diagnostics (clsThreadInfoUtil.GetThreadInfo)
+    /// </summary>
     public struct stThreadInfo
     {
-        public int ThreadId;
+        public int ThreadId;            // managed thread id
+        public string Name;             // thread name ("" if none)
+        public bool IsThreadPoolThread;
+        public bool IsBackground;
     }
 }

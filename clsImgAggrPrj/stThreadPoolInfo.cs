@@ -1,15 +1,15 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
-using System.Windows.Forms;
-
 namespace clsImgAggrPrj
 {
-    /// thread-pool diagnostics (no member used)
+    /// <summary>
+    /// thread pool snapshot (clsThreadInfoUtil.GetThreadPoolInfo)
+    /// </summary>
     public struct stThreadPoolInfo
     {
+        public int AvailableWorker;
+        public int AvailableIo;
+        public int MinWorker;
+        public int MinIo;
+        public int MaxWorker;
+        public int MaxIo;
     }
 }

@@ -87,26 +87,10 @@ namespace PointPickViewer
 
         ~clsPythonFunc()
         {
-
-            if (this._gilState.Equals(IntPtr.Zero))
-            {
-            }
-
-            if (this._threadState.Equals(IntPtr.Zero))
-            {
-                try
-                {
-                    PythonEngine.EndAllowThreads(this._threadState);
-                }
-                catch (Exception)
-                {
-
-                }
-            }
-
-            PythonEngine.Shutdown();
-
-
+            // Nothing is handed back to Python here: DoPrc_ShowPlot restores its own thread state,
+            // EndAllowThreads with no saved state is a fatal error once the engine runs, and
+            // PythonEngine.Shutdown() waits for pending finalizers, which never returns on the
+            // finalizer thread (Mono); the process exit ends Python.
         }
 
 
@@ -322,15 +306,13 @@ namespace PointPickViewer
 
 
             // The engine is initialized only once per process. Later plots reuse it.
+            // Initialize leaves the GIL with this thread: it is released at once, and each plot
+            // takes it through Py.GIL() below, so no thread ends holding it.
             if (!PythonEngine.IsInitialized)
             {
                 PythonEngine.Initialize();
+                this._threadState = PythonEngine.BeginAllowThreads();
             }
-            
-            
-            // Releases the GIL held by this thread; the using block below takes it back through
-            // Py.GIL(), and EndAllowThreads after the block restores this thread's state.
-            this._threadState = PythonEngine.BeginAllowThreads();
 
             // Adds the "py" folder under the startup path to sys.path, so the module named by
             // sImportPy can be imported from there.
@@ -395,9 +377,6 @@ namespace PointPickViewer
                 }
 
             }
-
-
-            PythonEngine.EndAllowThreads(this._threadState);
 
 
             // Clearing these four fields lets BeginPrc_ShowPlot start a new thread.

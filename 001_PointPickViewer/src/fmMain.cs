@@ -387,8 +387,10 @@ namespace PointPickViewer
 				// python39.dll is placed first in PYTHONNET_PYDLL, and any earlier value is kept
 				// after a ';' unless it is already exactly that name. For example, an existing
 				// "other.dll" becomes "python39.dll;other.dll". The earlier value is kept in
-				// _sBeforeEnvironmentalVariables.
-				string sDllPath = STR_PYTHON_DLL;
+				// _sBeforeEnvironmentalVariables. Under Mono (Unix) it is the full path of this
+				// machine's libpython3 (/usr/lib/<arch>/libpython3.x.so.1.0).
+				string sDllPath = Environment.OSVersion.Platform != PlatformID.Unix ? STR_PYTHON_DLL
+					: Directory.GetDirectories("/usr/lib").Append("/usr/lib").SelectMany(d => Directory.GetFiles(d, "libpython3*.so.1.0")).FirstOrDefault() ?? "";
 				_sBeforeEnvironmentalVariables = "";
 				if (sPythonnetPydll != null && sPythonnetPydll.ToString().Length > 0) {
 					_sBeforeEnvironmentalVariables = sPythonnetPydll.ToString();

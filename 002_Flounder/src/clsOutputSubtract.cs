@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using clsImgAggrPrj;
 
 namespace Flounder
 {
@@ -16,7 +17,7 @@ namespace Flounder
 		/// <summary>
 		/// This fixed class tag is written as-is in the header.
 		/// </summary>
-		private const string SUBTRACT_CLASS = "Subtact_1";
+		private const string SUBTRACT_CLASS = "Subtract_1";
 		public double ConversionFactor { get; set; }
 
 		#region Background

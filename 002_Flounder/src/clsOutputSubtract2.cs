@@ -15,7 +15,7 @@ namespace Flounder
         /// subtraction classes write to the same name for the same input.
         /// </summary>
         private const string FILE_EXTENSION = "_sub.dat";
-        private const string SUBTRACT_CLASS = "Subtact_2";
+        private const string SUBTRACT_CLASS = "Subtract_2";
 
         private string m_sBackgroundFile = "";
         /// <summary>

@@ -15,7 +15,7 @@ namespace Flounder
         /// one input.
         /// </summary>
         private const string FILE_EXTENSION = "_sub.dat";
-        private const string SUBTRACT_CLASS = "Subtact_3";
+        private const string SUBTRACT_CLASS = "Subtract_3";
 
         private string m_sCellFile = "";
         private double m_dCellMulti = 0.0f;

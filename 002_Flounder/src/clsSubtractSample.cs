@@ -1,17 +1,15 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// sample entry of subtraction 2/3
+    /// <summary>
+    /// Subtraction sample entry.
+    /// </summary>
     public class clsSubtractSample
     {
-        public double Conc;
-        public string File;
         public int Id;
-        public double Multi;
+        public string File;
         public string Output;
+        public double Conc;
+        public double Multi;
         public emProcessUnit Unit;
     }
 }

@@ -1,8 +1,10 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum eViewColum { CounterNo }
+    /// <summary>
+    /// Column numbers of the uclSub3 category grid.
+    /// </summary>
+    public enum eViewColum
+    {
+        CounterNo = 3,
+    }
 }

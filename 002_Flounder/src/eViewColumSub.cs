@@ -1,8 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum eViewColumSub { Multi, Conc }
+    /// <summary>
+    /// Column numbers of the uclSub3 file grids (Id, Unit, File, Conc, Multi).
+    /// </summary>
+    public enum eViewColumSub
+    {
+        Conc = 3,
+        Multi = 4,
+    }
 }

@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// analysis plot kind
+    /// <summary>
+    /// Analysis plot kind.
+    /// </summary>
     public enum emAnaPltMode
     {
-        Guinier,
-        Kratky,
         Log,
+        Kratky,
+        Guinier,
     }
 }

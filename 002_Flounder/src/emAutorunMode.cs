@@ -1,19 +1,16 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// auto-run mode (pick / no-pick x average / subtract1 / subtract3)
-    /// VALUES: persisted as int CONFIG_INFO.Autorun.Mode (FL:fmMain.8.cs:332)
+    /// <summary>
+    /// Autorun mode. Saved as int in CONFIG_INFO.Autorun.Mode.
+    /// </summary>
     public enum emAutorunMode
     {
-        None,
-        NoPickAverage,
-        NoPickSubtract1,
-        NoPickSubtract3,
-        PickAverage,
-        PickSubtract1,
-        PickSubtract3,
+        None = 0,
+        NoPickAverage = 1,
+        NoPickSubtract1 = 2,
+        NoPickSubtract3 = 3,
+        PickAverage = 4,
+        PickSubtract1 = 5,
+        PickSubtract3 = 6,
     }
 }

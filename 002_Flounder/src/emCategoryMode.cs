@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// category handling mode (average / subtraction 2 / 3)
+    /// <summary>
+    /// Category grid owner (Average tab, Subtraction 2 / 3).
+    /// </summary>
     public enum emCategoryMode
     {
-        Average,
         None,
+        Average,
         Subtract_2,
         Subtract_3,
     }

@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// detector-output image mode: average or sum
+    /// <summary>
+    /// Detector image output: average or sum of the images.
+    /// </summary>
     public enum emDetcOutputType
     {
-        Add,
-        Ave,
         None,
+        Ave,
+        Add,
     }
 }

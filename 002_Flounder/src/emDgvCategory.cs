@@ -1,8 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum emDgvCategory { FILE, MULTI }
+    /// <summary>
+    /// Column numbers of the uclSub2 file grids (Id, Unit, File, Conc, Multi).
+    /// </summary>
+    public enum emDgvCategory
+    {
+        FILE = 2,
+        MULTI = 4,
+    }
 }

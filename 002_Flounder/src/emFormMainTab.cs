@@ -1,8 +1,10 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum emFormMainTab { Trace = 6 /* value unknown; compared with fmMain.SelectTabIndex, uclSub3Control.4.cs:506 */ }
+    /// <summary>
+    /// fmMain のタブ番号 (SelectTabIndex と比べる).
+    /// </summary>
+    public enum emFormMainTab
+    {
+        Trace = 6,          //Subtraction_3 (uclSub3 自身のタブ)
+    }
 }

@@ -1,16 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// kind of information/warning item collected during processing
+    /// <summary>
+    /// Information panel message kind.
+    /// </summary>
     public enum emInformationMode
     {
+        None,
         CounterFile,
         DenominatorNegative,
-        None,
-        Other,
         Subtraction,
+        Other,
     }
 }

@@ -1,8 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum emLinkageStatus { None, CheckDirectory }
+    /// <summary>
+    /// Linkage start state (fmMain_Shown, linkage timers).
+    /// </summary>
+    public enum emLinkageStatus
+    {
+        None,
+        CheckDirectory,
+    }
 }

@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// quantity for analysis range max/min
+    /// <summary>
+    /// Value whose max/min is taken over an analysis range.
+    /// </summary>
     public enum emMaxMinType
     {
+        None,
         I,
         IQ2,
-        None,
     }
 }

@@ -1,10 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// folder-monitor filter mode
+    /// <summary>
+    /// Autorun folder monitor filter.
+    /// </summary>
     public enum emMonitorRefine
     {
         None,

@@ -1,8 +1,10 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum emNeedConfig { None }
+    /// <summary>
+    /// Config state at start.
+    /// </summary>
+    public enum emNeedConfig
+    {
+        None,
+    }
 }

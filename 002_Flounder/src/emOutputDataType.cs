@@ -1,15 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// kind of output file written by the app output classes
+    /// <summary>
+    /// Output data type. The name is written as "# Type: " (same values as emPlotType).
+    /// </summary>
     public enum emOutputDataType
     {
-        DatAverage,
-        ImgAverage,
-        None,
-        Subtract,
+        None = 0,
+        ImgAverage = 1,
+        DatAverage = 2,
+        Subtract = 3,
     }
 }

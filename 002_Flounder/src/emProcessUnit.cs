@@ -1,15 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// averaging unit: individual file vs all-average
-    /// VALUES: names of values 0..2 are written to / parsed from ".dat" "# Unit:" lines (FL:clsDatUtil.cs:204,912, FL:clsDatFile.cs:189): AllAverage and Individual must be among values 0..2
+    /// <summary>
+    /// 処理単位. The name is written as "# Unit: " and read back over the values 0..2.
+    /// </summary>
     public enum emProcessUnit
     {
-        AllAverage,
-        Individual,
-        None,
+        None = 0,
+        Individual = 1,     //個別
+        AllAverage = 2,     //全平均
     }
 }

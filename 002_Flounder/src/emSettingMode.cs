@@ -1,8 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum emSettingMode { Range, OutData, OutResult, Capture, Scale }
+    /// <summary>
+    /// fmAnaPlt settings page.
+    /// </summary>
+    public enum emSettingMode
+    {
+        Range,
+        OutData,
+        OutResult,
+        Capture,
+        Scale,
+    }
 }

@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// standardisation state for analysis output
+    /// <summary>
+    /// Analysis standardisation state.
+    /// </summary>
     public enum emStdState
     {
+        Scale,
         CNorm,
         Factor,
-        Scale,
     }
 }

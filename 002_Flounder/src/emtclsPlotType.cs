@@ -1,8 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public enum emtclsPlotType { Plot, Excerpt }
+    /// <summary>
+    /// uclPlot tabPlot page number.
+    /// </summary>
+    public enum emtclsPlotType
+    {
+        Plot = 0,
+        Excerpt = 1,
+    }
 }

@@ -780,8 +780,21 @@ namespace Flounder
         }
 
 
-        // PLACEHOLDER (issue: RemoteTrance): the handler that fmMain.15.cs wires
-        private void clsFileInfo_OnTrance(RemoteTranceObject.clsFileInfo.clsFileInfoEventArg e) { }
+        /// <summary>
+        /// Traceイベント受信 (AzimuthalIntensityHistogram など、別プロセスから)
+        /// </summary>
+        /// <param name="e"></param>
+        private void clsFileInfo_OnTrance(RemoteTranceObject.clsFileInfo.clsFileInfoEventArg e)
+        {
+            string sLog = "OnTrace --> ";
+            sLog += "Cmd=" + GetCommandString(e.Command) + ", ";
+            sLog += "Pt=" + e.Point.ToString() + ", ";
+            sLog += "File=" + e.FileList.Length.ToString();
+            CLS_LOG.HandleMessage(sLog, false, true, m_bDebug);
+
+            // The form is touched only in ReceiveData, which invokes onto the UI thread itself.
+            ReceiveCommand(e.Command, e.Point, e.FileList);
+        }
 
         /// <summary>
         /// Remote data can arrive off the UI thread. Each control update is marshalled separately,

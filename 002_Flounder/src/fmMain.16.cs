@@ -975,8 +975,6 @@ namespace Flounder
             string sDispDir = "";
             string sFile = "";
 
-            // Note this call passes sFile before sDispDir, while btnCounterBrowse_Click passes
-            // them in the other order; each then writes sFile into the box.
             if (clsGuiUtil.selectFileOne(sFilter, sInitDir, ref sFile, ref sDispDir))
             {
                 txt.Text = sFile;
@@ -1040,7 +1038,7 @@ namespace Flounder
             string sDispDir = "";
             string sFile = "";
 
-            if (clsGuiUtil.selectFileOne(sFilter, sInitDir, ref sDispDir, ref sFile))
+            if (clsGuiUtil.selectFileOne(sFilter, sInitDir, ref sFile, ref sDispDir))
             {
                 txt.Text = sFile;
                 txt.Focus();

@@ -959,7 +959,7 @@ namespace Flounder
             SendCategoryDataToOtherControl(null, emTabMainIndex.Averaging);
         }
 
-        private void lbl_SetTextDouble(Label lbl, double dValue, string sFormat, bool bDef)
+        internal void lbl_SetTextDouble(Label lbl, double dValue, string sFormat, bool bDef)
         {
             string sText = DEF_STR;
 

@@ -140,6 +140,19 @@ namespace Flounder
         }
 
         /// <summary>
+        /// Sub_1 タブ (uclSub1Control) の減算: 渡された条件で prcAutoSubtract1 を実行し、
+        /// データ数違いで減算しなかった試料を retErrFile に返す。
+        /// </summary>
+        internal bool prcSubtract1(clsSubtractCondition1Info cCond, List<string> retErrFile)
+        {
+            m_cAutoSubtract1Cond = cCond;
+            bool fc = prcAutoSubtract1();
+            retErrFile.Clear();
+            retErrFile.AddRange(m_arrAutoSubSampleErr);
+            return fc;
+        }
+
+        /// <summary>
         /// 減算処理を実行する。
         /// </summary>
         /// <returns>処理結果</returns>

@@ -776,7 +776,7 @@ namespace Flounder
 					else
 					{
 						if (!CLS_SETUP.CLS_CONF_PRC.getFacilityInfo(cmbFacility.SelectedItem.ToString()
-									, FacilitySearch.ID, ref stFacility))
+									, FacilitySearch.Name, ref stFacility))
 						{
 							retErr += "- Failed to get the configuration file. [Facility].\r\n";
 							bRet = false;

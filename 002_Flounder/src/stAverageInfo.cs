@@ -1,20 +1,18 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// counter-average options of subtraction 2
+    /// <summary>
+    /// Subtraction 2 averaging settings (facility, counter columns, average).
+    /// </summary>
     public struct stAverageInfo
     {
-        public string[] arrCounterFile;
         public double dAverage;
-        public int iCol0Index;
-        public int iCol1Index;
+        public string[] arrCounterFile;
+        public string sFacilityId;
         public string sCol0Id;
         public string sCol0Name;
         public string sCol1Id;
         public string sCol1Name;
-        public string sFacilityId;
+        public int iCol0Index;
+        public int iCol1Index;
     }
 }

@@ -1,18 +1,18 @@
-using System;
-using System.Collections.Generic;
 using System.Drawing;
 
 namespace Flounder
 {
-    /// geometry shown in the plot header
+    /// <summary>
+    /// Calibration summary shown on the plot.
+    /// </summary>
     public struct stAverageParametor
     {
+        public string sDetectorName;
+        public string sDetectorModel;
+        public PointF pfCenter;
+        public double dWavelength;
         public double dDistance;
         public double dHorizontal;
         public double dVertical;
-        public double dWavelength;
-        public PointF pfCenter;
-        public string sDetectorModel;
-        public string sDetectorName;
     }
 }

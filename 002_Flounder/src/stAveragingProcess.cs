@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// one averaging job (output name, files, unit)
+    /// <summary>
+    /// One averaging job: output name, files and unit.
+    /// </summary>
     public struct stAveragingProcess
     {
+        public string sProcessName;
         public string[] arrFile;
         public emProcessUnit emUnit;
-        public string sProcessName;
     }
 }

@@ -1,8 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public struct stBeforeCmbValue { public int iName, iModel, iFileType; }
+    /// <summary>
+    /// Detector combo box indexes before the change.
+    /// </summary>
+    public struct stBeforeCmbValue
+    {
+        public int iName;
+        public int iModel;
+        public int iFileType;
+    }
 }

@@ -1,18 +1,27 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
+using clsImgAggrPrj;
 
 namespace Flounder
 {
-    /// per-category summary (average of counter ratios, files)
+    /// <summary>
+    /// Category result for the output file (counter file, files, counter averages).
+    /// </summary>
     public struct stCategoryOutputResult
     {
-        public stCategoryOutputResult(emFileCategory category, string counterFile, string[] files, double average, double i0Average, double i1Average) { } // per-category summary row for category output files
+        public emFileCategory emCat;
+        public string sCounterFile;
         public string[] arrFiles;
         public double dAverage;
         public double dI0Average;
         public double dI1Average;
-        public emFileCategory emCat;
-        public string sCounterFile;
+
+        public stCategoryOutputResult(emFileCategory emCategory, string sCounter, string[] arrFile, double dAve, double dI0Ave, double dI1Ave)
+        {
+            emCat = emCategory;
+            sCounterFile = sCounter;
+            arrFiles = arrFile;
+            dAverage = dAve;
+            dI0Average = dI0Ave;
+            dI1Average = dI1Ave;
+        }
     }
 }

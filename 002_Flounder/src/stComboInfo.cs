@@ -1,8 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public struct stComboInfo { public string sName; public double dValue; }
+    /// <summary>
+    /// Combo box item: text and value (pixel pitch "1 / n").
+    /// </summary>
+    public struct stComboInfo
+    {
+        public string sName;
+        public double dValue;
+    }
 }

@@ -1,10 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// existence only (List<stFacilityInfo> field in fmMain.2.cs; no member used; owner uncertain)
+    /// <summary>
+    /// Facility entry of fmMain.ARR_FACILITY.
+    /// </summary>
     public struct stFacilityInfo
     {
     }

@@ -1,8 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public struct stFileListInfo { public int Id; public string File; }
+    /// <summary>
+    /// File list entry (number and path).
+    /// </summary>
+    public struct stFileListInfo
+    {
+        public int Id;
+        public string File;
+    }
 }

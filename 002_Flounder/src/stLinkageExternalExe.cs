@@ -1,8 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public struct stLinkageExternalExe { public bool bLinkageAtsas, bLinkageGnuplot, bLinkageAutorgKek; }
+    /// <summary>
+    /// External program linkage switches.
+    /// </summary>
+    public struct stLinkageExternalExe
+    {
+        public bool bLinkageAtsas;
+        public bool bLinkageGnuplot;
+        public bool bLinkageAutorgKek;
+    }
 }

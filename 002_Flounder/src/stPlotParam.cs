@@ -1,8 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public struct stPlotParam { public double dX, dXsq, dY, dYlog, dSigmaY; }
+    /// <summary>
+    /// One point of a plot: x, x^2, y, log y and the error of y.
+    /// </summary>
+    public struct stPlotParam
+    {
+        public double dX;
+        public double dXsq;
+        public double dY;
+        public double dYlog;
+        public double dSigmaY;
+    }
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections.Generic;
 using System.Drawing;
 
 namespace Flounder
 {
-    /// drag rectangle start/end (mask editing)
+    /// <summary>
+    /// Mask range: start and end point.
+    /// </summary>
     public struct stRangePoint
     {
-        public Point pLast;
         public Point pStart;
+        public Point pLast;
     }
 }

@@ -1,17 +1,23 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// one calibrant ring choice for refinement
+    /// <summary>
+    /// Calibrant ring used in the refinement: number, d, width and weight.
+    /// </summary>
     public struct stRefineCalibrantInfo
     {
-        public stRefineCalibrantInfo(bool enable, int n, double d, int width, double rate) { } // one calibrant ring used in refinement
         public bool bEnable;
-        public double d;
-        public double dRate;
-        public int iWidth;
         public int n;
+        public double d;
+        public int iWidth;
+        public double dRate;
+
+        public stRefineCalibrantInfo(bool bEnt, int iN, double dD, int iWid, double dRt)
+        {
+            bEnable = bEnt;
+            n = iN;
+            d = dD;
+            iWidth = iWid;
+            dRate = dRt;
+        }
     }
 }

@@ -1,18 +1,16 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    /// selected detector (file type id, model, size, pixel size, extension)
+    /// <summary>
+    /// Selected detector: file type id, model, size, pixel size and image extension.
+    /// </summary>
     public struct stSetDetector
     {
-        public double dPxHeight;
-        public double dPxWidth;
-        public long lHeight;
-        public long lWidth;
         public string sId;
-        public string sImgExtension;
         public string sModel;
+        public long lWidth;
+        public long lHeight;
+        public double dPxWidth;
+        public double dPxHeight;
+        public string sImgExtension;
     }
 }

@@ -1,8 +1,17 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-
 namespace Flounder
 {
-    public struct stTabPageItem { public stTabPageItem(string sName, string sDisplay) { this.sName = sName; this.sDisplay = sDisplay; } public string sName; public string sDisplay; }
+    /// <summary>
+    /// Tab page name and its caption.
+    /// </summary>
+    public struct stTabPageItem
+    {
+        public string sName;
+        public string sDisplay;
+
+        public stTabPageItem(string sTabName, string sTabDisplay)
+        {
+            sName = sTabName;
+            sDisplay = sTabDisplay;
+        }
+    }
 }
