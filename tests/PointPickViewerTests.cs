@@ -126,145 +126,153 @@ namespace Tests
         [Fact]
         public void Set_PicksNearestCol1_AllAndRange()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2), WriteDat("c.dat", 3));
-            SetPoint(fm, 0.305m);
-            var pd = (clsPlotPointData)Get(fm, "m_cPointData");
-            Assert.Equal(new[] { 0.30, 0.30, 0.30 }, pd.arrData.Select(p => Math.Round(p.Data.Col1, 6)));
-            Assert.Equal(new[] { 4.0, 5.0, 6.0 }, pd.arrData.Select(p => Math.Round(p.Data.Col2, 6)));
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2), WriteDat("c.dat", 3)))
+            {
+                SetPoint(fm, 0.305m);
+                var pd = (clsPlotPointData)Get(fm, "m_cPointData");
+                Assert.Equal(new[] { 0.30, 0.30, 0.30 }, pd.arrData.Select(p => Math.Round(p.Data.Col1, 6)));
+                Assert.Equal(new[] { 4.0, 5.0, 6.0 }, pd.arrData.Select(p => Math.Round(p.Data.Col2, 6)));
 
-            ((RadioButton)Get(fm, "rdbDisplayRange")).Checked = true;
-            ((NumericUpDown)Get(fm, "nudDisplayStart")).Value = 2;
-            ((NumericUpDown)Get(fm, "nudDisplayLast")).Value = 3;
-            SetPoint(fm, 0.1m);
-            var range = (stIntRange)Get(fm, "m_stMainLimitRangeIndex");
-            Assert.Equal(1, range.Min);
-            Assert.Equal(2, range.Max);
-            Assert.Equal(2.0, Math.Round(((clsPlotPointData)Get(fm, "m_cPointData")).arrData[0].Data.Col2, 6));
-            fm.Dispose();
+                ((RadioButton)Get(fm, "rdbDisplayRange")).Checked = true;
+                ((NumericUpDown)Get(fm, "nudDisplayStart")).Value = 2;
+                ((NumericUpDown)Get(fm, "nudDisplayLast")).Value = 3;
+                SetPoint(fm, 0.1m);
+                var range = (stIntRange)Get(fm, "m_stMainLimitRangeIndex");
+                Assert.Equal(1, range.Min);
+                Assert.Equal(2, range.Max);
+                Assert.Equal(2.0, Math.Round(((clsPlotPointData)Get(fm, "m_cPointData")).arrData[0].Data.Col2, 6));
+            }
         }
 
         [Fact]
         public void Set_ZeroPoint_IsRefused()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1));
-            Assert.Equal(1, Dismissing(() => SetPoint(fm, 0m)));
-            Assert.Equal(0.0, (double)Get(fm, "m_dPoint"));
-            Assert.Empty(((clsPlotPointData)Get(fm, "m_cPointData")).arrData);
-            fm.Dispose();
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1)))
+            {
+                Assert.Equal(1, Dismissing(() => SetPoint(fm, 0m)));
+                Assert.Equal(0.0, (double)Get(fm, "m_dPoint"));
+                Assert.Empty(((clsPlotPointData)Get(fm, "m_cPointData")).arrData);
+            }
         }
 
         [Fact]
         public void Output_PointDataAndAllData_FileFormats()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2));
-            SetPoint(fm, 0.2m);
-            var pd = (clsPlotPointData)Get(fm, "m_cPointData");
-            string sErr = "";
-            string sPoint = Path.Combine(m_sDir, "point.out");
-            var args = new object[] { sPoint, Call(fm, "GetOutputHeaderLine", pd, "2024/01/01 00:00:00"), pd, sErr };
-            Assert.True((bool)Call(fm, "SaveOutputData", args));
-            string[] arrPoint = File.ReadAllLines(sPoint, Encoding.GetEncoding("shift_jis"));
-            Assert.Contains("# Type: Point pick DATA", arrPoint);
-            Assert.Contains("# File: [0002] " + Path.Combine(m_sDir, "b.dat"), arrPoint);
-            Assert.Equal(new[] { "# Number of DATA: 2", "# FileID\tI\tTransmittance", "0001\t3\t0.60000", "0002\t4\t0.70000" }, arrPoint.Skip(arrPoint.Length - 4));
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2)))
+            {
+                SetPoint(fm, 0.2m);
+                var pd = (clsPlotPointData)Get(fm, "m_cPointData");
+                string sErr = "";
+                string sPoint = Path.Combine(m_sDir, "point.out");
+                var args = new object[] { sPoint, Call(fm, "GetOutputHeaderLine", pd, "2024/01/01 00:00:00"), pd, sErr };
+                Assert.True((bool)Call(fm, "SaveOutputData", args));
+                string[] arrPoint = File.ReadAllLines(sPoint, Encoding.GetEncoding("shift_jis"));
+                Assert.Contains("# Type: Point pick DATA", arrPoint);
+                Assert.Contains("# File: [0002] " + Path.Combine(m_sDir, "b.dat"), arrPoint);
+                Assert.Equal(new[] { "# Number of DATA: 2", "# FileID\tI\tTransmittance", "0001\t3\t0.60000", "0002\t4\t0.70000" }, arrPoint.Skip(arrPoint.Length - 4));
 
-            string sAll = Path.Combine(m_sDir, "all.out");
-            args = new object[] { sAll, Call(fm, "GetOutput3dHeaderLine", pd, "2024/01/01 00:00:00"), ((clsThreadFunc)Get(fm, "_cThread")).PlotDatas, sErr };
-            Assert.True((bool)Call(fm, "SaveOutput3dData", args));
-            string[] arrAll = File.ReadAllLines(sAll, Encoding.GetEncoding("shift_jis"));
-            Assert.Contains("# Type: Point pick 3D data", arrAll);
-            int iHead = Array.IndexOf(arrAll, "# Q [nm-1]\t0001\t0002");
-            Assert.Equal("# Number of DATA: 20", arrAll[iHead - 1]);
-            Assert.Equal("0.1\t2\t3", arrAll[iHead + 1]);
-            Assert.Equal(20, arrAll.Length - iHead - 1);
-            fm.Dispose();
+                string sAll = Path.Combine(m_sDir, "all.out");
+                args = new object[] { sAll, Call(fm, "GetOutput3dHeaderLine", pd, "2024/01/01 00:00:00"), ((clsThreadFunc)Get(fm, "_cThread")).PlotDatas, sErr };
+                Assert.True((bool)Call(fm, "SaveOutput3dData", args));
+                string[] arrAll = File.ReadAllLines(sAll, Encoding.GetEncoding("shift_jis"));
+                Assert.Contains("# Type: Point pick 3D data", arrAll);
+                int iHead = Array.IndexOf(arrAll, "# Q [nm-1]\t0001\t0002");
+                Assert.Equal("# Number of DATA: 20", arrAll[iHead - 1]);
+                Assert.Equal("0.1\t2\t3", arrAll[iHead + 1]);
+                Assert.Equal(20, arrAll.Length - iHead - 1);
+            }
         }
 
         [Fact]
         public void RowSelectAndChartClick_SelectTheFile()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2), WriteDat("c.dat", 3));
-            SetPoint(fm, 0.2m);
-            Call(fm, "dgvFileList_RowEnter", null, new DataGridViewCellEventArgs(0, 1));
-            Assert.Equal(1, (int)Get(fm, "m_iSelectIndex"));
-            Assert.Contains("b.dat", ((Label)Get(fm, "lblFile")).Text);
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2), WriteDat("c.dat", 3)))
+            {
+                SetPoint(fm, 0.2m);
+                Call(fm, "dgvFileList_RowEnter", null, new DataGridViewCellEventArgs(0, 2));
+                Assert.Equal(2, (int)Get(fm, "m_iSelectIndex"));
+                Assert.Contains("c.dat", ((Label)Get(fm, "lblFile")).Text);
 
-            dynamic cht = Get(fm, "chtPointPick");
-            dynamic area = cht.ChartAreas[0];
-            int x = (int)area.AxisX.ValueToPixelPosition(3);
-            int y = (int)area.AxisY.ValueToPixelPosition(5);
-            Console.WriteLine("DBG " + x + "," + y + " " + cht.HitTest(x, y).ChartElementType + " " + cht.HitTest(x, y).PointIndex + " " + cht.Series.Count);
-            foreach (dynamic se in cht.Series) Console.WriteLine("DBG s " + se.Name + " " + se.Points.Count);
-            Call(fm, "chtPointPick_MouseClick", (object)cht, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Assert.Equal(2, (int)Get(fm, "m_iSelectIndex"));
-            Assert.Contains("c.dat", ((Label)Get(fm, "lblFile")).Text);
-            fm.Dispose();
+                // the point of b.dat: X = its Id 2, Y = its I at the picking point, 10 * 0.2 + 2
+                dynamic cht = Get(fm, "chtPointPick");
+                int x = (int)cht.ChartAreas[0].AxisX.ValueToPixelPosition(2);
+                int y = (int)cht.ChartAreas[0].AxisY.ValueToPixelPosition(4);
+                Call(fm, "chtPointPick_MouseClick", (object)cht, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                Assert.Equal(1, (int)Get(fm, "m_iSelectIndex"));
+                Assert.Contains("b.dat", ((Label)Get(fm, "lblFile")).Text);
+            }
         }
 
         [Fact]
         public void Plot3d_SavesSurfaceImage()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2), WriteDat("c.dat", 3));
-            SetPoint(fm, 0.2m);
-            Call(fm, "Set3dData");
-            // the module is in <test output>/py; the program adds <exe folder>/py (the runner's)
-            Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(Path.GetDirectoryName(typeof(fmMain).Assembly.Location), "py"));
-            var py = (clsPythonFunc)Get(fm, "_cPython");
-            string sImage = Path.Combine(m_sDir, "plot.png");
-            py.BeginPrc_ShowPlot("Q [nm-1]", "Data range", "I", false, 1, sImage);
-            var thPlot = (System.Threading.Thread)Get(py, "ShowPlotThread");
-            WaitFor(() => !thPlot.IsAlive);
-            Assert.True(new FileInfo(sImage).Length > 1000);
-            fm.Dispose();
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1), WriteDat("b.dat", 2), WriteDat("c.dat", 3)))
+            {
+                SetPoint(fm, 0.2m);
+                Call(fm, "Set3dData");
+                // the module is in <test output>/py; the program adds <exe folder>/py (the runner's)
+                Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(Path.GetDirectoryName(typeof(fmMain).Assembly.Location), "py"));
+                var py = (clsPythonFunc)Get(fm, "_cPython");
+                string sImage = Path.Combine(m_sDir, "plot.png");
+                py.BeginPrc_ShowPlot("Q [nm-1]", "Data range", "I", false, 1, sImage);
+                var thPlot = (System.Threading.Thread)Get(py, "ShowPlotThread");
+                WaitFor(() => !thPlot.IsAlive);
+                Assert.True(new FileInfo(sImage).Length > 1000);
+            }
         }
 
         [Fact]
         public void About_ShowsBlankArtFromResources()
         {
-            var fm = new PPV::PointPickViewer.fmAbout(System.Drawing.Color.MediumBlue, "PointPickViewer", "1.1.2", new[] { "memo" });
-            Assert.Equal(new System.Drawing.Size(64, 64), ((PictureBox)Get(fm, "pbxIcon")).Image.Size);
-            Assert.NotNull(fm.Icon);
-            fm.Dispose();
+            using (var fm = new fmAbout(System.Drawing.Color.MediumBlue, "PointPickViewer", "1.1.2", new[] { "memo" }))
+            {
+                Assert.Equal(new System.Drawing.Size(64, 64), ((PictureBox)Get(fm, "pbxIcon")).Image.Size);
+                Assert.NotNull(fm.Icon);
+            }
         }
 
         [Fact]
         public void LogAndClear_ToggleThePaneAndEmptyIt()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1));
-            int iWidth = fm.Width;
-            Call(fm, "btnLog_Click", null, EventArgs.Empty);
-            Assert.True(fm.Width < iWidth);
-            Call(fm, "btnLog_Click", null, EventArgs.Empty);
-            Assert.Equal(iWidth, fm.Width);
-            Assert.NotEmpty(((TextBox)Get(fm, "txtLog")).Text);
-            Call(fm, "btnLogClear_Click", null, EventArgs.Empty);
-            Assert.Empty(((TextBox)Get(fm, "txtLog")).Text);
-            fm.Dispose();
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1)))
+            {
+                int iWidth = fm.Width;
+                Call(fm, "btnLog_Click", null, EventArgs.Empty);
+                Assert.True(fm.Width < iWidth);
+                Call(fm, "btnLog_Click", null, EventArgs.Empty);
+                Assert.Equal(iWidth, fm.Width);
+                Assert.NotEmpty(((TextBox)Get(fm, "txtLog")).Text);
+                Call(fm, "btnLogClear_Click", null, EventArgs.Empty);
+                Assert.Empty(((TextBox)Get(fm, "txtLog")).Text);
+            }
         }
 
         [Fact]
         public void ConfigMenuEntry_StartsItsProgram()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1));
-            File.WriteAllText(Path.Combine(m_sDir, "System.xml"), "<System><PointPickViewerMenu><MenuName>Tools</MenuName><CustomFunc><Menu>Echo</Menu><Exe>/bin/echo</Exe><Args>x</Args></CustomFunc></PointPickViewerMenu></System>");
-            var conf = new clsImgAggrPrj.clsConfigProcess();
-            Assert.True(conf.loadSystem(m_sDir + Path.DirectorySeparatorChar));
-            fm.GetType().GetField("CLS_CONFPRC", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fm, conf);
-            Call(fm, "InitControlMenu");
-            ToolStripMenuItem item = ((ToolStripMenuItem[])Get(fm, "MenuItem"))[0];
-            Assert.Equal("Echo", item.Text);
-            Call(fm, "MenuItem_Click", item, EventArgs.Empty);
-            Assert.True(((clsProcessStartInfo[])Get(fm, "m_arrMenuItem"))[0].Pid > 0);
-            fm.Dispose();
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1)))
+            {
+                File.WriteAllText(Path.Combine(m_sDir, "System.xml"), "<System><PointPickViewerMenu><MenuName>Tools</MenuName><CustomFunc><Menu>Echo</Menu><Exe>/bin/echo</Exe><Args>x</Args></CustomFunc></PointPickViewerMenu></System>");
+                var conf = new clsImgAggrPrj.clsConfigProcess();
+                Assert.True(conf.loadSystem(m_sDir + Path.DirectorySeparatorChar));
+                fm.GetType().GetField("CLS_CONFPRC", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fm, conf);
+                Call(fm, "InitControlMenu");
+                ToolStripMenuItem item = ((ToolStripMenuItem[])Get(fm, "MenuItem"))[0];
+                Assert.Equal("Echo", item.Text);
+                Call(fm, "MenuItem_Click", item, EventArgs.Empty);
+                Assert.True(((clsProcessStartInfo[])Get(fm, "m_arrMenuItem"))[0].Pid > 0);
+            }
         }
 
         [Fact]
         public void Close_WithPickedData_AsksToSave()
         {
-            fmMain fm = OpenWithFiles(WriteDat("a.dat", 1));
-            SetPoint(fm, 0.2m);
-            Assert.Equal(1, Dismissing(fm.Close));
-            Assert.True(fm.IsDisposed);
+            using (fmMain fm = OpenWithFiles(WriteDat("a.dat", 1)))
+            {
+                SetPoint(fm, 0.2m);
+                Assert.Equal(1, Dismissing(fm.Close));
+                Assert.True(fm.IsDisposed);
+            }
         }
     }
 }

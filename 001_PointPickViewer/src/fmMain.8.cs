@@ -648,10 +648,10 @@ namespace PointPickViewer
             clsGuiUtil.BeginUpdate(this);
 
 
-            // The base width is 1000 (scaled like the controls by the font, e.g. under Mono).
-            // Showing the log adds its width plus a 15-pixel gap, and the action and attention
-            // panels are then re-placed against the new size.
-            int iWidth = (int)(1000 * CurrentAutoScaleDimensions.Width / AutoScaleDimensions.Width);
+            // The base width is 1000, scaled like the controls by the font (the designer's 6x12;
+            // other fonts, e.g. under Mono, scale the form). Showing the log adds its width plus a
+            // 15-pixel gap, and the action and attention panels are then re-placed.
+            int iWidth = (int)(1000 * CurrentAutoScaleDimensions.Width / 6F);
             if (m_bLogShow)
             {
                 iWidth += txtLog.Width + 15;

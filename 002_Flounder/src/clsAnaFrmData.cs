@@ -1,12 +1,13 @@
-// PLACEHOLDER (to be written for real by its issue): declarations only
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 
 namespace Flounder
 {
-    public class clsAnaFrmData { public emAnaPltMode emClass; public List<string> arrFile = new List<string>(); }
+    /// <summary>
+    /// One analysis plot window: its plot kind and the files it shows.
+    /// </summary>
+    public class clsAnaFrmData
+    {
+        public emAnaPltMode emClass;
+        public List<string> arrFile = new List<string>();
+    }
 }

@@ -1,12 +1,34 @@
-// PLACEHOLDER (to be written for real by its issue): declarations only
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 
 namespace Flounder
 {
-    public class clsAnaPlt { public void AddFileToFrmInfo(string sFile, ref clsAnaFrmData data) { } public void UpdateArrAnaListInfo(clsAnaFrmData data) { } }
+    /// <summary>
+    /// The open analysis plot windows (fmAnaPlt) and their files, for fmMain's list.
+    /// </summary>
+    public class clsAnaPlt
+    {
+        public List<clsAnaFrmData> ARR_ANA_LIST = new List<clsAnaFrmData>();
+
+        /// <summary>
+        /// Adds the file to the window's files once.
+        /// </summary>
+        public void AddFileToFrmInfo(string sFile, ref clsAnaFrmData retData)
+        {
+            if (!retData.arrFile.Contains(sFile))
+            {
+                retData.arrFile.Add(sFile);
+            }
+        }
+
+        /// <summary>
+        /// Enters the window in the list (once).
+        /// </summary>
+        public void UpdateArrAnaListInfo(clsAnaFrmData cData)
+        {
+            if (!ARR_ANA_LIST.Contains(cData))
+            {
+                ARR_ANA_LIST.Add(cData);
+            }
+        }
+    }
 }

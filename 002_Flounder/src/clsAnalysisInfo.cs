@@ -1,16 +1,19 @@
-// PLACEHOLDER (to be written for real by its issue): declarations only
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
-
 namespace Flounder
 {
+    /// <summary>
+    /// One file of the analysis plot: the curve as read (cOrgData) and as shown (cShowData, times
+    /// its factor).
+    /// </summary>
     public class clsAnalysisInfo
     {
-        public bool bEnable, bStd; public emAnaPltMode emClass; public int iColor;
-        public string sFileName, sId, sOutputType; public clsAnalysisData cOrgData, cShowData;
+        public bool bEnable;
+        public bool bStd;
+        public emAnaPltMode emClass;
+        public int iColor;
+        public string sFileName = "";
+        public string sId = "";
+        public string sOutputType = "";
+        public clsAnalysisData cOrgData = new clsAnalysisData();
+        public clsAnalysisData cShowData = new clsAnalysisData();
     }
 }

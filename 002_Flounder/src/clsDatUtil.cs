@@ -8,7 +8,7 @@ namespace Flounder
     /// <summary>
     /// Average datファイルのロード.
     /// </summary>
-    public static class clsDatUtil
+    public static partial class clsDatUtil
     {
 		/// <summary>
 		/// SAnglerにプロット.

@@ -410,6 +410,7 @@ namespace Flounder
                 // factor.
                 dgPltFileList[5,i].Value = dValue.ToString(clsCommonUtil.getFormatToString(CLS_OUTPUT.DigitConcFactor));
             }
+            m_emStdState = emStdState.CNorm;
             UpdateFactor();
         }
     
@@ -454,6 +455,7 @@ namespace Flounder
                 }
                 if (bReturn)
                 {
+                    m_emStdState = emStdState.Scale;
                     UpdateFactor();
                 }
 

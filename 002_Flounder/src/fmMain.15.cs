@@ -481,7 +481,7 @@ namespace Flounder
             string strMsg = "";
             string strErrMsg = "";
 
-            if (!clsCommonUtil.startProcess(APP_AIH, strArg, false, ref iChildPid, ref strErrMsg, ref strMsg))
+            if (!clsCommonUtil.startProcess(clsCommonUtil.chkPathEnd(Application.StartupPath) + APP_AIH, strArg, false, ref iChildPid, ref strErrMsg, ref strMsg))
             {
                 clsCommonUtil.showMsg(strMsg, 0);
             }

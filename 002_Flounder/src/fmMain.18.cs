@@ -372,7 +372,7 @@ namespace Flounder
             this.tsProgress.Maximum = iMax;
         }
 
-        private void tsProgress_Visible(bool bVisible)
+        internal void tsProgress_Visible(bool bVisible)
         {
             this.tsProgress.Visible = bVisible;
         }
@@ -381,7 +381,7 @@ namespace Flounder
         /// Repaints and then sleeps 200 ms on the calling thread for every update, so N updates add
         /// at least N × 0.2 s.
         /// </summary>
-        private void tsProgress_Update(int iValue)
+        internal void tsProgress_Update(int iValue)
         {
             this.tsProgress.Value = iValue;
             this.Refresh();

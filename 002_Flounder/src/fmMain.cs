@@ -136,7 +136,7 @@ namespace Flounder {
         private System.Windows.Forms.StatusStrip sttStatus;
         private System.Windows.Forms.ToolStripStatusLabel tsStatus;
         private System.Windows.Forms.ToolStripStatusLabel tsMem;
-        private System.Windows.Forms.ToolStripProgressBar tsProgress;
+        internal System.Windows.Forms.ToolStripProgressBar tsProgress;
         private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
         private System.Windows.Forms.Timer tmLinkageInterval;
         private System.Windows.Forms.Timer tmLinkageTimeout;

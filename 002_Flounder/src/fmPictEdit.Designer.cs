@@ -65,17 +65,17 @@ namespace Flounder
             // 
             // rdbPen
             // 
-            this.rdbPen.AutoSize = true;
-            this.rdbPen.Location = new System.Drawing.Point(10, 9);
+            this.rdbPen.Location = new System.Drawing.Point(10, 6);
+            this.rdbPen.Size = new System.Drawing.Size(55, 24);
             this.rdbPen.Name = "rdbPen";
             this.rdbPen.TabIndex = 0;
             this.rdbPen.Text = "Pen";
             // 
             // rdbArea
             // 
-            this.rdbArea.AutoSize = true;
             this.rdbArea.Checked = true;
-            this.rdbArea.Location = new System.Drawing.Point(70, 9);
+            this.rdbArea.Location = new System.Drawing.Point(70, 6);
+            this.rdbArea.Size = new System.Drawing.Size(60, 24);
             this.rdbArea.Name = "rdbArea";
             this.rdbArea.TabIndex = 1;
             this.rdbArea.TabStop = true;
@@ -83,24 +83,24 @@ namespace Flounder
             // 
             // rdbRect
             // 
-            this.rdbRect.AutoSize = true;
-            this.rdbRect.Location = new System.Drawing.Point(135, 9);
+            this.rdbRect.Location = new System.Drawing.Point(135, 6);
+            this.rdbRect.Size = new System.Drawing.Size(90, 24);
             this.rdbRect.Name = "rdbRect";
             this.rdbRect.TabIndex = 2;
             this.rdbRect.Text = "Rectangle";
             // 
             // rdbCircle
             // 
-            this.rdbCircle.AutoSize = true;
-            this.rdbCircle.Location = new System.Drawing.Point(230, 9);
+            this.rdbCircle.Location = new System.Drawing.Point(230, 6);
+            this.rdbCircle.Size = new System.Drawing.Size(70, 24);
             this.rdbCircle.Name = "rdbCircle";
             this.rdbCircle.TabIndex = 3;
             this.rdbCircle.Text = "Circle";
             // 
             // ckbErase
             // 
-            this.ckbErase.AutoSize = true;
-            this.ckbErase.Location = new System.Drawing.Point(310, 9);
+            this.ckbErase.Location = new System.Drawing.Point(310, 6);
+            this.ckbErase.Size = new System.Drawing.Size(75, 24);
             this.ckbErase.Name = "ckbErase";
             this.ckbErase.TabIndex = 4;
             this.ckbErase.Text = "Eraser";

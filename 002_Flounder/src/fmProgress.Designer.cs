@@ -79,7 +79,6 @@ namespace Flounder
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(384, 107);
-            this.ControlBox = false;
             this.Controls.Add(this.lblCaption);
             this.Controls.Add(this.pbProgress);
             this.Controls.Add(this.lblPercent);
