@@ -97,12 +97,12 @@ namespace Tests
             var bw = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
             Assert.True((bool)Call(fm, "funcAutoSubtract1", bw, new DoWorkEventArgs(null)));
 
-            // s1: row 1 (101*2 - 11*0.5)/4; s2 with multipliers 1; s3 (9 rows) refused and listed for the message
+            // row 1: s1 (101*2 - 11*0.5)/4, s2 (201 - 11*0.5)/4; s3 (9 rows) refused and listed for the message
             string[] arrRow = File.ReadAllLines(Path.Combine(sOut, "s1_sub.dat")).Where(s => char.IsDigit(s[0])).ToArray();
             Assert.Equal(10, arrRow.Length);
             Assert.Equal(49.125, double.Parse(arrRow[0].Split('\t')[1]), 6);
             arrRow = File.ReadAllLines(Path.Combine(sOut, "s2_sub.dat")).Where(s => char.IsDigit(s[0])).ToArray();
-            Assert.Equal((201 - 11) / 4.0, double.Parse(arrRow[0].Split('\t')[1]), 6);
+            Assert.Equal((201 - 11 * 0.5) / 4, double.Parse(arrRow[0].Split('\t')[1]), 6);
             Assert.False(File.Exists(Path.Combine(sOut, "s3_sub.dat")));
             Assert.Equal(new[] { arrSmp[2] }, Field<List<string>>(fm, "m_arrAutoSubSampleErr"));
 

@@ -794,7 +794,7 @@ namespace Flounder
 
                     string pattern = "\\";
                     //引数が全く含まれていない場合
-                    if (wkStrFileFullPath.IndexOf(Convert.ToChar(pattern)) < 0)
+                    if (wkStrFileFullPath.IndexOf(Convert.ToChar(pattern)) < 0 && wkStrFileFullPath.IndexOf(System.IO.Path.DirectorySeparatorChar) < 0)
                     {
                         wkStrFileFullPath = strFolderPath + wkStrFileFullPath;
                     }
@@ -866,7 +866,7 @@ namespace Flounder
 
                     string pattern = "\\";
                     //引数が全く含まれていない場合
-                    if (wkStrFileFullPath.IndexOf(Convert.ToChar(pattern)) < 0)
+                    if (wkStrFileFullPath.IndexOf(Convert.ToChar(pattern)) < 0 && wkStrFileFullPath.IndexOf(System.IO.Path.DirectorySeparatorChar) < 0)
                     {
                         wkStrFileFullPath = strFolderPath + wkStrFileFullPath;
                     }

@@ -107,6 +107,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         {
             foreach (ChartArea area in ChartAreas) {
                 RectangleF rc = area.GetPlotRectangle();
+                rc.Inflate(0.5f, 0.5f); // points on the right and bottom edges count too
                 foreach (Series s in Series) {
                     if (!area.Holds(s)) {
                         continue;
