@@ -24,7 +24,7 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// normalise in place: (I - dark) * factor; factor -1 leaves the data unchanged
+        /// normalise in place: (I - dark) / factor (the .dat legend: I(export) = I(ORG) / [...]); factor -1 leaves the data unchanged
         public bool adjustStdData(clsImgData dark, double factor)
         {
             ErrMsg = "";
@@ -52,7 +52,7 @@ namespace clsImgAggrPrj
             {
                 double d = arrData[i];
                 if (arrDark != null) d -= arrDark[i];
-                arrData[i] = d * factor;
+                arrData[i] = d / factor;
             }
             return true;
         }

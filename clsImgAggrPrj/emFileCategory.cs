@@ -1,8 +1,8 @@
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// image file category. Grid rows are 0 Dark, 1 Air, 2 Cell, 3 Background, 4 Sample, and (int)Total is
-    /// the number of those rows. Names are written to the config (Categories[].Type) and parsed back by
+    /// image file category. Sub_3's grid maps rows 0..2 to Dark, Air, Cell and row 3 to (emFileCategory)4,
+    /// its Background row (uclSub3Control.4.cs); (int)Total is the number of Sub_2's rows. Names are written to the config (Categories[].Type) and parsed back by
     /// trying the values 0..6 (clsCategoryDataAll.GetCategoryToString), so every name keeps its own value.
     /// </summary>
     public enum emFileCategory
@@ -11,8 +11,8 @@ namespace clsImgAggrPrj
         Dark = 0,
         Air = 1,
         Cell = 2,
-        Background = 3,
-        Sample = 4,
+        Sample = 3,
+        Background = 4,
         Total = 5,
         Water = 6,
         Gc = 7,

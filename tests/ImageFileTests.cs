@@ -137,9 +137,9 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(2.0, new[] { -2.0, 6.0 })]
+        [InlineData(2.0, new[] { -0.5, 1.5 })]
         [InlineData(-1.0, new[] { 4.0, 9.0 })] // -1: data left as is
-        public void AdjustStdData_SubtractsDarkTimesFactor(double factor, double[] exp)
+        public void AdjustStdData_SubtractsDarkDividesByFactor(double factor, double[] exp)
         {
             var img = new clsPilatusTif { Width = 2, Height = 1, arrData = new[] { 4.0, 9.0 } };
             var dark = new clsPilatusTif { Width = 2, Height = 1, arrData = new[] { 5.0, 6.0 } };

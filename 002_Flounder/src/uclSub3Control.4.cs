@@ -412,7 +412,7 @@ namespace Flounder
         {
             emFileCategory emCategory = emFileCategory.None;
 
-            if (iIndex >= 0 && iIndex < 4)   // 行 3 = Background (emFileCategory.Background = 3)
+            if (iIndex >= 0 && iIndex < 3)
             {
                 emCategory = (emFileCategory)iIndex;
             }
