@@ -184,7 +184,7 @@ namespace Flounder
         private double GetDouble(TextBox txt, string sName, ref string sErr)
         {
             double d = 0;
-            if (txt.Enabled && !double.TryParse(txt.Text.Trim(), out d))
+            if (!double.TryParse(txt.Text.Trim(), out d) && txt.Enabled)
             {
                 sErr += "- Please enter a number. [" + sName + "]\r\n";
             }
