@@ -1,6 +1,6 @@
 namespace clsImgAggrPrj.Math
 {
-    // imported by Flounder (fmMain.9.cs); a namespace exists in an assembly only through a type
+    // 名前空間 clsImgAggrPrj.Math を定義するための空の型
     internal static class clsMathNamespace
     {
     }

@@ -2,7 +2,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// statistics of one ring (radius bin)
+    /// <summary>
+    /// 1 リング (半径ビン) の集計値.
+    /// </summary>
     public class clsAggregateData
     {
         public double Average; // mean intensity of the adopted pixels (NaN if none)
@@ -13,9 +15,11 @@ namespace clsImgAggrPrj
         public double StdDev; // standard error of the mean ("SE" column)
         public double Total; // sum of the adopted intensities
 
-        /// aggregate one ring of the summed image of fileCount files (values are divided by fileCount, i.e. the average image).
-        /// Masked pixels and pixels over threshold (threshold > 0) count as Invalid, negative pixels as Dead; the ring is dropped
-        /// (false) when no pixel is left or the adopted share (Count - Dead - Invalid) / Count is below adoptionThreshold (> 0).
+        /// <summary>
+        /// fileCount 枚を合計した画像の 1 リングを集計する (値は fileCount で割った平均画像の値).
+        /// マスク画素と threshold (> 0) を超える画素は Invalid、負 (または NaN) の画素は Dead とし、
+        /// 有効な画素がないか採用率が adoptionThreshold (> 0) 未満なら false.
+        /// </summary>
         public bool SetAggregateDist(clsImgData image, Point[] ringCoords, int[][] mask, int ringNo, int fileCount, double adoptionThreshold, double threshold, bool defaultFile, ref string notExists, ref string counterErr, ref string aggrErr)
         {
             Distance = ringNo;

@@ -3,8 +3,10 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// one calibrant ring: theoretical vs measured points per sector and refinement maths
-    /// Distance と PxDist は同じ単位 (呼び出し側は mm の 1e7 倍)、Wavelength と d は Å、角度 dAngle は度。
+    /// <summary>
+    /// Calibrant の 1 リング: セクター毎の理論点と測定点、リファインの計算.
+    /// Distance と PxDist は同じ単位 (mm の 1e7 倍)、Wavelength と d は Å、角度 dAngle は度。
+    /// </summary>
     public class clsCalibrationCircle
     {
         public PointF Center; // beam centre px
@@ -33,7 +35,9 @@ namespace clsImgAggrPrj
             m_arrTheory = new stCalibrationPoint[count];
         }
 
-        /// theoretical ring for this d from the condition (Distance in mm, not scaled)
+        /// <summary>
+        /// param の条件からこの d の理論リングを作成する (param.Distance は mm).
+        /// </summary>
         public void CreateTheoryCircle(stCalibrationParam param)
         {
             CreateTheory(param.Center, param.Distance * clsSettingUtil.LENGTH_SCALE, param.WaveLength, param.Horizontal, param.Vertical);
@@ -70,7 +74,9 @@ namespace clsImgAggrPrj
             return arr;
         }
 
-        /// RMS of the tilt-corrected radii of the measured points about Center against the theoretical radius; -1 = unusable (fewer than 3 points)
+        /// <summary>
+        /// 有効な測定点の傾き補正半径と理論半径の RMS 差. 有効点が 3 点未満なら -1.
+        /// </summary>
         public double GetCircleCenterDispersion()
         {
             List<PointF> arr = GetEnablePoints();
@@ -100,7 +106,9 @@ namespace clsImgAggrPrj
             return m_arrTheory[sector];
         }
 
-        /// disable measured points whose radius differs from the theoretical radius by more than maxDeviation [px]
+        /// <summary>
+        /// 半径が理論半径から maxDeviation [px] を超えてずれる測定点を無効にする.
+        /// </summary>
         public void JudgeEnableData(double maxDeviation)
         {
             for (int i = 0; i < Count; i++)
@@ -111,8 +119,10 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// fit of the ring to the enabled measured points: centre and radius by least squares on the tilt-corrected radius
-        /// (algebraic circle fit as start, then Gauss-Newton); value = RMS residual [px]
+        /// <summary>
+        /// 有効な測定点にリングを当てはめ、傾き補正半径の最小二乗で中心と半径を求める
+        /// (代数的円フィットを初期値に Gauss-Newton). value は RMS 残差 [px].
+        /// </summary>
         public bool RefineCenter(ref PointF center, ref double value)
         {
             List<PointF> arr = GetEnablePoints();
@@ -174,7 +184,9 @@ namespace clsImgAggrPrj
             return true;
         }
 
-        /// tilts (deg) that minimise the dispersion, searched around h0, v0 (centre, distance, wavelength fixed)
+        /// <summary>
+        /// 分散が最小になる傾き (度) を h0, v0 のまわりで探す (中心、距離、波長は固定).
+        /// </summary>
         public void RefineTiltsOne(int width, int height, double h0, double v0, ref double h, ref double v)
         {
             h = h0;
@@ -211,9 +223,11 @@ namespace clsImgAggrPrj
             v = dBestV;
         }
 
-        /// refine distance (wavelength fixed) or wavelength (distance fixed) so that the mean tilt-corrected radius of the measured
-        /// points equals the theoretical one. One ring fixes only the ratio of the two, so with both flags the distance is refined.
-        /// Returns wavelength [Å] and distance [mm] (not scaled).
+        /// <summary>
+        /// 測定点の傾き補正半径の平均が理論半径に一致するよう、距離 (波長固定) または波長 (距離固定) をリファインする.
+        /// 1 リングでは両者の比しか決まらないので、両方のフラグがあるときは距離をリファインする.
+        /// 波長 [Å] と距離 [mm] を返す.
+        /// </summary>
         public bool RefineWavelengthDistance(stRefineCalibrationFlg flags, double h, double v, ref double wavelength, ref double distance)
         {
             List<PointF> arr = GetEnablePoints();
@@ -244,7 +258,9 @@ namespace clsImgAggrPrj
             return true;
         }
 
-        /// theoretical radius [px] on the untilted detector
+        /// <summary>
+        /// 傾きなしの検出器上の理論半径 [px] を設定する.
+        /// </summary>
         public void SetDefRadius()
         {
             m_dDefRadius = Distance * System.Math.Tan(m_dTwoTheta) / PxDist;
@@ -268,7 +284,9 @@ namespace clsImgAggrPrj
             UpdateTheoryPoints();
         }
 
-        /// Bragg: 2θ = 2 asin(λ / 2d) (NaN when λ > 2d)
+        /// <summary>
+        /// Bragg の式 2θ = 2 asin(λ / 2d) で 2θ を設定する (λ > 2d のときは NaN).
+        /// </summary>
         public void SetTwoTheta()
         {
             m_dTwoTheta = 2.0 * System.Math.Asin(Wavelength / (2.0 * m_dD));

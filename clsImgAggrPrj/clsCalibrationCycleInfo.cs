@@ -2,7 +2,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// debug record of a calibration point
+    /// <summary>
+    /// キャリブレーション点のデバッグ記録.
+    /// </summary>
     public class clsCalibrationCycleInfo
     {
         public bool bEnable;

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (using static in Flounder uclPlot.3.cs)
+    /// <summary>
+    /// 共通定義 (メンバなし).
+    /// </summary>
     public static class clsCommonDef
     {
     }

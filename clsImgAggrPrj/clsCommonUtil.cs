@@ -79,8 +79,8 @@ namespace clsImgAggrPrj
         }
 
         /// <summary>
-        /// distance of min from the multiple of interval at or below it (towards zero); the callers set
-        /// IntervalOffset = -offset so that grid lines fall on multiples of interval (min 7, interval 5: 2)
+        /// distance of min from the multiple of interval at or below it (towards zero); an axis
+        /// IntervalOffset of -offset puts grid lines on multiples of interval (min 7, interval 5: 2)
         /// </summary>
         public static double getOffsetValue(double interval, double min)
         {

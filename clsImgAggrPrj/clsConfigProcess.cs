@@ -23,8 +23,8 @@ namespace clsImgAggrPrj
         private const string FILE_CONFIG = "Config.xml";
         private static readonly string[] CONFIG_FILES = { FILE_SYSTEM, FILE_FACILITY, FILE_DETECTOR, FILE_CALIBRANT, FILE_CONFIG };
 
-        // display text of emOutputType 0..8 (.dat "# 1st. Column:" / "# X axis OutputType:"); the combo
-        // offers the first eight
+        // display text of emOutputType 0..8 (.dat "# 1st. Column:" / "# X axis OutputType:"); the first
+        // eight are the selectable output types
         private static readonly string[] OUTPUT_TYPE_TEXT = { "Q [A-1]", "Q [nm-1]", "S [A-1]", "S [nm-1]", "d [A]", "d [nm]", "2Theta [degree]", "r [mm]", "Slope" };
         private const int OUTPUT_TYPE_COMBO = 8;
 
@@ -240,7 +240,7 @@ namespace clsImgAggrPrj
             return true;
         }
 
-        // Flounder hands its folder with '\' separators
+        // path with '\' separators turned into this system's separator
         private static string localPath(string path)
         {
             return (path ?? "").Replace('\\', Path.DirectorySeparatorChar);

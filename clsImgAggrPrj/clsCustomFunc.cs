@@ -1,7 +1,7 @@
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// External program of a menu entry (Flounder's Tools menu, PointPickViewer's own menus).
+    /// メニュー項目から起動する外部プログラム.
     /// </summary>
     public class clsCustomFunc
     {

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias DefImgAggr in Flounder uclPlot.5.cs)
+    /// <summary>
+    /// 画像集計の定義 (メンバなし).
+    /// </summary>
     public static class clsDefImgAggr
     {
     }

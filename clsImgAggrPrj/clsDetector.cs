@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias Detector in Flounder fmMain.9.cs)
+    /// <summary>
+    /// 検出器 (メンバなし).
+    /// </summary>
     public class clsDetector
     {
     }

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias CLS_DLG in Flounder fmMain.9.cs)
+    /// <summary>
+    /// ダイアログ (メンバなし).
+    /// </summary>
     public static class clsDialogs
     {
     }

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias FileListUtil in Flounder uclPlot.5.cs)
+    /// <summary>
+    /// ファイルリストのユーティリティ (メンバなし).
+    /// </summary>
     public static class clsFileListUtil
     {
     }

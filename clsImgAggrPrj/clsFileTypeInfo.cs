@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias FileTypeInfo in Flounder fmMain.9.cs)
+    /// <summary>
+    /// ファイルタイプ情報 (メンバなし).
+    /// </summary>
     public class clsFileTypeInfo
     {
     }

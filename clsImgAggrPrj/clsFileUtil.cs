@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias FileUtil in Flounder uclPlot.5.cs)
+    /// <summary>
+    /// ファイルのユーティリティ (メンバなし).
+    /// </summary>
     public static class clsFileUtil
     {
     }

@@ -115,7 +115,7 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// <summary>choose a folder; on cancel folder gets initialPath back (the callers show it in their box)</summary>
+        /// <summary>choose a folder; on cancel folder gets initialPath back</summary>
         public static void selectFolder(string initialPath, ref string folder)
         {
             using (FolderBrowserDialog dlg = new FolderBrowserDialog())

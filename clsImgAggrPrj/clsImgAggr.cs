@@ -4,7 +4,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// holds loaded images + mask and does the radial (circular) aggregation around the beam centre
+    /// <summary>
+    /// 読み込んだ画像とマスクを保持し、ビーム中心まわりの円環集計を行う.
+    /// </summary>
     public class clsImgAggr
     {
         private clsConfigProcess m_cConfig = null;
@@ -24,9 +26,9 @@ namespace clsImgAggrPrj
             ResultData = new clsResultData();
         }
 
-        public bool[] bMaskArr; // internal flattened mask; callers only null it
+        public bool[] bMaskArr; // flattened mask, one flag per pixel
         public string ErrMsg; // last error text
-        public dynamic[] ImageObjectList; // [0] is a clsImgData (or subclass); dynamic because callers assign new object[1] and read [0].Width without a cast
+        public dynamic[] ImageObjectList; // loaded images; [0] is a clsImgData (or subclass)
         public int[][] MaskData; // [y][x], 0 以外 = マスク
         public clsResultData ResultData; // radial aggregation result holder
 
@@ -61,7 +63,9 @@ namespace clsImgAggrPrj
             ResultData.ClearAggrData();
         }
 
-        /// in-image pixels on the tilt-corrected ring of the given radius [px]: equivalent radius within radius ± pitch/2
+        /// <summary>
+        /// 傾き補正した半径 radius [px] のリング上の画像内の画素 (等価半径が radius ± pitch/2 のもの).
+        /// </summary>
         public void GetAllCoordinatesCircle(clsSlopeCoordinate slope, int width, int height, double radius, ref Point[] coords)
         {
             List<Point>[] arrRing = slope.GetRingPoints(width, height);
@@ -81,7 +85,9 @@ namespace clsImgAggrPrj
             return GetCenterEdge((float)cx, (float)cy, img.Width, img.Height);
         }
 
-        /// distance [px] from the centre to the farthest image corner (rounded up)
+        /// <summary>
+        /// 中心から最も遠い画像の角までの距離 [px] (切り上げ).
+        /// </summary>
         public long GetCenterEdge(float cx, float cy, long width, long height)
         {
             double dMax = 0;
@@ -103,7 +109,9 @@ namespace clsImgAggrPrj
             cy = m_dCenterY;
         }
 
-        /// max/min pixel value of ImageObjectList[0]
+        /// <summary>
+        /// ImageObjectList[0] の画素値の最大・最小.
+        /// </summary>
         public void GetImgMaxMin(ref double max, ref double min)
         {
             max = 0;
@@ -124,7 +132,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// header lines for the .dat output: image format and size, then the header lines of the image file (Pilatus "# Exposure_time ..." etc.)
+        /// <summary>
+        /// .dat 出力のヘッダ行: 画像形式とサイズ、続けて画像ファイルのヘッダ行 (Pilatus の "# Exposure_time ..." など).
+        /// </summary>
         public string[] GetOutputHeaderLine(emDataImage imageType)
         {
             List<string> arr = new List<string>();

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias ImgAggrSubUtil in Flounder uclPlot.5.cs)
+    /// <summary>
+    /// 画像集計の補助ユーティリティ (メンバなし).
+    /// </summary>
     public static class clsImgAggrSubUtil
     {
     }

@@ -2,7 +2,9 @@ using System;
 
 namespace clsImgAggrPrj
 {
-    /// base 2D detector image (pixels, size, file name) with pixel arithmetic
+    /// <summary>
+    /// 2 次元検出器画像の基底クラス (画素、サイズ、ファイル名) と画素演算.
+    /// </summary>
     public class clsImgData
     {
         public double[] arrData; // pixel buffer (row-major, x fastest)
@@ -15,7 +17,9 @@ namespace clsImgAggrPrj
         public string ErrMsg = "";
         public string ErrTrace = "";
 
-        /// pixel-wise add other image into this (parallel partial sums)
+        /// <summary>
+        /// other を画素ごとに加算する (失敗時は例外).
+        /// </summary>
         public void addImgData(clsImgData other)
         {
             if (!sumImage(other))
@@ -24,7 +28,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// normalise in place: (I - dark) / factor (the .dat legend: I(export) = I(ORG) / [...]); factor -1 leaves the data unchanged
+        /// <summary>
+        /// (I - dark) / factor でその場で規格化する. factor が -1 ならデータを変えない.
+        /// </summary>
         public bool adjustStdData(clsImgData dark, double factor)
         {
             ErrMsg = "";
@@ -57,13 +63,17 @@ namespace clsImgAggrPrj
             return true;
         }
 
-        /// pixel value at (x,y)
+        /// <summary>
+        /// (x, y) の画素値.
+        /// </summary>
         public double getImgData(int x, int y)
         {
             return arrData[y * Width + x];
         }
 
-        /// set a freshly read image
+        /// <summary>
+        /// 読み込んだ画像を設定する.
+        /// </summary>
         protected void setImage(string path, int width, int height, double[] data, string[] header)
         {
             FileName = path;
@@ -75,7 +85,9 @@ namespace clsImgAggrPrj
             HeaderLines = header ?? new string[0];
         }
 
-        /// copy size, name, header and data of another image
+        /// <summary>
+        /// 他の画像のサイズ、名前、ヘッダ、データをコピーする.
+        /// </summary>
         protected void copyImage(clsImgData other)
         {
             FileName = other.FileName;
@@ -87,7 +99,9 @@ namespace clsImgAggrPrj
             HeaderLines = other.HeaderLines;
         }
 
-        /// add other image into this; an empty image takes a copy of other
+        /// <summary>
+        /// other を画素ごとに加算する. 空の画像は other のコピーになる.
+        /// </summary>
         protected bool sumImage(clsImgData other)
         {
             ErrMsg = "";
@@ -115,7 +129,9 @@ namespace clsImgAggrPrj
             return true;
         }
 
-        /// record an exception as ErrMsg / ErrTrace
+        /// <summary>
+        /// 例外を ErrMsg / ErrTrace に記録する.
+        /// </summary>
         protected bool setError(Exception ex)
         {
             ErrMsg = ex.Message;

@@ -6,12 +6,16 @@ using System.Text.RegularExpressions;
 
 namespace clsImgAggrPrj
 {
-    /// Pilatus CBF reader (x-CBF_BYTE_OFFSET)
+    /// <summary>
+    /// Pilatus CBF (x-CBF_BYTE_OFFSET) の読込.
+    /// </summary>
     public class clsPilatusCbf : clsImgData
     {
         private static readonly byte[] BINARY_MARK = { 0x0C, 0x1A, 0x04, 0xD5 };
 
-        /// read a Pilatus CBF (.cbf): text header, binary section after the 0x0C 0x1A 0x04 0xD5 marker
+        /// <summary>
+        /// Pilatus CBF (.cbf) を読み込む: テキストヘッダと、0x0C 0x1A 0x04 0xD5 の後のバイナリ部.
+        /// </summary>
         public bool SetImageFile(string path, emDataType dataType)
         {
             ErrMsg = "";
@@ -83,7 +87,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// add other image pixel-wise
+        /// <summary>
+        /// other を画素ごとに加算する.
+        /// </summary>
         public bool SumImgData(clsPilatusCbf other)
         {
             try

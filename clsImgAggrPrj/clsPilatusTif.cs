@@ -5,14 +5,18 @@ using System.Text;
 
 namespace clsImgAggrPrj
 {
-    /// Pilatus TIFF reader/writer (uncompressed strips, one sample per pixel)
+    /// <summary>
+    /// Pilatus TIFF の読み書き (非圧縮ストリップ、1 画素 1 サンプル).
+    /// </summary>
     public class clsPilatusTif : clsImgData
     {
         private const int TAG_WIDTH = 256, TAG_HEIGHT = 257, TAG_BITS = 258, TAG_COMPRESSION = 259, TAG_PHOTOMETRIC = 262,
             TAG_DESCRIPTION = 270, TAG_STRIP_OFFSETS = 273, TAG_SAMPLES = 277, TAG_ROWS_PER_STRIP = 278,
             TAG_STRIP_BYTES = 279, TAG_SAMPLE_FORMAT = 339;
 
-        /// TIFF writer initialised from an aggregated image (copy size, header, data)
+        /// <summary>
+        /// 他の画像のサイズ、ヘッダ、データをコピーした TIFF 画像 (TIFF の画像からは書込設定も).
+        /// </summary>
         public clsPilatusTif(clsImgData source) : this()
         {
             copyImage(source);
@@ -25,7 +29,9 @@ namespace clsImgAggrPrj
                 ShowType = cTif.ShowType;
             }
         }
-        /// empty Pilatus TIFF image
+        /// <summary>
+        /// 空の Pilatus TIFF 画像.
+        /// </summary>
         public clsPilatusTif()
         {
             Offset = 4096;
@@ -38,7 +44,9 @@ namespace clsImgAggrPrj
         public int Offset; // byte offset of the pixel data for writing (4096)
         public emDataType ShowType; // pixel type for display
 
-        /// divide summed pixels by count
+        /// <summary>
+        /// 合計した画素値を count で割る.
+        /// </summary>
         public void AveImgData(int count)
         {
             if (arrData == null || count <= 0) return;
@@ -48,7 +56,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// read a TIFF (.tif); dataType (emDataType)(-1) = type from the file
+        /// <summary>
+        /// TIFF (.tif) を読み込む. dataType が (emDataType)(-1) ならファイルの型.
+        /// </summary>
         public bool SetImageFile(string path, emDataType dataType)
         {
             ErrMsg = "";
@@ -173,7 +183,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// serialise to TIFF bytes: header with IFD, pixels from Offset as DataByte bytes (float when DataType Float, signed int when Long)
+        /// <summary>
+        /// TIFF のバイト列を作る: IFD 付きヘッダ、Offset からの DataByte バイトの画素 (DataType が Float なら float、Long なら符号付き整数).
+        /// </summary>
         public byte[] SetImgByteData()
         {
             ErrMsg = "";
@@ -242,7 +254,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// add other image pixel-wise, FileCount += other's
+        /// <summary>
+        /// other を画素ごとに加算し、FileCount に other の枚数を足す.
+        /// </summary>
         public bool SumImgData(clsPilatusTif other)
         {
             try

@@ -3,14 +3,18 @@ using System.IO;
 
 namespace clsImgAggrPrj
 {
-    /// Rigaku R-AXIS (.osc/.stl) reader
+    /// <summary>
+    /// Rigaku R-AXIS (.osc/.stl) の読込.
+    /// </summary>
     public class clsRaxisImg : clsImgData
     {
         // big-endian header: nFast 768, nSlow 772, record length 784, photomultiplier ratio 800 (float)
         private const int POS_FAST = 768, POS_SLOW = 772, POS_RECORD = 784, POS_RATIO = 800, HEAD_MIN = 804;
 
-        /// read a Rigaku R-AXIS image: header of one record, then nFast x nSlow 16-bit unsigned big-endian pixels;
-        /// a pixel with the high bit set holds (value & 0x7FFF) * ratio
+        /// <summary>
+        /// Rigaku R-AXIS 画像を読み込む: 1 レコードのヘッダの後に nFast x nSlow 個の 16 bit 符号なしビッグエンディアン画素.
+        /// 最上位ビットが立った画素の値は (値 &amp; 0x7FFF) * ratio.
+        /// </summary>
         public bool SetImageFile(string path)
         {
             ErrMsg = "";
@@ -53,7 +57,9 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// add other image pixel-wise
+        /// <summary>
+        /// other を画素ごとに加算する.
+        /// </summary>
         public bool SumImgData(clsRaxisImg other)
         {
             try

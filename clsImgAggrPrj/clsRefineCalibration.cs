@@ -4,7 +4,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// calibration refinement driver holding one clsCalibrationCircle per calibrant d
+    /// <summary>
+    /// キャリブレーションのリファイン. Calibrant の d ごとに clsCalibrationCircle を 1 つ持つ.
+    /// </summary>
     public class clsRefineCalibration
     {
         private int m_iWidth = 0;
@@ -25,8 +27,10 @@ namespace clsImgAggrPrj
             return m_arrCircle[index];
         }
 
-        /// peak centre index in a radial profile around maxIndex: centroid of the contiguous part above half maximum
-        /// (background = lowest enabled value), rounded to the nearest sample
+        /// <summary>
+        /// 動径プロファイルの maxIndex まわりのピーク中心のインデックス: 半値を超える連続部分の重心
+        /// (バックグラウンドは有効な最小値) を最も近いサンプルに丸める.
+        /// </summary>
         public bool getCenterValueInfo(List<stImageInfo> profile, int maxIndex, ref int centerIndex)
         {
             if (maxIndex < 0 || maxIndex >= profile.Count || !profile[maxIndex].bEnabled) return false;
@@ -55,7 +59,9 @@ namespace clsImgAggrPrj
             return true;
         }
 
-        /// peak of each d profile of one sector, found in-process (maximum, then half-maximum centroid); false if none found
+        /// <summary>
+        /// 1 セクターの各 d のプロファイルのピーク (最大値、続いて半値部分の重心). 見つからなければ false.
+        /// </summary>
         public bool getPeakToGnuplot(double angle, bool debug, double[] dValues, clsSurveyCalData[] profiles, ref stSurveyPeak[] peaks)
         {
             bool bRet = false;
@@ -77,7 +83,9 @@ namespace clsImgAggrPrj
             return bRet;
         }
 
-        /// image size, number of sectors, pixel size [mm] (held as mm * 1e7 like the circles' Distance), mask
+        /// <summary>
+        /// 画像サイズ、セクター数、画素サイズ [mm] (Distance と同じ mm * 1e7 で保持)、マスクを設定する.
+        /// </summary>
         public void init(int width, int height, int sectors, double pxDist, int[][] mask, bool debug)
         {
             m_iWidth = width;
@@ -89,7 +97,9 @@ namespace clsImgAggrPrj
             m_arrCircle.Clear();
         }
 
-        /// starting geometry: wavelength [Å], distance [mm * 1e7], tilts [deg], centre [px]
+        /// <summary>
+        /// 初期ジオメトリを設定する: 波長 [Å]、距離 [mm * 1e7]、傾き [deg]、中心 [px].
+        /// </summary>
         public void setCalibrationTotal(double wavelength, double distance, double h, double v, PointF center)
         {
             m_dWavelength = wavelength;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace clsImgAggrPrj
 {
-    /// list of clsAggregateData (one per ring)
+    /// <summary>
+    /// clsAggregateData のリスト (リングごとに 1 つ).
+    /// </summary>
     public class clsResultData
     {
         private List<clsAggregateData> m_arrAggr = new List<clsAggregateData>();

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only: its nested enum is named by the alias ScaleCvt (Flounder fmMain.9.cs)
+    /// <summary>
+    /// スケール単位 (値のない入れ子の列挙型 emUnit のみ).
+    /// </summary>
     public class clsScaleUnit
     {
         public enum emUnit { }

@@ -4,14 +4,18 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// static geometry helpers (distance, degree/radian, radius -> X unit)
+    /// <summary>
+    /// ジオメトリの static ヘルパ (距離、度とラジアン、半径から X 軸単位への変換).
+    /// </summary>
     public static class clsSettingUtil
     {
         // 長さの単位: CONFIG の Distance / PixWidth / PixHeight は mm (画面表示 "[mm]", "[mm/px]")、
-        // 呼び出し側はそれを 1e7 倍した値 (1e-7 mm 単位) で計算に渡す。波長 WaveLength と d は Å。
+        // 計算ではそれを 1e7 倍した値 (1e-7 mm 単位) を使う。波長 WaveLength と d は Å。
         public const double LENGTH_SCALE = 1e7;
 
-        /// pixels along a line through pos in the direction angle [deg], from -width to +width px (index i = 0..2*width)
+        /// <summary>
+        /// center を通る angleDeg [deg] 方向の直線上の -width から +width px までの画素 (インデックス i = 0 .. 2*width).
+        /// </summary>
         public static void getCoordinate2Distance(PointF center, double angleDeg, int width, ref List<stImageInfo> points)
         {
             if (points == null) points = new List<stImageInfo>();
@@ -44,7 +48,9 @@ namespace clsImgAggrPrj
             return System.Math.Sqrt(dx * dx + dy * dy);
         }
 
-        /// index of the maximum dValue among enabled points (-1 if none)
+        /// <summary>
+        /// 有効な点の中で dValue が最大の点のインデックス (なければ -1).
+        /// </summary>
         public static void getMaxValueInfo(List<stImageInfo> points, ref int maxIndex)
         {
             maxIndex = -1;
@@ -60,8 +66,10 @@ namespace clsImgAggrPrj
             }
         }
 
-        /// ring radius r (1e-7 mm units, i.e. px * PixWidth[mm] * pitch * 1e7) to the X value of the output type.
-        /// distance: camera distance [mm] (not scaled); wavelength [Å].
+        /// <summary>
+        /// リング半径 r (1e-7 mm 単位、px * PixWidth[mm] * pitch * 1e7) を出力型の X 値に変換する.
+        /// distance はカメラ距離 [mm]、wavelength は [Å].
+        /// </summary>
         public static double getOutputTypeValueToR(emOutputType type, double r, double distance, double wavelength)
         {
             double dTwoTheta = System.Math.Atan2(r, distance * LENGTH_SCALE);

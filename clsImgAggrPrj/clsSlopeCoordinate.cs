@@ -4,9 +4,11 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// tilted detector geometry: radius <-> 2theta and ring coordinates
+    /// <summary>
+    /// 傾いた検出器のジオメトリ: 半径と 2θ の変換、リングの座標.
     /// 試料から距離 distance の位置でビームが検出器に当たる点が center (px)。検出器は H (縦軸まわり)、
-    /// V (横軸まわり) [deg] だけ傾く。長さは distance と画素サイズで同じ単位なら何でもよい (呼び出し側は 1e7 倍の mm)。
+    /// V (横軸まわり) [deg] だけ傾く。長さは distance と画素サイズで同じ単位なら何でもよい。
+    /// </summary>
     public class clsSlopeCoordinate
     {
         private PointF m_pfCenter;
@@ -34,7 +36,9 @@ namespace clsImgAggrPrj
             m_dSlopeV = slopeV;
         }
 
-        /// ring points (steps around 360 deg) of the ring with half scattering angle angle [rad]; radius [px] is used when the angle is unusable
+        /// <summary>
+        /// 半散乱角 angle [rad] のリング上の点 (360 度を steps 等分). angle が使えないときは半径 radius [px] の円.
+        /// </summary>
         public Point[] GetCoordinateArr(double radius, double angle, int steps)
         {
             List<Point> arr = new List<Point>();
@@ -57,13 +61,17 @@ namespace clsImgAggrPrj
             return arr.ToArray();
         }
 
-        /// 2theta [rad] for a radius on the untilted (equivalent) detector, radius in the unit of distance
+        /// <summary>
+        /// 傾きなしの (等価な) 検出器上の半径 radius (distance と同じ単位) の 2θ [rad].
+        /// </summary>
         public double GetTwoTheta(double radius)
         {
             return System.Math.Atan2(radius, m_dDistance);
         }
 
+        /// <summary>
         /// 中心からの画素オフセット (dx, dy) の散乱角 2θ [rad]
+        /// </summary>
         internal static double GetPixelTwoTheta(double dx, double dy, double distance, double pixWidth, double pixHeight, double slopeH, double slopeV)
         {
             double h = clsSettingUtil.getRadianFromDegree(slopeH);
@@ -77,7 +85,9 @@ namespace clsImgAggrPrj
             return System.Math.Atan2(System.Math.Sqrt(px * px + py * py), pz);
         }
 
+        /// <summary>
         /// 傾きを補正した等価半径 (傾きなしの検出器上の半径) [px of pixWidth]
+        /// </summary>
         internal static double GetEquivalentRadius(double dx, double dy, double distance, double pixWidth, double pixHeight, double slopeH, double slopeV)
         {
             double tth = GetPixelTwoTheta(dx, dy, distance, pixWidth, pixHeight, slopeH, slopeV);
@@ -85,7 +95,9 @@ namespace clsImgAggrPrj
             return distance * System.Math.Tan(tth) / pixWidth;
         }
 
+        /// <summary>
         /// 散乱角 2θ [rad]、方位角 [deg] の光線が検出器に当たる位置 (中心からの px)。当たらなければ false
+        /// </summary>
         internal static bool GetTwoThetaPixel(double twoTheta, double azimuthDeg, double distance, double pixWidth, double pixHeight, double slopeH, double slopeV, out double dx, out double dy)
         {
             double h = clsSettingUtil.getRadianFromDegree(slopeH);
@@ -113,7 +125,9 @@ namespace clsImgAggrPrj
             return true;
         }
 
+        /// <summary>
         /// 画像内の全画素を等価半径でリング (番号 k = round(r / pitch)) に振り分ける
+        /// </summary>
         internal List<Point>[] GetRingPoints(int width, int height)
         {
             lock (m_objLock)

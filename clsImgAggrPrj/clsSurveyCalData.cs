@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// radial profiles sampled for one d (calibration)
+    /// <summary>
+    /// 1 つの d について採取した動径プロファイル (キャリブレーション用).
+    /// </summary>
     public class clsSurveyCalData
     {
         public bool bEnabled;

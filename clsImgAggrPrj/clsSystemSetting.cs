@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// System settings (System.xml), shared by Flounder and PointPickViewer.
+    /// システム設定 (System.xml).
     /// </summary>
     [XmlRoot("System")]
     public class clsSystemSetting

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// existence only (alias Scale in Flounder fmMain.9.cs)
+    /// <summary>
+    /// Calibrant のスケール (値なし).
+    /// </summary>
     public enum emCalibrantScale
     {
     }

@@ -1,9 +1,9 @@
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// Search key of counter look-ups. Three keys under many spellings:
-    /// No = the number/Id (counter file number in Flounder's clsCounterFiles, column Id in
-    /// clsConfigProcess.getCounterFileInfo), FileName = the counter file path, Text = the column name.
+    /// カウンタ検索のキー. 3 種類のキーがそれぞれ複数の名前を持つ:
+    /// No = 番号/Id (カウンタファイル番号、clsConfigProcess.getCounterFileInfo では列の Id)、
+    /// FileName = カウンタファイルのパス、Text = 列名.
     /// </summary>
     public enum emCounterFileSearch
     {

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// source image type for .dat header lines
+    /// <summary>
+    /// .dat ヘッダ行に書く元画像の種類.
+    /// </summary>
     public enum emDataImage
     {
         Raw,

@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// pixel data type (Float / Long); (emDataType)(-1) = the file's own type
+    /// <summary>
+    /// 画素データの型 (Float / Long). (emDataType)(-1) はファイル自身の型.
+    /// </summary>
     public enum emDataType
     {
         Float,

@@ -1,9 +1,9 @@
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// image file category. Sub_3's grid maps rows 0..2 to Dark, Air, Cell and row 3 to (emFileCategory)4,
-    /// its Background row (uclSub3Control.4.cs); (int)Total is the number of Sub_2's rows. Names are written to the config (Categories[].Type) and parsed back by
-    /// trying the values 0..6 (clsCategoryDataAll.GetCategoryToString), so every name keeps its own value.
+    /// 画像ファイルの区分. (int)Total は Dark から Background までの区分の数.
+    /// 名前は設定 (Categories[].Type) に保存され、名前から値に読み戻される.
+    /// 名前ごとに別の値を持つ.
     /// </summary>
     public enum emFileCategory
     {

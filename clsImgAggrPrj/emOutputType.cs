@@ -1,8 +1,8 @@
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// X axis output type of the radial profiles. -1 = none (four spellings, callers cast -1 and the
-    /// combo SelectedIndex directly); 0..7 follow CONFIG_OUTPUT_TYPE and PointPickViewer's label table.
+    /// 動径プロファイルの X 軸の出力型. -1 は未指定 (4 つの名前)、
+    /// 0..7 は CONFIG_OUTPUT_TYPE の並び.
     /// </summary>
     public enum emOutputType
     {

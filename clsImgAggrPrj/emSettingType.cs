@@ -1,8 +1,8 @@
 namespace clsImgAggrPrj
 {
     /// <summary>
-    /// Config groups kept from the previous setting; bit (1 &lt;&lt; value) of SYSTEM_INFO.PreviousSettingType
-    /// (255 = all). The third group has no name in the callers.
+    /// 前回の設定から引き継ぐ設定グループ. SYSTEM_INFO.PreviousSettingType のビット (1 &lt;&lt; 値)、
+    /// 255 は全グループ. 3 番目のグループ (値 2) は名前なし.
     /// </summary>
     public enum emSettingType
     {

@@ -2,7 +2,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// calibration geometry + result statistics
+    /// <summary>
+    /// キャリブレーションのジオメトリと結果の統計.
+    /// </summary>
     public struct stCalibrationParam
     {
         public PointF Center;

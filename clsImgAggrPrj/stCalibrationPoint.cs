@@ -2,7 +2,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// one sector point of a calibration ring
+    /// <summary>
+    /// キャリブレーションリングのセクター上の 1 点.
+    /// </summary>
     public struct stCalibrationPoint
     {
         public bool bEnable;

@@ -2,7 +2,9 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// debug record of a survey point
+    /// <summary>
+    /// 探索点のデバッグ記録.
+    /// </summary>
     public struct stDebugSurveyPoint
     {
         public int iIdxD;

@@ -2,12 +2,14 @@ using System.Drawing;
 
 namespace clsImgAggrPrj
 {
-    /// one sampled pixel (index, position, value, enabled)
+    /// <summary>
+    /// 採取した 1 画素 (インデックス、位置、値、有効フラグ).
+    /// </summary>
     public struct stImageInfo
     {
         public bool bEnabled;
         public double dValue;
         public int i;
-        public Point pPos; // pixel position (int; passed to GetMaskData(int,int))
+        public Point pPos; // pixel position (int)
     }
 }

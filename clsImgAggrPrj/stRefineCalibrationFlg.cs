@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// which calibration parameters to refine
+    /// <summary>
+    /// リファインするキャリブレーションパラメータの指定.
+    /// </summary>
     public struct stRefineCalibrationFlg
     {
         public bool bCenter;

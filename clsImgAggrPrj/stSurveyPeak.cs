@@ -1,6 +1,8 @@
 namespace clsImgAggrPrj
 {
-    /// peak found in a radial profile
+    /// <summary>
+    /// 動径プロファイルで見つけたピーク.
+    /// </summary>
     public struct stSurveyPeak
     {
         public stImageInfo stPeak;

@@ -54,7 +54,7 @@ namespace PointPickViewer
             this.aboutToolStripMenuItem.Click += new System.EventHandler(this.mnAboutToolStripMenuItem_Click);
             // The handlers for MenuItem are only attached when the configuration lists viewer menu
             // entries.
-            if (CLS_CONFPRC != null && CLS_CONFPRC.SYSTEM_INFO.PointPickViewerMenu.Count > 0)
+            if (CLS_CONFPRC.SYSTEM_INFO.PointPickViewerMenu.Count > 0)
             {
                 for (int i = 0; i < MenuItem.Length; i++)
                 {

@@ -364,7 +364,7 @@ namespace Flounder
                 // ===================================
                 else
                 {
-                    bIflag = clsCommonUtil.getFileList(searchPath, Extension, false, SearchOption.TopDirectoryOnly,
+                    bIflag = clsCommonUtil.getFileList(searchPath, Extension, true, SearchOption.TopDirectoryOnly,
                                                         ref arrFilePath, ref errMsg);
                 }
 

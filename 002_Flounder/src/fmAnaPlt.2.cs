@@ -410,7 +410,6 @@ namespace Flounder
                 // factor.
                 dgPltFileList[5,i].Value = dValue.ToString(clsCommonUtil.getFormatToString(CLS_OUTPUT.DigitConcFactor));
             }
-            m_emStdState = emStdState.CNorm;
             UpdateFactor();
         }
     
@@ -455,7 +454,6 @@ namespace Flounder
                 }
                 if (bReturn)
                 {
-                    m_emStdState = emStdState.Scale;
                     UpdateFactor();
                 }
 

@@ -1058,7 +1058,9 @@ namespace Flounder
 
                 /** DataGridViewCheckBoxの状態TrueFalseの値を
                  * プロットファイルと同じように設定する */
+                m_bInsert = true;
                 dgvPlotFile_Set(e.RowIndex, cPlot.Params[e.RowIndex]);
+                m_bInsert = false;
 
                 int iFlg = CheckMainPlotFlg(m_emPlotMode);
 

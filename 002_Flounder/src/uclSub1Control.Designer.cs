@@ -368,7 +368,7 @@ namespace Flounder
             // uclSub1Control
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.btnSubtract);
             this.Controls.Add(this.grpBase);
             this.Name = "uclSub1Control";

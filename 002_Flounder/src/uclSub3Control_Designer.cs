@@ -978,7 +978,7 @@ partial class uclSub3Control {
             // uclSub3Control
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.btnSubtract);
             this.Controls.Add(this.grpBase);
             this.Name = "uclSub3Control";

@@ -70,7 +70,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public double IntervalOffset { get; set; } = double.NaN;
         public double Crossing { get; set; } = double.NaN;
         public bool IsLogarithmic { get; set; }
-        public double LogarithmBase { get; set; } = 10.0;
+        internal double LogarithmBase { get; set; } = 10.0;
         public string Title { get; set; } = "";
         public Font TitleFont { get; set; } = new Font(FontFamily.GenericSansSerif, 8f);
         public Color TitleForeColor { get; set; } = Color.Black;
@@ -351,7 +351,19 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 }
             } else {
                 Dictionary<double, string> pointLabels = GetPointLabels();
-                foreach (double t in GetPositions(Interval, IntervalOffset)) {
+                List<double> positions = GetPositions(Interval, IntervalOffset);
+                // an interval too fine for the axis' length labels every k-th position (k = 1, 2, 5, 10, ...)
+                float fNeed = 0;
+                foreach (double t in positions) {
+                    SizeF sz = g.MeasureString(FormatValue(FromT(t)), LabelStyle.Font);
+                    fNeed = System.Math.Max(fNeed, (m_bVertical ? sz.Height : sz.Width) + 4);
+                }
+                int k = 1;
+                while (positions.Count / k * fNeed > (m_bVertical ? rc.Height : rc.Width)) {
+                    k = k.ToString()[0] == '2' ? k / 2 * 5 : k * 2;
+                }
+                for (int i = 0; i < positions.Count; i += k) {
+                    double t = positions[i];
                     double v = FromT(t);
                     string s;
                     if (!pointLabels.TryGetValue(System.Math.Round(v, 9), out s)) {

@@ -19,7 +19,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public double Size { get; set; } = double.NaN;
         public double SmallScrollSize { get; set; } = double.NaN;
 
-        public bool IsZoomed
+        internal bool IsZoomed
         {
             get { return !double.IsNaN(Size); }
         }

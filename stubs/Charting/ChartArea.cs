@@ -19,7 +19,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         public Axis AxisX { get; }
         public Axis AxisY { get; }
-        public Axis AxisX2 { get; }
+        internal Axis AxisX2 { get; }
         public Axis AxisY2 { get; }
         public Cursor CursorX { get; } = new Cursor();
         public Cursor CursorY { get; } = new Cursor();

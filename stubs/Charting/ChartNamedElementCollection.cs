@@ -29,7 +29,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
             }
         }
 
-        public T FindByName(string name)
+        internal T FindByName(string name)
         {
             int idx = IndexOf(name);
             return idx < 0 ? null : this[idx];
