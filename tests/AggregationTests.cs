@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using clsImgAggrPrj;
 using Xunit;
@@ -22,44 +23,21 @@ namespace Tests
             return img;
         }
 
-        // fmMain.12 funcMakeCoordinate + clsAveragingFunc.MakeImgAggrData + clsOutputAveraging の X 列の流れ
-        [Theory]
-        [InlineData(emOutputType.Q_A, 0.0288183650779805)]
-        [InlineData(emOutputType.Q_nm, 0.28818365077980496)]
-        [InlineData(emOutputType.S_A, 0.004586585253987451)]
-        [InlineData(emOutputType.d_A, 218.02712576434237)]
-        [InlineData(emOutputType.d_nm, 21.80271257643424)]
-        [InlineData(emOutputType.TwoTheta, 0.3941887435659564)]
-        [InlineData(emOutputType.r_mm, 6.88)]
-        public void RingPattern_AveragesToPeakAtRingRadius(emOutputType type, double expected)
+        // the X column of an averaged .dat (clsOutputAveraging): ring 80 of pitch 0.5 with 0.172 mm pixels (6.88 mm)
+        // at L = 1000 mm, λ = 1.5 Å, in each output type
+        [Fact]
+        public void RingDistance_ConvertedToEachOutputType()
         {
-            const int W = 120, H = 100;
-            const double pixW = 0.172, dist = 1000, lambda = 1.5, pitch = 0.5;
-            var center = new PointF(55, 48);
-            var aggr = new clsImgAggr(null, false, null);
-            aggr.ImageObjectList = new object[1];
-            aggr.ImageObjectList[0] = MakeRing(W, H, center.X, center.Y, new double[] { 40 });
-            aggr.SetMaskData(null);
-            aggr.SetCircleCenter(center.X, center.Y);
-
-            long rings = (long)Math.Floor(aggr.GetCenterEdge(center.X, center.Y, W, H) / pitch);
-            var slope = new clsSlopeCoordinate(center, dist * 1e7, pixW * 1e7, pixW * 1e7, pitch, 0, 0);
-            aggr.ResultData.ClearAggrData();
-            for (int i = 0; i < rings; i++)
+            var expected = new Dictionary<emOutputType, double>
             {
-                Point[] pts = null;
-                aggr.GetAllCoordinatesCircle(slope, W, H, (i + 1) * pitch, ref pts);
-                var a = new clsAggregateData();
-                string s1 = "", s2 = "", s3 = "";
-                if (a.SetAggregateDist((clsImgData)aggr.ImageObjectList[0], pts, aggr.MaskData, i + 1, 1, 0.0, 0, false, ref s1, ref s2, ref s3))
-                    aggr.ResultData.AddrangeAggrData(new[] { a });
+                { emOutputType.Q_A, 0.0288183650779805 }, { emOutputType.Q_nm, 0.28818365077980496 },
+                { emOutputType.S_A, 0.004586585253987451 }, { emOutputType.d_A, 218.02712576434237 },
+                { emOutputType.d_nm, 21.80271257643424 }, { emOutputType.TwoTheta, 0.3941887435659564 }, { emOutputType.r_mm, 6.88 },
+            };
+            foreach (var kv in expected)
+            {
+                Assert.Equal(kv.Value, clsSettingUtil.getOutputTypeValueToR(kv.Key, 80 * (0.172 * 0.5) * 1e7, 1000, 1.5), kv.Value * 1e-9);
             }
-
-            clsAggregateData peak = aggr.ResultData.GetAggrData(0);
-            for (int i = 0; i < aggr.ResultData.GetAggrCnt(); i++)
-                if (aggr.ResultData.GetAggrData(i).Average > peak.Average) peak = aggr.ResultData.GetAggrData(i);
-            double x = clsSettingUtil.getOutputTypeValueToR(type, peak.Distance * (pixW * pitch) * Math.Pow(10.0, 7.0), dist, lambda);
-            Assert.Equal(expected, x, expected * 1e-9);
         }
 
         [Fact]

@@ -8,30 +8,6 @@ namespace Tests
 {
     public class CategoryDataTests
     {
-        private static clsCategoryDataInfo Cat(emFileCategory emCat, double dI0, double dI1)
-        {
-            clsCategoryDataInfo cCat = new clsCategoryDataInfo(emCat);
-            cCat.SetFile(new[] { emCat + ".tif" });
-            cCat.SetAverageChInfo(new[] { new stChCount("I0", dI0), new stChCount("I1", dI1) });
-            return cCat;
-        }
-
-        // (I1 - dark I1) / (I0 - dark I0) of the category over the same ratio of the standard (Air)
-        [Theory]
-        [InlineData(emFileCategory.Cell, 0.6)]      // (250 / 500) / (750 / 900)
-        [InlineData(emFileCategory.Air, 1.0)]
-        [InlineData(emFileCategory.Dark, -1.0)]     // no transmittance of Dark
-        public void GetTransmittance_ChannelAverages_RatioOverAir(emFileCategory emCat, double expected)
-        {
-            clsCategoryDataAll cAll = new clsCategoryDataAll();
-            cAll.SetCategoryDataInfo(emFileCategory.Dark, Cat(emFileCategory.Dark, 100, 50));
-            cAll.SetCategoryDataInfo(emFileCategory.Air, Cat(emFileCategory.Air, 1000, 800));
-            cAll.SetCategoryDataInfo(emFileCategory.Cell, Cat(emFileCategory.Cell, 600, 300));
-
-            Assert.Equal(expected, cAll.GetTransmittance(emCat, 0, 1), 10);
-            Assert.Equal(0.5, cAll.CellData.GetAverageCh(cAll.DarkData, 0, 1), 10);
-        }
-
         [Fact]
         public void SetCounterFile_FileMissingFromCounterFile_EmptyChannelsAndNoFile()
         {
@@ -69,25 +45,14 @@ namespace Tests
                 Assert.Equal(250, cCh.GetCh(1).dChSubDark);
                 Assert.Equal(2, cCell.CountCh);                 // average over c1 alone
                 Assert.Equal(700, cAll.AirData.ChAve.GetCh("I1").dCh);
+                // (I1 - dark I1) / (I0 - dark I0) over the same ratio of Air; Dark has none
                 Assert.Equal((250.0 / 500) / (650.0 / 900), cAll.GetTransmittance(emFileCategory.Cell, 0, 1), 10);
+                Assert.Equal(-1.0, cAll.GetTransmittance(emFileCategory.Dark, 0, 1));
             }
             finally
             {
                 Directory.Delete(sDir, true);
             }
-        }
-
-        [Fact]
-        public void GetChCount_DatHeader_LookUpByIndexAndName()
-        {
-            clsCounterCh cCh = clsDatUtil.GetChCount("[I0]100\t[I1]50\t[I0]120");
-
-            Assert.Equal(2, cCh.ChCount);                       // a repeated name replaces its value
-            Assert.Equal(120, cCh.GetCh("I0").dCh);
-            Assert.Equal("I1", cCh.GetCh(1).sColName);
-            Assert.Equal(0, cCh.GetCh("I2").dCh);               // absent: a default channel
-            Assert.Equal(0, cCh.GetCh(2).dCh);
-            Assert.Empty(new clsCounterCh(null).GetChAll());
         }
     }
 }

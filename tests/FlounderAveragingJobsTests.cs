@@ -50,24 +50,17 @@ namespace Tests
         // Detector tab (PILATUS, custom 64 x 48, tif) and a .cal loaded on the Cal tab; the Ave tab with input / output
         private void AveTab(string sInput)
         {
-            fx.Get<TabControl>("tabMain").SelectedTab = Ctl<TabPage>("tbpDetector");
-            Ctl<ComboBox>("cmbDetcName").SelectedIndex = 0;
-            Ctl<ComboBox>("cmbDetcModel").SelectedIndex = 1;
-            Ctl<NumericUpDown>("ntbDetcWidth").Value = W;
-            Ctl<NumericUpDown>("ntbDetcHeight").Value = H;
-            Ctl<ComboBox>("cmbDetcFileType").SelectedIndex = 0;
-            fx.Click("btnDetcSet");
+            fx.SetDetector(W, H);
 
             var cConf = new clsConfigProcess();
             cConf.CALIBRATION_INFO = new clsCalibrationInfo { Center = new System.Drawing.PointF(30, 22), WaveLength = 1.5, Distance = 1000,
                 FileType = "PILATUS", DetectorType = "PILATUS_CUSTOM", ImgExtension = ".tif", PixWidth = 0.172, PixHeight = 0.172, ImgWidth = W, ImgHeight = H };
             Assert.True(cConf.saveCalibration(Data("a.cal")));
-            fx.Get<TabControl>("tabMain").SelectedTab = Ctl<TabPage>("tbpCalibration");
+            fx.Tab("tbpCalibration");
             fx.Files.Enqueue(Data("a.cal"));
             fx.Click("btnCalLoad");
 
-            fx.Get<TabControl>("tabMain").SelectedTab = Ctl<TabPage>("tbpAveraging");
-            Application.DoEvents();
+            fx.Tab("tbpAveraging");
             Directory.CreateDirectory(sInput);
             Ctl<TextBox>("txtAveInputPath").Text = sInput;
             Ctl<TextBox>("txtAveOutputPath").Text = Directory.CreateDirectory(Data("out")).FullName;

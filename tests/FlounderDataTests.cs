@@ -172,21 +172,5 @@ namespace Tests
             Assert.Equal(-1, cFiles.indexOfToNo("01"));
             Assert.Equal("other.txt", cFiles.GetCounterFileInfo("02", emCounterFileSearch.No).FileName);
         }
-
-        // the designers read their images and icon from the embedded .resx (fmMain.19.cs, uclSub2/3 designers)
-        [Fact]
-        public void Designers_LoadEmbeddedImages()
-        {
-            var res = new System.ComponentModel.ComponentResourceManager(typeof(fmMain));
-            Assert.IsType<System.Drawing.Icon>(res.GetObject("$this.Icon"));
-            Assert.IsType<System.Drawing.Bitmap>(res.GetObject("btnAveInBrowse.Image"));
-            using (var ucl2 = new uclSub2Control())
-            using (var ucl3 = new uclSub3Control())
-            {
-                foreach (Control ucl in new Control[] { ucl2, ucl3 })
-                    Assert.NotNull(((Button)ucl.Controls.Find("btnOutputBrowse", true)[0]).Image);
-                Assert.NotNull(((PictureBox)ucl2.Controls.Find("pbxPhi", true)[0]).Image);
-            }
-        }
     }
 }

@@ -88,6 +88,27 @@ namespace Tests
             Application.DoEvents();
         }
 
+        public void Tab(string sPage)
+        {
+            Get<TabControl>("tabMain").SelectedTab = Get<TabPage>(sPage);
+            Application.DoEvents();
+        }
+
+        /// <summary>Detector tab: PILATUS, "Other (custom)" iWidth x iHeight, tif, Set (answered Yes); gives the messages shown</summary>
+        public string[] SetDetector(int iWidth, int iHeight)
+        {
+            Tab("tbpDetector");
+            Get<ComboBox>("cmbDetcName").SelectedIndex = 0;
+            Get<ComboBox>("cmbDetcModel").SelectedIndex = 1;
+            Get<NumericUpDown>("ntbDetcWidth").Value = iWidth;
+            Get<NumericUpDown>("ntbDetcHeight").Value = iHeight;
+            Get<ComboBox>("cmbDetcFileType").SelectedIndex = 0;
+            Click("btnDetcSet");
+            string[] arrMsg = Messages.ToArray();
+            Messages.Clear();
+            return arrMsg;
+        }
+
         /// <summary>runs the form's messages (Invoke from other threads, timers) until bDone or 30 s</summary>
         public void Pump(Func<bool> bDone, int iMs = 30000)
         {

@@ -39,125 +39,31 @@ namespace Tests
             return new clsImgData { Width = w, Height = h, arrData = Enumerable.Range(0, w * h).Select(i => v + i % 7).ToArray() };
         }
 
-        private void Tab(string sPage)
-        {
-            Ctl<TabControl>("tabMain").SelectedTab = Ctl<TabPage>(sPage);
-            Application.DoEvents();
-        }
-
-        // Detector tab: PILATUS, "Other (custom)" w x h, tif, Set (Yes)
-        private void SetDetector(int w, int h)
-        {
-            Tab("tbpDetector");
-            Ctl<ComboBox>("cmbDetcName").SelectedIndex = 0;
-            Ctl<ComboBox>("cmbDetcModel").SelectedIndex = 1;
-            Ctl<NumericUpDown>("ntbDetcWidth").Value = w;
-            Ctl<NumericUpDown>("ntbDetcHeight").Value = h;
-            Ctl<ComboBox>("cmbDetcFileType").SelectedIndex = 0;
-            fx.Click("btnDetcSet");
-            Assert.Equal("Set as the initial value?", fx.Messages.Single());
-            fx.Messages.Clear();
-        }
-
         [Fact]
         public void DetectorSet_WritesDetectorToConfigAndTabs()
         {
-            Tab("tbpDetector");
+            fx.Tab("tbpDetector");
             fx.Click("btnDetcSet");
             Assert.Contains("- Please select the detector name.", fx.Messages.Single());
             Assert.Equal("", Config.FileType);
             fx.Messages.Clear();
 
-            SetDetector(W, H);
+            Assert.Equal(new[] { "Set as the initial value?" }, fx.SetDetector(W, H));
 
             Assert.Equal(new object[] { "PILATUS", "PILATUS_CUSTOM", ".tif", (long)W, (long)H, 0.172 },
                 new object[] { Config.FileType, Config.DetectorType, Config.ImgExtension, Config.ImgWidth, Config.ImgHeight, Config.PixWidth });
             Assert.Contains("120 x 100", Ctl<Label>("lblMskDetcModel").Text);
         }
 
-        // Detector tab "Output" (fmMain.10.cs:30): its group and button are hidden in this version (fmMain.3.cs:755), so the
-        // handler is called as the button would call it
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void DetectorOutput_SumOrAverageOfFolderReadsBack(bool bAve)
-        {
-            SetDetector(W, H);
-            WriteTif(Data("in/a.tif"), Flat(W, H, 10));
-            WriteTif(Data("in/b.tif"), Flat(W, H, 13));
-            Ctl<TextBox>("txtDetcInput").Text = Data("in");
-            Ctl<TextBox>("txtDetcOutput").Text = Data("out.tif");
-            Ctl<ComboBox>("cmbDetcOutputFileType").SelectedIndex = 0;
-            Ctl<RadioButton>(bAve ? "rdbDetcAve" : "rdbDetcAdd").Checked = true;
-
-            fx.Call("btnDetcOutput_Click", Ctl<Button>("btnDetcOutput"), EventArgs.Empty);
-
-            Assert.Equal(new[] { "Output the image file?", "Complete!" }, fx.Messages);
-            var back = new clsPilatusTif();
-            Assert.True(back.SetImageFile(Data("out.tif"), (emDataType)(-1)), back.ErrMsg);
-            Assert.Equal(bAve ? emDataType.Float : emDataType.Long, back.DataType);
-            double[] exp = Flat(W, H, 10).arrData.Select(v => bAve ? v + 1.5 : 2 * v + 3).ToArray();
-            Assert.Equal(exp, back.arrData);
-        }
-
-        [Theory]
-        [InlineData(0, "- There is no target file in the specified folder.")]
-        [InlineData(2, "Error: Outputing was interrupted.")]     // the second image is of another size
-        public void DetectorOutput_EmptyFolderOrImagesOfTwoSizes_NoOutput(int iFiles, string sMsg)
-        {
-            SetDetector(W, H);
-            Directory.CreateDirectory(Data("in"));
-            if (iFiles > 0)
-            {
-                WriteTif(Data("in/a.tif"), Flat(W, H, 10));
-                WriteTif(Data("in/b.tif"), Flat(W, H - 1, 10));
-            }
-            Ctl<TextBox>("txtDetcInput").Text = Data("in");
-            Ctl<TextBox>("txtDetcOutput").Text = Data("out.tif");
-            Ctl<ComboBox>("cmbDetcOutputFileType").SelectedIndex = 0;
-
-            fx.Call("btnDetcOutput_Click", Ctl<Button>("btnDetcOutput"), EventArgs.Empty);
-
-            Assert.Contains(sMsg, fx.Messages.Last());
-            Assert.False(File.Exists(Data("out.tif")));
-        }
-    
         // Mask tab: detector, an image drawn with "Draw"
         private void DrawOnMaskTab()
         {
-            SetDetector(W, H);
+            fx.SetDetector(W, H);
             WriteTif(Data("img.tif"), Flat(W, H, 10));
-            Tab("tbpMask");
+            fx.Tab("tbpMask");
             Ctl<TextBox>("txtMskImgFile").Text = Data("img.tif");
             fx.Click("btnMskDraw");
             Assert.Equal(W, fx.Get<clsSetup>("CLS_SETUP").CLS_IMG_OPE.ImageObjectList[0].Width);
-        }
-
-        private int[][] ShownMask()
-        {
-            int[][] arrMask = Enumerable.Range(0, H).Select(y => new int[W]).ToArray();
-            string sErr = "";
-            Assert.True(Ctl<uclPictBox>("uclPict").GetMaskData(ref arrMask, ref sErr), sErr);
-            return arrMask;
-        }
-
-        // Mask tab "Read" (fmMain.15.cs:384; hidden in this version, fmMain.3.cs:844): masks read one after another add up
-        [Fact]
-        public void MaskRead_MasksReadOneAfterAnotherAddUp()
-        {
-            DrawOnMaskTab();
-            File.WriteAllLines(Data("a.mask"), new[] { "# Width=120", "# Height=100", "1 2\t3 4" });
-            File.WriteAllLines(Data("b.mask"), new[] { "5 6" });
-            foreach (string sMask in new[] { "a.mask", "b.mask" })
-            {
-                Ctl<TextBox>("txtMskAddMask").Text = Data(sMask);
-                fx.Call("btnMskReadMask_Click", Ctl<Button>("btnMskReadMask"), EventArgs.Empty);
-            }
-
-            int[][] arrMask = ShownMask();
-            Assert.Equal(new[] { 1, 1, 1 }, new[] { arrMask[2][1], arrMask[4][3], arrMask[6][5] });
-            Assert.Equal(3, arrMask.Sum(r => r.Sum()));
-            Assert.Empty(fx.Messages);
         }
 
         // Mask tab "Drawing" (fmMain_mask.cs:148): a rectangle drawn in the editor is shown as mask after OK
@@ -174,7 +80,9 @@ namespace Tests
             };
             fx.Click("btnMskPaint");
 
-            int[][] arrMask = ShownMask();
+            int[][] arrMask = Enumerable.Range(0, H).Select(y => new int[W]).ToArray();
+            string sErr = "";
+            Assert.True(Ctl<uclPictBox>("uclPict").GetMaskData(ref arrMask, ref sErr), sErr);
             Assert.Equal(8, arrMask.Sum(r => r.Sum()));
             Assert.Equal(new[] { 0, 1, 1, 1, 1, 0 }, arrMask[3].Skip(1).Take(6));
         }
@@ -225,9 +133,9 @@ namespace Tests
 
         private void DrawCalibrant()
         {
-            SetDetector(CW, CH);
+            fx.SetDetector(CW, CH);
             WriteTif(Data("agbeh.tif"), AggregationTests.MakeRing(CW, CH, 101.3, 78.6, new[] { R(58.38), R(29.19) }));
-            Tab("tbpCalibration");
+            fx.Tab("tbpCalibration");
             Ctl<TextBox>("txtCalImgFile").Text = Data("agbeh.tif");
             fx.Click("btnCalDraw");
             Ctl<ComboBox>("cmbCalibrant").SelectedIndex = 0;

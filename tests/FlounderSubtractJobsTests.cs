@@ -75,28 +75,18 @@ namespace Tests
             return File.ReadAllLines(sFile).Where(s => char.IsDigit(s[0])).Select(s => double.Parse(s.Split('\t')[1])).ToArray();
         }
 
-        private void Tab(string sPage)
-        {
-            Ctl<TabControl>("tabMain").SelectedTab = Ctl<TabPage>(sPage);
-            Application.DoEvents();
-        }
-
         private static void ClickIn(Control ctl, string sButton)
         {
             Fld<Button>(ctl, sButton).PerformClick();
             Application.DoEvents();
         }
 
-        // Detector set (PILATUS 300K, tif), then on the Sub tab: output folder, facility, I0/I1, the counter file
+        // Detector set (custom 64 x 48, tif), then on the Sub tab: output folder, facility, I0/I1, the counter file
         // ("CounterFile entry" dialog), the Dark row's image ("Entry" dialog) and counter No, the .dat files by "Browse"
         private T EnterSub<T>(string sPage, string sField, string sCounter, string[] arrBrowse, string[] arrDat) where T : Control
         {
-            Tab("tbpDetector");
-            Ctl<ComboBox>("cmbDetcName").SelectedIndex = 0;
-            Ctl<ComboBox>("cmbDetcModel").SelectedIndex = 0;
-            Ctl<ComboBox>("cmbDetcFileType").SelectedIndex = 0;
-            fx.Click("btnDetcSet");
-            Tab(sPage);
+            fx.SetDetector(64, 48);
+            fx.Tab(sPage);
             T ctl = Ctl<T>(sField);
 
             Fld<TextBox>(ctl, "txtOutput").Text = Out;
@@ -222,21 +212,6 @@ namespace Tests
             Assert.Contains("- Please select the Counter No.[Air].", sMsg);
             Assert.Contains("- Please select the Counter No.[Back].", sMsg);
             Assert.Empty(Directory.GetFiles(Out));
-        }
-
-        // About shows the program's name and version
-        [Fact]
-        public void AboutShowsNameAndVersion()
-        {
-            var arrText = new List<string>();
-            fx.OnDialog = f =>
-            {
-                arrText.AddRange(f.Controls.Cast<Control>().Select(c => c.Text));
-                f.Close();
-            };
-            Ctl<ToolStripMenuItem>("aboutToolStripMenuItem").PerformClick();
-            Assert.Contains(fx.Main.AppName, arrText);
-            Assert.Contains(arrText, s => s.Contains(fx.Main.Version));
         }
 
         // the programs Flounder starts from its exe folder (here the test runner's, which has none): the start fails

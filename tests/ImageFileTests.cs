@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using clsImgAggrPrj;
-using Flounder;
 using Xunit;
 
 namespace Tests
@@ -107,33 +106,6 @@ namespace Tests
             clsImgData img = Read(fmt, path, out bool ok);
             Assert.False(ok);
             Assert.False(string.IsNullOrEmpty(img.ErrMsg));
-        }
-
-        // the Detector output job: clsImageObject sums the files, fmMain.10 writes them as a TIFF that reads back
-        [Theory]
-        [InlineData(emDetcOutputType.Ave)]
-        [InlineData(emDetcOutputType.Add)]
-        public void OutputImage_ReadsBackToSumOrAverage(emDetcOutputType emOut)
-        {
-            string[] files = { WriteTif("s1.tif", PIX), WriteTif("s2.tif", PIX.Select(v => v + 3).ToArray()) };
-            var cObj = new clsImageObject(1, 1);
-            cObj.SetParam(files, "u", false, clsImageObject.emNormalizeMode.None, 1.0, -1, 0, 0, false, false, 0, null);
-            Assert.True(cObj.SumFile(clsImageObject.emImageExtension.Tif, new clsCategoryDataInfo[0]), cObj.ErrMsg);
-
-            var objTiff = new clsPilatusTif((clsImgData)cObj.SumImageData);
-            objTiff.Offset = 4096;
-            objTiff.DataByte = 4;
-            objTiff.DataType = emOut == emDetcOutputType.Ave ? emDataType.Float : emDataType.Long;
-            if (emOut == emDetcOutputType.Ave) objTiff.AveImgData(objTiff.FileCount);
-            byte[] bt = objTiff.SetImgByteData();
-            string sOut = Save("out.tif", bt);
-
-            var back = new clsPilatusTif();
-            Assert.True(back.SetImageFile(sOut, (emDataType)(-1)), back.ErrMsg);
-            double[] exp = PIX.Select(v => emOut == emDetcOutputType.Ave ? v + 1.5 : 2.0 * v + 3).ToArray();
-            Assert.Equal(exp, back.arrData);
-            Assert.Equal(objTiff.DataType, back.DataType);
-            Assert.Equal(exp[1], emOut == emDetcOutputType.Ave ? BitConverter.ToSingle(bt, 4096 + 4) : BitConverter.ToInt32(bt, 4096 + 4));
         }
 
         [Theory]

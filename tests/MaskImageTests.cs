@@ -118,38 +118,5 @@ namespace Tests
                 Assert.Equal(arrSet, cRead.MaskData);
             }
         }
-
-        // Mask tab "Drawing" (fmMain_mask.cs:148): the editor starts from the painted mask, a drawn rectangle and the
-        // eraser change it, and OK hands it back in the clsMaskData
-        [Fact]
-        public void PictEdit_DrawAndErase_MaskHandedBack()
-        {
-            clsShowImg cImg = new clsShowImg(10, 10);
-            clsSetup cSetup = new clsSetup();
-            cSetup.CLS_IMG_OPE = new clsImgAggr(cSetup.CLS_CONF_PRC, false, null);
-            cSetup.CLS_IMG_OPE.ImageObjectList = new object[] { new TestImg(4, 3, PIX) };
-            cImg.SetImgData(cSetup);
-            cImg.SetImgInfo(4, 3, 1);
-            cImg.SetDataIntensityInit(-1, 200, 500, 200, true);
-            cImg.MakeBitmap(Color.Empty, false, null);
-            clsMaskData cMask = new clsMaskData(4, 3, new[] { new[] { 0, 0, 0, 1 }, new int[4], new[] { 1, 0, 0, 0 } });
-
-            using (fmPictEdit fm = new fmPictEdit(new clsLog(), cSetup.CLS_CONF_PRC, (clsImgData)cSetup.CLS_IMG_OPE.ImageObjectList[0],
-                                                  cImg.CLS_DATAINTENSITY, cImg.bmpOriginal, cImg.Width, cImg.Height, cMask, false))
-            {
-                Set(fm, "rdbRect", new RadioButton { Checked = true });
-                Set(fm, "rdbArea", new RadioButton());
-                Set(fm, "rdbPen", new RadioButton());
-                Call(fm, "DrawDecision", (object)new[] { new Point(10 + 1, 10 + 0), new Point(10 + 2, 10 + 1) });   // bitmap coordinates
-                Set(fm, "ckbErase", new CheckBox { Checked = true });
-                Set(fm, "rdbRect", new RadioButton());
-                Set(fm, "rdbPen", new RadioButton { Checked = true });
-                Call(fm, "DrawDecision", (object)new[] { new Point(10 + 0, 10 + 2) });
-                Call(fm, "btnOK_Click", null, EventArgs.Empty);
-
-                Assert.Equal(DialogResult.OK, fm.DialogResult);
-                Assert.Equal("0111|0110|0000", string.Join("|", Array.ConvertAll(cMask.m_arrMaskData, r => string.Concat(r))));
-            }
-        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -10,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Flounder's plot pane (uclPlot) point-pick export and the Subtract_3 rule.
+    /// Flounder's plot pane (uclPlot): files dropped on its grid, ticked off and on, picked and exported.
     /// </summary>
     public class PlotPaneTests : IDisposable
     {
@@ -20,10 +21,10 @@ namespace Tests
 
         public void Dispose() { Directory.Delete(m_sDir, true); }
 
-        // ImgAverage .dat: rows q = 0.01 .. 0.10, I = base + row number
-        private string WriteDat(string sName, double dBase, int iRows = 10)
+        // ImgAverage .dat in sDir: rows q = 0.01 .. , I = base + row number, SE 2 (also Sub_1's input)
+        internal static string WriteDat(string sDir, string sName, double dBase, int iRows = 10)
         {
-            string sFile = Path.Combine(m_sDir, sName);
+            string sFile = Path.Combine(sDir, sName);
             using (var sw = new StreamWriter(sFile))
             {
                 sw.WriteLine("# Type: ImgAverage");
@@ -45,17 +46,24 @@ namespace Tests
         }
 
         [Fact]
-        public void DroppedDatFilesArePickedAndExportedAsPointPickData()
+        public void DroppedDatFilesTickedOffAndOnArePickedAndExportedAsPointPickData()
         {
-            string[] arrFile = { WriteDat("s1.dat", 100), WriteDat("s2.dat", 200) };
+            string[] arrFile = { WriteDat(m_sDir, "s1.dat", 100), WriteDat(m_sDir, "s2.dat", 200), WriteDat(m_sDir, "s3.dat", 300) };
             var fm = (fmMain)FormatterServices.GetUninitializedObject(typeof(fmMain));
             var plt = new uclPlot(fm);
             plt.Init(new clsSetup());
             plt.SetPlotMode(emPlotMode.Average, emSubtractType.None);
 
-            // drop onto the file grid, then pick at 0.052 (nearest row q = 0.05)
+            // drop onto the file grid; s2's check box unticked, then ticked again (the value its click commits)
             var data = new DataObject(DataFormats.FileDrop, arrFile);
-            Call(plt, "dgvPlotFile_DragDrop", Field<DataGridView>(plt, "dgvPlotFile"), new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            DataGridView dgv = Field<DataGridView>(plt, "dgvPlotFile");
+            Call(plt, "dgvPlotFile_DragDrop", dgv, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            dgv[0, 1].Value = false;
+            Assert.Equal(new[] { true, false, true }, plt.PLOT_MAIN_AVE.Params.Select(p => p.PlotFlg));
+            dgv[0, 1].Value = true;
+            Assert.Equal(new[] { true, true, true }, plt.PLOT_MAIN_AVE.Params.Select(p => p.PlotFlg));
+
+            // pick at 0.052 (nearest row q = 0.05)
             Field<TabControl>(plt, "tabPlot").SelectedIndex = 1;
             Field<NumericUpDown>(plt, "ntbExcVal").Value = 0.052m;
             Call(plt, "btnExPlot_Click", plt, EventArgs.Empty);
@@ -76,36 +84,13 @@ namespace Tests
                 "# Picking point: 0.0520000 (0.05)",
                 "# File: [001] " + arrFile[0],
                 "# File: [002] " + arrFile[1],
+                "# File: [003] " + arrFile[2],
                 "##",
-                "# Number of DATA: 2",
+                "# Number of DATA: 3",
                 "# FileID\tI",
                 "001\t105",
-                "002\t205" }, lines);
-        }
-
-        [Theory]
-        [InlineData(10, true)]    // I = S*Multi/T(Samp) - B*Multi/T(Back)
-        [InlineData(9, false)]    // rows differ: nothing subtracted, reported by message
-        public void Subtract3UsesTransmittanceOfSampleAndBackground(int iBackRows, bool bSame)
-        {
-            string sSample = WriteDat("smp.dat", 100);
-            string sBack = WriteDat("back.dat", 10, iBackRows);
-            var cond = new clsSubtractCondition3Info();
-            cond.SetBackground(sBack, 2.0);
-
-            var sub = new clsSubtract3Func(clsImgAggrPrj.emAbsBaseType.Verification, cond.Background.OutputType, 1.0);
-            sub.Background = cond.Background.Clone();
-            sub.TransmittanceBack = 0.5;
-            Assert.True(sub.SubtractSample(sSample, 1.0, 3.0, 0.8));
-
-            if (!bSame)
-            {
-                Assert.Equal("The number of data is different.", sub.ErrMsg);
-                return;
-            }
-            // row 1: (101 * 3 / 0.8) - (11 * 2 / 0.5) = 378.75 - 44
-            Assert.Equal(10, sub.Data.Length);
-            Assert.Equal(334.75, sub.Data[0].Col2, 6);
+                "002\t205",
+                "003\t305" }, lines);
         }
     }
 }

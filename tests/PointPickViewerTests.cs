@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Channels;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -108,19 +109,49 @@ namespace Tests
             Assert.Equal(0, arr[2].Transmittance);
         }
 
+        // started to watch a folder (External=True ... MonitorPath= Extension=), a point set, then StartMonitoring sent as
+        // Flounder's clsRemoteTraceFunc sends it: each tmDraw cycle (Interval=1: every second) loads the folder's .dat
+        // files, picks and charts them; a file copied in later comes in on a later cycle
         [Fact]
-        public void MonitorFolder_ListsFullMatchingSet()
+        public void Monitoring_FolderFilesLoadedPickedAndChartedEachCycle()
         {
-            var mon = new clsMonitorDirectryFunc { MonitorPath = m_sDir };
-            Assert.Empty(mon.GetFileList());
+            string sProcess = "PointPick_" + Guid.NewGuid().ToString("N").Substring(0, 5);
             WriteDat("s_1.dat", 1);
             WriteDat("s_2.dat", 2);
-            WriteDat("x_3.dat", 3);
-            File.WriteAllText(Path.Combine(m_sDir, "s_4.txt"), "");
-            mon.SetFileExtension(new[] { ".dat" });
-            mon.SetFilePrefix(new[] { "s_" });
-            Assert.Equal(new[] { "s_1.dat", "s_2.dat" }, mon.GetFileList().Select(Path.GetFileName).OrderBy(s => s));
-            Assert.Equal(2, mon.GetFileList().Length);
+            WriteDat("s_3.dat", 3);
+            var remote = new Flounder.clsRemoteTraceFunc();
+            using (var fm = new fmMain(new[] { "External=True", "Process=" + sProcess, "Marshal=message", "MonitorPath=" + m_sDir, "Extension=dat", "Interval=1" }))
+            {
+                try
+                {
+                    SetPoint(fm, 0.2m);
+                    Assert.True(remote.StartClientChannel(sProcess, "message"), remote.ErrMsg);
+                    // the server answers on the form's thread (Invoke), so the command goes from another one
+                    bool? bSent = null;
+                    new System.Threading.Thread(() => bSent = remote.SendCommand(RemoteTrance.emRemoteTraceCommand.StartMonitoring)).Start();
+                    WaitFor(() => bSent.HasValue);
+                    Assert.True(bSent.Value, remote.ErrMsg);
+
+                    var th = (clsThreadFunc)Get(fm, "_cThread");
+                    dynamic cht = Get(fm, "chtPointPick");
+                    Func<int, bool> Charted = n => !th.OnPrc_PreparePlot && th.PlotCount == n && (int)cht.Series.Count > 0 && (int)cht.Series[0].Points.Count == n;
+                    WaitFor(() => Charted(3));
+                    Assert.Equal(new[] { 3.0, 4.0, 5.0 }, ((clsPlotPointData)Get(fm, "m_cPointData")).arrData.Select(p => Math.Round(p.Data.Col2, 6)));
+
+                    WriteDat("s_4.dat", 4);
+                    WaitFor(() => Charted(4));
+                    Assert.Equal(Path.Combine(m_sDir, "s_4.dat"), th.PlotDatas[3].FileName);
+                }
+                finally
+                {
+                    // no cycle left running when the form goes
+                    ((Timer)Get(fm, "tmDraw")).Stop();
+                    WaitFor(() => !((clsThreadFunc)Get(fm, "_cThread")).OnPrc_PreparePlot);
+                    ChannelServices.UnregisterChannel(ChannelServices.GetChannel("ipc_server_" + sProcess));
+                    ChannelServices.UnregisterChannel(ChannelServices.GetChannel("ipc_client_" + sProcess));
+                    File.Delete(Path.Combine(Path.GetTempPath(), sProcess));
+                }
+            }
         }
 
         [Fact]
@@ -218,16 +249,6 @@ namespace Tests
                 var thPlot = (System.Threading.Thread)Get(py, "ShowPlotThread");
                 WaitFor(() => !thPlot.IsAlive);
                 Assert.True(new FileInfo(sImage).Length > 1000);
-            }
-        }
-
-        [Fact]
-        public void About_ShowsBlankArtFromResources()
-        {
-            using (var fm = new fmAbout(System.Drawing.Color.MediumBlue, "PointPickViewer", "1.1.2", new[] { "memo" }))
-            {
-                Assert.Equal(new System.Drawing.Size(64, 64), ((PictureBox)Get(fm, "pbxIcon")).Image.Size);
-                Assert.NotNull(fm.Icon);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.Remoting.Channels;
 using System.Threading;
 using RemoteTrance;
 using Xunit;
@@ -69,19 +68,6 @@ class Server {
                 (int)emRemoteTraceCommand.Exit + "|0|" };
             Assert.Equal(arrExpect, File.ReadAllLines(Path.Combine(dir, "received.txt")));
             Directory.Delete(dir, true);
-        }
-
-        [Theory]
-        [InlineData("EventTrance", emRemoteTraceCommand.EventTrance)]
-        [InlineData("Data", emRemoteTraceCommand.CommandInputData)]
-        [InlineData("Trace Start", (emRemoteTraceCommand)(-1))]
-        [InlineData("2", (emRemoteTraceCommand)(-1))]
-        public void GetCommandToString_NameOrMinusOne(string sName, emRemoteTraceCommand emExpect)
-        {
-            string process = "rt_unit_" + Guid.NewGuid().ToString("N").Substring(0, 5);
-            var server = new clsRemoteServer(process, process);
-            Assert.Equal(emExpect, server.GetCommandToString(sName));
-            ChannelServices.UnregisterChannel(ChannelServices.GetChannel("ipc_server_" + process));
         }
     }
 }

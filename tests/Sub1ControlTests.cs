@@ -23,20 +23,6 @@ namespace Tests
 
         public void Dispose() { Directory.Delete(m_sDir, true); }
 
-        // ImgAverage .dat: rows q = 0.01 .. , I = base + row number
-        private string WriteDat(string sName, double dBase, int iRows)
-        {
-            string sFile = Path.Combine(m_sDir, sName);
-            using (var sw = new StreamWriter(sFile))
-            {
-                sw.WriteLine("# Type: ImgAverage");
-                sw.WriteLine("# 1st. Column: q [nm^-1]");
-                sw.WriteLine("# Image: a.tif");
-                for (int i = 1; i <= iRows; i++) sw.WriteLine((0.01 * i) + "\t" + (dBase + i) + "\t2");
-            }
-            return sFile;
-        }
-
         private static object Call(object o, string sName, params object[] args)
         {
             return o.GetType().GetMethod(sName, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
@@ -66,8 +52,8 @@ namespace Tests
         [Fact]
         public void Sub1TabSubtractsBackgroundIntoSubDatAndRefusesOtherRowCounts()
         {
-            string sBack = WriteDat("back.dat", 10, 10);
-            string[] arrSmp = { WriteDat("s1.dat", 100, 10), WriteDat("s2.dat", 200, 10), WriteDat("s3.dat", 300, 9) };
+            string sBack = PlotPaneTests.WriteDat(m_sDir, "back.dat", 10);
+            string[] arrSmp = { PlotPaneTests.WriteDat(m_sDir, "s1.dat", 100), PlotPaneTests.WriteDat(m_sDir, "s2.dat", 200), PlotPaneTests.WriteDat(m_sDir, "s3.dat", 300, 9) };
             string sOut = Directory.CreateDirectory(Path.Combine(m_sDir, "out")).FullName;
 
             // fmMain holding what the Sub_1 run uses; the control as fmMain_Init joins it
@@ -97,10 +83,12 @@ namespace Tests
             var bw = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
             Assert.True((bool)Call(fm, "funcAutoSubtract1", bw, new DoWorkEventArgs(null)));
 
-            // row 1: s1 (101*2 - 11*0.5)/4, s2 (201 - 11*0.5)/4; s3 (9 rows) refused and listed for the message
+            // row 1: s1 (101*2 - 11*0.5)/4, SE ((2*2)^2 + (2*0.5)^2)^(1/2)/4, s2 (201 - 11*0.5)/4; s3 (9 rows) refused and
+            // listed for the message
             string[] arrRow = File.ReadAllLines(Path.Combine(sOut, "s1_sub.dat")).Where(s => char.IsDigit(s[0])).ToArray();
             Assert.Equal(10, arrRow.Length);
             Assert.Equal(49.125, double.Parse(arrRow[0].Split('\t')[1]), 6);
+            Assert.Equal(Math.Sqrt(17) / 4, double.Parse(arrRow[0].Split('\t')[2]), 6);
             arrRow = File.ReadAllLines(Path.Combine(sOut, "s2_sub.dat")).Where(s => char.IsDigit(s[0])).ToArray();
             Assert.Equal((201 - 11 * 0.5) / 4, double.Parse(arrRow[0].Split('\t')[1]), 6);
             Assert.False(File.Exists(Path.Combine(sOut, "s3_sub.dat")));

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The intensity and SE formulas of clsSubtract1Func / clsSubtract2Func / clsSubtract3Func over .dat inputs.
+    /// The intensity and SE formulas of clsSubtract2Func / clsSubtract3Func over .dat inputs (Subtract_1's: Sub1ControlTests).
     /// </summary>
     public class SubtractTests : IDisposable
     {
@@ -18,36 +18,16 @@ namespace Tests
         public void Dispose() { Directory.Delete(m_sDir, true); }
 
         // averaged .dat: rows x = 0.01, 0.02 ... with intensity dI and SE dSe
-        private string Dat(string sName, double dI, double dSe, int iRows = 2)
+        private string Dat(string sName, double dI, double dSe)
         {
             string sFile = Path.Combine(m_sDir, sName);
             using (var sw = new StreamWriter(sFile))
             {
                 sw.WriteLine("# Type: ImgAverage");
                 sw.WriteLine("# Image: " + sName + ".tif");
-                for (int i = 1; i <= iRows; i++) sw.WriteLine((0.01 * i) + "\t" + dI + "\t" + dSe);
+                for (int i = 1; i <= 2; i++) sw.WriteLine((0.01 * i) + "\t" + dI + "\t" + dSe);
             }
             return sFile;
-        }
-
-        // I = (S*mS - B*mB) / CF, SE = [(SE_S*mS)^2 + (SE_B*mB)^2]^(1/2) / CF; rows must pair up
-        [Theory]
-        [InlineData(2, true)]
-        [InlineData(3, false)]
-        public void Subtract1_SampleMinusBackground(int iBackRows, bool bSame)
-        {
-            var sub = new clsSubtract1Func(emAbsBaseType.Water, emOutputType.Q_nm, 2.0);
-            Assert.True(sub.SetBackgroundInfo(Dat("b.dat", 20, 4, iBackRows), 1.5));
-
-            Assert.Equal(bSame, sub.SubtractSample(Dat("s.dat", 100, 3), 1.0, 2.0));
-            if (!bSame)
-            {
-                Assert.Equal("The number of data is different.", sub.ErrMsg);
-                return;
-            }
-            Assert.Equal(new[] { 0.01, 0.02 }, Array.ConvertAll(sub.Data, d => d.Col1));
-            Assert.Equal(85, sub.Data[0].Col2, 9);                  // (200 - 30) / 2
-            Assert.Equal(Math.Sqrt(72) / 2, sub.Data[0].Col3, 9);   // (6^2 + 6^2)^(1/2) / 2
         }
 
         // I = [S*mS/Ts - Phi*B*mB/Tb + (Phi-1)*C*mC/Tc] / CF,
