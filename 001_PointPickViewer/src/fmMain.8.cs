@@ -565,7 +565,8 @@ namespace PointPickViewer
             sLog += "Cmd=" + sCommand + ", ";
             sLog += "Pt=" + e.Point.ToString() + ", ";
             sLog += "File=" + e.FileList.Length.ToString() + "\r\n";
-            txtLog_SetLog(sLog);
+            // remote commands arrive off the UI thread: the log box is written on it
+            Invoke(new Action<string>(txtLog_SetLog), sLog);
 
             ReceiveCommand(e.Command, e.Point, e.FileList);
 
