@@ -1,8 +1,11 @@
 using System;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows.Forms;
 using Flounder;
 using PointPickViewer;
@@ -45,6 +48,18 @@ namespace Tests
             return (T)o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
+        // a real mouse click on a grid cell (xdotool on the test's X display), the form's messages run meanwhile
+        private static void ClickCell(DataGridView dgv, int iCol, int iRow)
+        {
+            Rectangle rc = dgv.GetCellDisplayRectangle(iCol, iRow, false);
+            Point pt = dgv.PointToScreen(new Point(rc.X + rc.Width / 2, rc.Y + rc.Height / 2));
+            using (Process p = Process.Start(new ProcessStartInfo("xdotool", "mousemove " + pt.X + " " + pt.Y + " click 1") { UseShellExecute = false }))
+            {
+                while (!p.HasExited) { Application.DoEvents(); Thread.Sleep(10); }
+            }
+            for (int i = 0; i < 50; i++) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
         [Fact]
         public void DroppedDatFilesTickedOffAndOnArePickedAndExportedAsPointPickData()
         {
@@ -54,14 +69,24 @@ namespace Tests
             plt.Init(new clsSetup());
             plt.SetPlotMode(emPlotMode.Average, emSubtractType.None);
 
-            // drop onto the file grid; s2's check box unticked, then ticked again (the value its click commits)
+            var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), ClientSize = new Size(1000, 700) };
+            plt.Dock = DockStyle.Fill;
+            form.Controls.Add(plt);
+            form.Show();
+            Application.DoEvents();
+
+            // drop onto the file grid; s2's check box clicked off, then on again: its line goes and comes back
             var data = new DataObject(DataFormats.FileDrop, arrFile);
             DataGridView dgv = Field<DataGridView>(plt, "dgvPlotFile");
             Call(plt, "dgvPlotFile_DragDrop", dgv, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
-            dgv[0, 1].Value = false;
+            var cht = Field<System.Windows.Forms.DataVisualization.Charting.Chart>(plt, "chtMain");
+            Assert.Equal(3, cht.Series.Count);
+            ClickCell(dgv, 0, 1);
             Assert.Equal(new[] { true, false, true }, plt.PLOT_MAIN_AVE.Params.Select(p => p.PlotFlg));
-            dgv[0, 1].Value = true;
+            Assert.Equal(2, cht.Series.Count);
+            ClickCell(dgv, 0, 1);
             Assert.Equal(new[] { true, true, true }, plt.PLOT_MAIN_AVE.Params.Select(p => p.PlotFlg));
+            Assert.Equal(3, cht.Series.Count);
 
             // pick at 0.052 (nearest row q = 0.05)
             Field<TabControl>(plt, "tabPlot").SelectedIndex = 1;
@@ -91,6 +116,7 @@ namespace Tests
                 "001\t105",
                 "002\t205",
                 "003\t305" }, lines);
+            form.Dispose();
         }
     }
 }

@@ -694,6 +694,7 @@ namespace Flounder
 			this.ntbExcVal.Leave += clsGuiUtil.ntb_Leave;
 			this.dgvPlotFile.CellValueChanged += this.dgvPlotFile_CellValueChanged;
 			this.dgvPlotFile.CurrentCellDirtyStateChanged += this.dgvPlotFile_CurrentCellDirtyStateChanged;
+			this.dgvPlotFile.CellContentClick += this.dgvPlotFile_CellContentClick;
 			this.dgvPlotFile.RowEnter += this.dgvPlotFile_RowEnter;
 			this.dgvPlotFile.DragDrop += this.dgvPlotFile_DragDrop;
 			this.dgvPlotFile.DragEnter += clsGuiUtil.dgv_DragEnter;

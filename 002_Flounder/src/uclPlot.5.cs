@@ -1011,6 +1011,20 @@ namespace Flounder
         }
 
         /// <summary>
+        /// チェックボックスのクリックで編集を確定する
+        /// </summary>
+        /// <param name="sender">イベントオブジェクト</param>
+        /// <param name="e">イベントパラメーター</param>
+        /// <remarks>Mono raises no CurrentCellDirtyStateChanged for a check box cell</remarks>
+        private void dgvPlotFile_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == 0 && dgvPlotFile.IsCurrentCellInEditMode == true)
+            {
+                dgvPlotFile.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
         /// バインドされているデータの値が変更されたときの動作をする
         /// </summary>
         /// <param name="sender">イベントオブジェクト</param>
@@ -1060,7 +1074,6 @@ namespace Flounder
                  * プロットファイルと同じように設定する */
                 m_bInsert = true;
                 dgvPlotFile_Set(e.RowIndex, cPlot.Params[e.RowIndex]);
-                m_bInsert = false;
 
                 int iFlg = CheckMainPlotFlg(m_emPlotMode);
 
@@ -1082,6 +1095,7 @@ namespace Flounder
                     chtMain.Series.Clear();
                 }
                 GuiUtil.EndUpdate(tabPlot);
+                m_bInsert = false;
             }
             else if (e.ColumnIndex == 1)
             {

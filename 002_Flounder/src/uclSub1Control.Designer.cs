@@ -124,7 +124,7 @@ namespace Flounder
             // 
             this.btnBackgroundClear.Location = new System.Drawing.Point(473, 41);
             this.btnBackgroundClear.Name = "btnBackgroundClear";
-            this.btnBackgroundClear.Size = new System.Drawing.Size(55, 20);
+            this.btnBackgroundClear.Size = new System.Drawing.Size(55, 23);
             this.btnBackgroundClear.TabIndex = 79;
             this.btnBackgroundClear.Text = "Clear";
             this.btnBackgroundClear.UseVisualStyleBackColor = true;
@@ -133,7 +133,7 @@ namespace Flounder
             // 
             this.btnBackgroundBrowse.Location = new System.Drawing.Point(473, 18);
             this.btnBackgroundBrowse.Name = "btnBackgroundBrowse";
-            this.btnBackgroundBrowse.Size = new System.Drawing.Size(55, 20);
+            this.btnBackgroundBrowse.Size = new System.Drawing.Size(55, 23);
             this.btnBackgroundBrowse.TabIndex = 78;
             this.btnBackgroundBrowse.Text = "Browse";
             this.btnBackgroundBrowse.UseVisualStyleBackColor = true;

@@ -530,7 +530,7 @@ namespace Flounder
             // 
             this.btnAirFileClear.Location = new System.Drawing.Point(475, 36);
             this.btnAirFileClear.Name = "btnAirFileClear";
-            this.btnAirFileClear.Size = new System.Drawing.Size(55, 20);
+            this.btnAirFileClear.Size = new System.Drawing.Size(55, 23);
             this.btnAirFileClear.TabIndex = 76;
             this.btnAirFileClear.Text = "Clear";
             this.btnAirFileClear.UseVisualStyleBackColor = true;
@@ -539,7 +539,7 @@ namespace Flounder
             // 
             this.btnAirFileBrowse.Location = new System.Drawing.Point(475, 13);
             this.btnAirFileBrowse.Name = "btnAirFileBrowse";
-            this.btnAirFileBrowse.Size = new System.Drawing.Size(55, 20);
+            this.btnAirFileBrowse.Size = new System.Drawing.Size(55, 23);
             this.btnAirFileBrowse.TabIndex = 75;
             this.btnAirFileBrowse.Text = "Browse";
             this.btnAirFileBrowse.UseVisualStyleBackColor = true;
@@ -548,7 +548,7 @@ namespace Flounder
             // 
             this.btnSampleFileClear.Location = new System.Drawing.Point(475, 174);
             this.btnSampleFileClear.Name = "btnSampleFileClear";
-            this.btnSampleFileClear.Size = new System.Drawing.Size(55, 20);
+            this.btnSampleFileClear.Size = new System.Drawing.Size(55, 23);
             this.btnSampleFileClear.TabIndex = 73;
             this.btnSampleFileClear.Text = "Clear";
             this.btnSampleFileClear.UseVisualStyleBackColor = true;
@@ -557,7 +557,7 @@ namespace Flounder
             // 
             this.btnSampleFileBrowse.Location = new System.Drawing.Point(475, 151);
             this.btnSampleFileBrowse.Name = "btnSampleFileBrowse";
-            this.btnSampleFileBrowse.Size = new System.Drawing.Size(55, 20);
+            this.btnSampleFileBrowse.Size = new System.Drawing.Size(55, 23);
             this.btnSampleFileBrowse.TabIndex = 72;
             this.btnSampleFileBrowse.Text = "Browse";
             this.btnSampleFileBrowse.UseVisualStyleBackColor = true;
@@ -657,7 +657,7 @@ namespace Flounder
             // 
             this.btnBackgroundFileClear.Location = new System.Drawing.Point(475, 129);
             this.btnBackgroundFileClear.Name = "btnBackgroundFileClear";
-            this.btnBackgroundFileClear.Size = new System.Drawing.Size(55, 20);
+            this.btnBackgroundFileClear.Size = new System.Drawing.Size(55, 23);
             this.btnBackgroundFileClear.TabIndex = 70;
             this.btnBackgroundFileClear.Text = "Clear";
             this.btnBackgroundFileClear.UseVisualStyleBackColor = true;
@@ -666,7 +666,7 @@ namespace Flounder
             // 
             this.btnBackgroundFileBrowse.Location = new System.Drawing.Point(475, 106);
             this.btnBackgroundFileBrowse.Name = "btnBackgroundFileBrowse";
-            this.btnBackgroundFileBrowse.Size = new System.Drawing.Size(55, 20);
+            this.btnBackgroundFileBrowse.Size = new System.Drawing.Size(55, 23);
             this.btnBackgroundFileBrowse.TabIndex = 69;
             this.btnBackgroundFileBrowse.Text = "Browse";
             this.btnBackgroundFileBrowse.UseVisualStyleBackColor = true;
@@ -766,7 +766,7 @@ namespace Flounder
             // 
             this.btnCellFileClear.Location = new System.Drawing.Point(475, 82);
             this.btnCellFileClear.Name = "btnCellFileClear";
-            this.btnCellFileClear.Size = new System.Drawing.Size(55, 20);
+            this.btnCellFileClear.Size = new System.Drawing.Size(55, 23);
             this.btnCellFileClear.TabIndex = 67;
             this.btnCellFileClear.Text = "Clear";
             this.btnCellFileClear.UseVisualStyleBackColor = true;
@@ -775,7 +775,7 @@ namespace Flounder
             // 
             this.btnCellFileBrowse.Location = new System.Drawing.Point(475, 59);
             this.btnCellFileBrowse.Name = "btnCellFileBrowse";
-            this.btnCellFileBrowse.Size = new System.Drawing.Size(55, 20);
+            this.btnCellFileBrowse.Size = new System.Drawing.Size(55, 23);
             this.btnCellFileBrowse.TabIndex = 66;
             this.btnCellFileBrowse.Text = "Browse";
             this.btnCellFileBrowse.UseVisualStyleBackColor = true;
