@@ -438,10 +438,10 @@ namespace GraphMove
 
             public void TurnPolar( ref Polar new_polar, Polar old_polar, double dRotation, double dInclination)
             {
-                // Both polars receive the summed angles; only new_polar is clamped below, and its
+                // new_polar receives the summed angles and is clamped below, and its
                 // r is left as the caller set it.
-                new_polar.rotation = old_polar.rotation = old_polar.rotation + dRotation;
-                new_polar.inclination = old_polar.inclination = old_polar.inclination + dInclination;
+                new_polar.rotation = old_polar.rotation + dRotation;
+                new_polar.inclination = old_polar.inclination + dInclination;
 
                 // Clamping applies only when the maximum is above -2π, so a maximum of -2π or less
                 // leaves that angle unlimited.
