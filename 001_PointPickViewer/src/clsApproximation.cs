@@ -76,11 +76,11 @@ namespace PointPickViewer
             // An extreme equal to the nearer end is not added twice, but one equal to the far end
             // can be, and turn points may repeat others. The result is sorted but not
             // de-duplicated.
-            if (this.StartIndex != wIndexMaxMin[0])
+            if ((this.StartIndex != wIndexMaxMin[0]) && (wIndexMaxMin[0] >= 0))
             {
                 vecRetIndex.Add(wIndexMaxMin[0]);
             }
-            if (this.LastIndex != wIndexMaxMin[1])
+            if ((this.LastIndex != wIndexMaxMin[1]) && (wIndexMaxMin[1] >= 0))
             {
                 vecRetIndex.Add(wIndexMaxMin[1]);
             }
