@@ -28,7 +28,11 @@ namespace Tests
             var sb = new StringBuilder();
             if (sType.Length > 0)
             {
-                sb.Append("# Type: " + sType + "\n# X axis OutputType: Q [nm-1]\n# T_sample: " + (0.5 + 0.1 * k) + "\n##\n");
+                sb.Append("# Type: " + sType + "\n# X axis OutputType: Q [nm-1]\n# 1st. Column: Q [nm-1]\n# T_sample: " + (0.5 + 0.1 * k) + "\n##\n");
+            }
+            else
+            {
+                sb.Append("# 1st. Column: Q [nm-1]\n");
             }
             for (int i = 0; i < 20; i++)
             {

@@ -320,8 +320,8 @@ namespace PointPickViewer
 					clsPlotData pd = null;
 					emOutputType emOT = OUTPUT_TYPE_UNKNOWN;
 					//保持しているリストがゼロも以上なら、チェック対象は最初の要素
-					if (_PlotDatas.Count > 0)
-					{ emOT = _PlotDatas[0].OutputType; }
+					if (lstPdata.Count > 0)
+					{ emOT = lstPdata[0].OutputType; }
 					//読み込み処理できた場合
 					if (LoadPlotFile(file, emOT, ref pd, ref sErr))
 					{
@@ -366,7 +366,7 @@ namespace PointPickViewer
 					SetDataId();
 					// OutputType is fixed once, from the first item of the first run that stored
 					// data; later runs leave it as it is.
-					if (OutputType.Equals(OUTPUT_TYPE_UNKNOWN))
+					if (OutputType.Equals(OUTPUT_TYPE_UNKNOWN) && _PlotDatas.Count > 0)
 					{
 						OutputType = _PlotDatas[0].OutputType;
 					}
