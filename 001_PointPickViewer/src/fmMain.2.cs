@@ -419,6 +419,7 @@ namespace PointPickViewer
             {
                 if (GetTargetPlotDataNum() > 0)
                 {
+                    iMaxCtrl = this.m_stShowMainRange.Max;
                     // Limit range(Index Max)あり場合
                     if (this.m_stMainLimitRangeIndex.Max > 0)
                     {
