@@ -12,9 +12,9 @@ namespace PointPickViewer {
         /// チャートエリアで何もクリックしていない場合に、表示を元に戻す
         /// </summary>
         void ResetControlColor() {
-            // Setting Color to itself leaves the colour as it is; only the line width is put back.
+            // Setting Color to Empty puts back the chart's automatic colour, and the line width is put back.
             for (int i = 0; i < chtPointPick.Series.Count; i+=1) {
-                ((Series)chtPointPick.Series[i]).Color = ((Series)chtPointPick.Series[i]).Color;
+                ((Series)chtPointPick.Series[i]).Color = Color.Empty;
                 ((Series)chtPointPick.Series[i]).BorderWidth = NUM_PLOT_WIDTH_SELECT;
             }
         }
