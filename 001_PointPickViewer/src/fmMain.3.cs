@@ -774,7 +774,7 @@ namespace PointPickViewer
                     // The range end is inclusive: "All" shows at most the plot limit of files,
                     // counted from zero, and is cut back to the last file when fewer are loaded.
                     iMax = iMin + (m_iMainPlotMax - 1);
-                    if (_cThread != null && _cThread.PlotCount > 0 && _cThread.PlotCount < iMax)
+                    if (_cThread != null && _cThread.PlotCount > 0 && _cThread.PlotCount <= iMax)
                     {
                         iMax = _cThread.PlotCount - 1;
                     }
@@ -794,7 +794,7 @@ namespace PointPickViewer
                     if (iMax == 0)
                     {
                         iMax = iMin + (m_iMainPlotMax - 1);
-                        if (_cThread != null && _cThread.PlotCount > 0 && iMax > _cThread.PlotCount && iMin < _cThread.PlotCount)
+                        if (_cThread != null && _cThread.PlotCount > 0 && iMax >= _cThread.PlotCount && iMin < _cThread.PlotCount)
                         {
                             iMax = _cThread.PlotCount - 1;
                         }
