@@ -71,9 +71,8 @@ namespace PointPickViewer {
         /// RangeスライダーをファイルIndex0-ファイル数に更新する
         /// </summary>
         void SetMainGraphRangeY() {
-            chtPointPick.ChartAreas[0].AxisY.ScaleView.Position = 0;
-            // The Y view always starts at 0 and spans max minus min, so values below 0 fall
-            // outside the view.
+            chtPointPick.ChartAreas[0].AxisY.ScaleView.Position = Math.Min(m_dMinMax.Min, m_dMinMax.Max);
+            // The Y view starts at the minimum and spans max minus min.
             chtPointPick.ChartAreas[0].AxisY.ScaleView.Size = Math.Abs(m_dMinMax.Max - m_dMinMax.Min);
         }
 
