@@ -43,7 +43,7 @@ namespace PointPickViewer
                 if (cPlotData.arrData[i].PlotFlg)
                 {
                     ser.Points.AddXY(cPlotData.arrData[i].Id, cPlotData.arrData[i].Data.Col2);
-                    ser.Points[i].AxisLabel = string.Format("{0:0000}", (cPlotData.arrData[i].Id));
+                    ser.Points[ser.Points.Count - 1].AxisLabel = string.Format("{0:0000}", (cPlotData.arrData[i].Id));
                 }
             }
             ser.Color = Color.DarkCyan;
@@ -93,7 +93,7 @@ namespace PointPickViewer
                 if (cPlotData.arrData[i].PlotFlg)
                 {
                     ser.Points.AddXY(cPlotData.arrData[i].Id, cPlotData.arrData[i].Transmittance);
-                    ser.Points[i].AxisLabel = string.Format("{0:0000}", (cPlotData.arrData[i].Id));
+                    ser.Points[ser.Points.Count - 1].AxisLabel = string.Format("{0:0000}", (cPlotData.arrData[i].Id));
                 }
             }
             ser.Color = Color.DarkOrchid;
@@ -1198,7 +1198,7 @@ namespace PointPickViewer
                 }
                 // When the first non-zero digit comes before the point, iAns stays at that
                 // position, which gives 10^0 for values of 1 or more.
-                if (iAns > pointidx)
+                if (pointidx >= 0 && iAns > pointidx)
                 {
                     iAns -= pointidx;
                 }
