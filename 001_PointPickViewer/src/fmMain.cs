@@ -365,10 +365,13 @@ namespace PointPickViewer
 				if (m_sProcessName.Length > 0 && m_sProcessMarshal.Length > 0) {
 					StartServer(m_sProcessName, m_sProcessMarshal);
 				}
-				// The point from Location= goes through PointToClient before it is used as the
-				// form location. It is (0,0) if Location= was not given.
-				Point loc = PointToClient(m_pLocation);
+				// The point from Location= is used as the form location in screen
+				// coordinates. It is (0,0) if Location= was not given. The handle is made
+				// here, so a command that reaches the server before the form is shown can be
+				// invoked on it.
+				Point loc = m_pLocation;
 				Location = loc;
+				CreateHandle();
 			} else {
 				StartPosition = FormStartPosition.CenterScreen;
 			}
