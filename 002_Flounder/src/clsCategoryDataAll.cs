@@ -1157,7 +1157,7 @@ namespace Flounder
             stChCount[] arrChCount = null;
             // This needs a non-null ChAve on both the argument and the stored category.
             arrChCount = cCategory.ChAve.GetChAll();
-            if (0 != arrChCount.Length)
+            if (1 < arrChCount.Length)
             {
                 dInputAve = arrChCount[1].dCh;
             }
@@ -1165,7 +1165,7 @@ namespace Flounder
             {
                 case emFileCategory.Dark:
                     arrChCount = _cDark.ChAve.GetChAll();
-                    if (0 != arrChCount.Length)
+                    if (1 < arrChCount.Length)
                     {
                         dAve = arrChCount[1].dCh;
                     }
@@ -1173,7 +1173,7 @@ namespace Flounder
                     break;
                 case emFileCategory.Air:
                     arrChCount = _cAir.ChAve.GetChAll();
-                    if (0 != arrChCount.Length)
+                    if (1 < arrChCount.Length)
                     {
                         dAve = arrChCount[1].dCh;
                     }
@@ -1181,7 +1181,7 @@ namespace Flounder
                     break;
                 case emFileCategory.Cell:
                     arrChCount = _cCell.ChAve.GetChAll();
-                    if (0 != arrChCount.Length)
+                    if (1 < arrChCount.Length)
                     {
                         dAve = arrChCount[1].dCh;
                     }
@@ -1189,7 +1189,7 @@ namespace Flounder
                     break;
                 case emFileCategory.Background:
                     arrChCount = _cBack.ChAve.GetChAll();
-                    if (0 != arrChCount.Length)
+                    if (1 < arrChCount.Length)
                     {
                         dAve = arrChCount[1].dCh;
                     }
