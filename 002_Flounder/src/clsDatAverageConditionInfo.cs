@@ -27,10 +27,10 @@ namespace Flounder
         {
             get
             {
-                // Throws NullReferenceException until SetData has run once, since the list is
+                // Returns an empty array until SetData has run once, since the list is
                 // created only there. Returns a copy, so changes to the array do not reach the
                 // stored items.
-                return m_arrDatAve.ToArray();
+                return m_arrDatAve == null ? new clsDatAverageItem[0] : m_arrDatAve.ToArray();
             }
         }
 
