@@ -171,11 +171,10 @@ namespace Flounder
         private static int Col1ByID(clsDatDataParamEx a, clsDatDataParamEx b)
         {
             // Col1 is scaled by 10^7 and truncated, so values closer than 1e-7 compare as equal.
-            // For example, 0.12345678 and 0.12345679 both become 1234567. Values above about 214
-            // overflow the int cast, and the subtraction can overflow for far-apart keys.
-            int iCol1A = (int)(a.DatData.Col1 * Math.Pow(10, 7));
-            int iCol1B = (int)(b.DatData.Col1 * Math.Pow(10, 7));
-            return iCol1A - iCol1B;
+            // For example, 0.12345678 and 0.12345679 both become 1234567.
+            double iCol1A = Math.Truncate(a.DatData.Col1 * Math.Pow(10, 7));
+            double iCol1B = Math.Truncate(b.DatData.Col1 * Math.Pow(10, 7));
+            return iCol1A.CompareTo(iCol1B);
         }
     }
 }
