@@ -29,9 +29,8 @@ namespace Flounder
                 }
                 else
                 {
-                    // A non-null array is appended to the rows already held, not swapped in for
-                    // them. Only null empties the list.
-                    m_arrData.AddRange(value);
+                    // A non-null array replaces the rows already held. Null empties the list.
+                    m_arrData = new List<clsDatDataParam>(value);
                 }
             }
         }
@@ -404,10 +403,9 @@ namespace Flounder
         /// <returns></returns>
         public static int CompareCol1Data(clsDatDataParam a, clsDatDataParam b)                     //比較（ソート用）
         {
-            // Orders rows by Col1 scaled by 100000 and truncated to int, so differences under
-            // 0.00001 compare as equal. For example, 1.5 against 1.2 gives 150000 - 120000 =
-            // 30000, which is positive, so 1.5 sorts after 1.2.
-            return (int)((a.Col1 * 100000) - (b.Col1 * 100000));
+            // Orders rows by Col1 ascending. For example, 1.5 against 1.2 gives a positive
+            // result, so 1.5 sorts after 1.2.
+            return a.Col1.CompareTo(b.Col1);
         }
     }
 
