@@ -596,7 +596,7 @@ namespace Flounder
 					|| (Regex.IsMatch(tmp, @"^# SampleFile ... ")))
 				{
 					// With class Subtract_1 the mode is None and no category holder is made here,
-					// so SetCategoryDataInfo below runs on whatever CategoryData already holds.
+					// so the block below is stored only if CategoryData already exists.
 					// The class header must come before the file blocks to take effect.
 					if (retSubtract.CategoryData == null)
 					{
@@ -636,7 +636,8 @@ namespace Flounder
 					info.Category = category;
 					info.CounterFile = sCounterFile;
 					info.SetFile(listImageFile.ToArray());
-					retSubtract.CategoryData.SetCategoryDataInfo(category, info);
+					if (retSubtract.CategoryData != null)
+						retSubtract.CategoryData.SetCategoryDataInfo(category, info);
 					// Jumping past the block keeps its inner lines out of the other header
 					// branches.
 					ii = iEndIdx;
@@ -1431,7 +1432,7 @@ namespace Flounder
 			bool bData = false;
 			for (int ii = 0; ii < arrContents.Length; ii++)
 			{
-				string row = arrContents[ii].Trim();
+				string row = arrContents[ii].TrimEnd();
 				string strTmp = "";
 				// Until the first dashed line, rows are the date and the parameter and data lines.
 				// After it, only the background file name and the x-axis type are read, and
@@ -1439,8 +1440,8 @@ namespace Flounder
 				if (!bData)
 				{
                     // The date is read only from the very first line, which must start with a
-                    // space before the day. Rows are trimmed above, so that leading space is gone
-                    // by the time the pattern runs.
+                    // space before the day. Rows keep their leading spaces, so the pattern still
+                    // sees that space.
                     if (ii == 0)
                     {
                         if (Regex.IsMatch(row, @"^ \d{1,2}-[a-zA-Z]{3}-\d{4}"))
