@@ -179,8 +179,8 @@ namespace Flounder
         /// <param name="arrMsg">メッセージ文字列配列.</param>
         public void Write(string[] arrMsg)
         {
-            // A null array throws here, since only the output mode is checked first.
-            if (this.m_bOutputMode == false) return;
+            // A null array throws here, since only the output mode and listener are checked first.
+            if (this.m_bOutputMode == false || LOG_TL == null) return;
 
             for (int i = 0; i < arrMsg.Length; ++i)
             {
@@ -195,7 +195,7 @@ namespace Flounder
         /// <param name="msg">メッセージ文字列.</param>
         public void WriteOneLine(string msg)
         {
-            if (this.m_bOutputMode == false) return;
+            if (this.m_bOutputMode == false || LOG_TL == null) return;
 
             WriteLine(msg);
             Flush();
