@@ -423,9 +423,20 @@ namespace Flounder
             // ===================================
             if (this.Option.Equals(SearchOption.AllDirectories))
             {
-                // A failure while listing subfolders is outside the try and propagates to
-                // ThreadProcedure, whose finally still reports completion.
-                string[] files = Directory.GetDirectories(sPath);
+                // A failure while listing subfolders is recorded as Error and ends this branch.
+                string[] files;
+                try
+                {
+                    files = Directory.GetDirectories(sPath);
+                }
+                catch (Exception)
+                {
+                    if (!this.ComplateResult.Equals(emResultState.Interruption))
+                    {
+                        this.ComplateResult = emResultState.Error;
+                    }
+                    return;
+                }
                 foreach (string file in files)
                 {
                     this.State = string.Format("[{0}]", file);
