@@ -242,13 +242,15 @@ namespace Flounder
             m_bDrawReversal = bReversal;
             m_arrDefMask = arrDraw;
             // The mask rows are deep-copied so later edits by the caller to arrDraw do not change
-            // what DrawReset restores; a null arrDraw throws here, so the null check below only
-            // ever sees a non-null array.
-            m_arrDefMask = new int[ arrDraw.Length ][];
-            for ( int i = 0; i < arrDraw.Length; ++i )
+            // what DrawReset restores; a null arrDraw leaves the mask null for the check below.
+            if ( arrDraw != null )
             {
-                m_arrDefMask[ i ] = new int[ arrDraw[ i ].Length ];
-                Array.Copy( arrDraw[ i ], m_arrDefMask[ i ], arrDraw[ i ].Length );
+                m_arrDefMask = new int[ arrDraw.Length ][];
+                for ( int i = 0; i < arrDraw.Length; ++i )
+                {
+                    m_arrDefMask[ i ] = new int[ arrDraw[ i ].Length ];
+                    Array.Copy( arrDraw[ i ], m_arrDefMask[ i ], arrDraw[ i ].Length );
+                }
             }
 
             // 描画済みのデータがあれば初期描画値とする
@@ -2716,9 +2718,8 @@ namespace Flounder
                     {
                         using ( Graphics gDraw = Graphics.FromImage( bmpTemp ) )
                         {
-                            // Winding fill lets a self-intersecting polygon be filled completely,
-                            // but in reversal mode the added rectangle and polygon may wind the
-                            // same way, so the polygon can be filled too rather than left as a
+                            // Winding fill lets a self-intersecting polygon be filled completely;
+                            // in reversal mode alternate fill is used so the polygon is left as a
                             // hole.
                             gpArea = new GraphicsPath( FillMode.Winding );
                             hBrush = new SolidBrush( ptClr );
@@ -2726,6 +2727,7 @@ namespace Flounder
                             if ( bReversal == true )
                             {
                                 gpArea.AddRectangle( new Rectangle( 0, 0, bmpTemp.Width, bmpTemp.Height ) );
+                                gpArea.FillMode = FillMode.Alternate;
                             }
 
                             gpArea.AddPolygon( arrPolygon );
@@ -2867,6 +2869,7 @@ namespace Flounder
                             if ( bReversal == true )
                             {
                                 gpArea.AddRectangle( new Rectangle( 0, 0, bmpTemp.Width, bmpTemp.Height ) );
+                                gpArea.FillMode = FillMode.Alternate;
                             }
 
                             gpArea.AddPolygon( arrPolygon );
