@@ -359,11 +359,25 @@ namespace Flounder
                 {
                     // A failed chunk gets a placeholder, so its slot is not left null.
                     _arrTempSum[iIndex] = new object();
+                    lock (_syncLock)
+                    {
+                        this.ErrMsg = cImageObject.ErrMsg;
+                        this.ErrTrace = cImageObject.ErrTrace;
+                    }
+                }
+                lock (_syncLock)
+                {
+                    _arrErrItems.AddRange(cImageObject.ErrItems);
                 }
                 cImageObject = null;
             }
             catch (Exception cExp)
             {
+                lock (_syncLock)
+                {
+                    this.ErrMsg = cExp.Message;
+                    this.ErrTrace = cExp.StackTrace;
+                }
             }
         }
         /// <summary>
@@ -450,6 +464,10 @@ namespace Flounder
                         SumParallelFile(m, emExt, arrSplit[m], arrSample);
                     });
                     //分割された加算結果同士を（Sum）へ積む
+                    if (Array.Exists(_arrTempSum, o => !(o is clsImgData)))
+                    {
+                        return bRet;
+                    }
                     cSum = _arrTempSum[0];
                     for (int Index = 1; Index < _arrTempSum.Length; Index++)
                     {
