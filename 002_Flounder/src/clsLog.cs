@@ -196,7 +196,7 @@ namespace Flounder
         {
             string sTime = "";
             //ログ出力不可能な場合
-            if (LOG_TL == null) { return; }
+            if (m_bTempStart ? m_arrTempOutput == null : LOG_TL == null) { return; }
             //時刻出力有無
             if (bTime)
             {
