@@ -371,11 +371,9 @@ namespace Flounder
 		/// <returns>差分</returns>
 		public static int CompareCol1Data(clsPlotData a, clsPlotData b)
 		{
-			// Col1 is scaled by 100000 so differences below 1 still give a nonzero sign; for
-			// example Col1 1.5 against 1.2 gives 30000. The scaled difference is truncated to
-			// Int32, so differences below 0.00001 count as equal, and differences beyond the Int32
-			// range overflow and can report the wrong order.
-			return (Int32)((a.Col1 * 100000) - (b.Col1 * 100000));
+			// Col1 values are compared directly, so only the sign of the result is meaningful;
+			// for example Col1 1.5 against 1.2 gives a positive value.
+			return a.Col1.CompareTo(b.Col1);
 		}
 		/// <summary>
 		/// 表示対象を添字２で並び替え（２昇順）　→　プロット表示のために使う
@@ -392,8 +390,8 @@ namespace Flounder
 		/// <returns>差分</returns>
 		public static int CompareCol2Data(clsPlotData a, clsPlotData b)
 		{
-			// Same scaling and truncation as CompareCol1Data, applied to Col2.
-			return (int)((a.Col2 * 100000) - (b.Col2 * 100000));
+			// Same comparison as CompareCol1Data, applied to Col2.
+			return a.Col2.CompareTo(b.Col2);
 		}
 		/// <summary>
 		/// MaxMinの更新
