@@ -1133,7 +1133,10 @@ namespace Flounder
                         string[] split = strWk.Split(IMG_MASK_SPLIT);
 
                         //座標格納配列に登録
-                        SetMaskData(split, width, height);
+                        if (!SetMaskData(split, width, height))
+                        {
+                            return ret;
+                        }
 
                     }
                 }
