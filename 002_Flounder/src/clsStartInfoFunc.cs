@@ -67,7 +67,7 @@ namespace Flounder
 
 		public string[]	CounterFiles	{ get{ return _arrCounterFiles.ToArray(); }}
 
-		private List<string> _arrCounterFiles = null;	//Counter file list.
+		private List<string> _arrCounterFiles = new List<string>();	//Counter file list.
 		private bool _bOnProcess	= false;	//Thread run Flg.
 		private Thread LoadStartInfoThread = null;
 
