@@ -25,7 +25,7 @@ namespace Flounder
 		/// <returns>False or True.</returns>
 		public bool SubtractSample(string sSample, double dConc, double dMulti)
 		{
-			// Unlike Subtract 2 and 3, this starts as false, so any failure returns false.
+			// As in Subtract 2 and 3, this starts as false, so any failure returns false.
 			bool bRes = false;
 			try
 			{

@@ -46,7 +46,7 @@ namespace Flounder
 		/// <returns>False or True.</returns>
 		public bool SubtractSample(string sSampleFile, double dConc, double dMulti, double dTransSample)
 		{
-			bool bRes = true;
+			bool bRes = false;
 			try
 			{
 				if (SetSampleInfo(sSampleFile, dConc, dMulti))
@@ -137,7 +137,7 @@ namespace Flounder
 					}
 					else
 					{
-						// bRes stays true here, so a length mismatch is reported only through
+						// bRes stays false here, and a length mismatch is also reported through
 						// ErrMsg.
 						m_sErrMsg = "The number of data is different.";
 					}

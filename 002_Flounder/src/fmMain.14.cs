@@ -275,8 +275,8 @@ namespace Flounder
                         {
                             // A data-count mismatch is detected by comparing exact message text,
                             // so the check only works while clsSubtract3Func reports this exact
-                            // string. It is checked on both success and failure; on success the
-                            // sample is recorded as an error and no output is written.
+                            // string. A mismatch makes SubtractSample return false, and the
+                            // failure path records the sample as an error; no output is written.
                             if (ss.ErrMsg.Equals("The number of data is different."))
                             {
                                 m_arrAutoSubSampleErr.Add(m_cAutoSubtract3Cond.Samples[ii].File);

@@ -283,9 +283,9 @@ namespace Flounder
                 , m_cSubtraction.Samples[0].Multi
                 , dTransmittanceSample))
             {
-                // SubtractSample can return true and still record a data-count mismatch in ErrMsg,
-                // so this exact message string is checked first; a mismatched sample is only
-                // listed and no output file or plot is produced for it.
+                // A data-count mismatch makes SubtractSample return false with this exact message
+                // in ErrMsg; a mismatched sample is only listed and no output file or plot is
+                // produced for it.
                 if (cSub.ErrMsg.Equals("The number of data is different."))
                 {
                     m_arrSubtractSampeErr.Add(m_cSubtraction.Samples[0].File);

@@ -156,9 +156,8 @@ namespace Flounder
                                                 m_cSubtraction.Samples[i].Multi,
                                                 dTransmittance))
                         {
-                            // A data count mismatch is checked on both the success and failure
-                            // paths, because SubtractSample can set that message either way; on a
-                            // match, the sample is only listed and no file is written.
+                            // A data count mismatch makes SubtractSample return false, and the
+                            // failure path lists the sample; no file is written for it.
                             if (clsSubtract.ErrMsg.Equals("The number of data is different."))
                             {
                                 m_arrSubtractSampeErr.Add(m_cSubtraction.Samples[i].File);
