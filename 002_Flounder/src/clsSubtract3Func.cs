@@ -36,7 +36,7 @@ namespace Flounder
 		/// <returns>False or True.</returns>
 		public bool SubtractSample(string sSampleFile, double dConc, double dMulti, double dTransSample)
 		{
-			bool bRes = true;
+			bool bRes = false;
 			try
 			{
 				if (SetSampleInfo(sSampleFile, dConc, dMulti))
@@ -134,8 +134,8 @@ namespace Flounder
 					}
 					else
 					{
-						// bRes stays true here, so callers must check ErrMsg as well as the return
-						// value. The same holds when SetSampleInfo fails.
+						// bRes stays false here, and ErrMsg gives the reason. The same holds when
+						// SetSampleInfo fails.
 						m_sErrMsg = "The number of data is different.";
 					}
 				}
