@@ -68,20 +68,25 @@ namespace Flounder
                 chtMain.ChartAreas[0].AxisX.TitleFont       = chtMain.ChartAreas[0].AxisX.LabelStyle.Font;
                 chtMain.ChartAreas[0].AxisY.TitleFont       = chtMain.ChartAreas[0].AxisX.LabelStyle.Font;
                 
-                // プロットエリアの画像キャプチャ
-                CLS_OUTPUT.SaveControlImage(chtMain, cInfoImage, iSpace, sFile);
+                try
+                {
+                    // プロットエリアの画像キャプチャ
+                    CLS_OUTPUT.SaveControlImage(chtMain, cInfoImage, iSpace, sFile);
+                }
+                finally
+                {
+                    // キャプチャ復元
+                    chtMain.Width  = iTmpWidth;
+                    chtMain.Height = iTmpHeight;
+                    chtMain.ChartAreas[0].AxisX.LabelStyle.Font = cTmpFont;
+                    chtMain.ChartAreas[0].AxisY.LabelStyle.Font = cTmpFont;
+                    chtMain.ChartAreas[0].AxisX.TitleFont       = cTmpFont;
+                    chtMain.ChartAreas[0].AxisY.TitleFont       = cTmpFont;
+                    chtMain.AntiAliasing = AntiAliasingStyles.None;
+                    chtMain.Dock         = DockStyle.Fill;
 
-                // キャプチャ復元
-                chtMain.Width  = iTmpWidth;
-                chtMain.Height = iTmpHeight;
-                chtMain.ChartAreas[0].AxisX.LabelStyle.Font = cTmpFont;
-                chtMain.ChartAreas[0].AxisY.LabelStyle.Font = cTmpFont;
-                chtMain.ChartAreas[0].AxisX.TitleFont       = cTmpFont;
-                chtMain.ChartAreas[0].AxisY.TitleFont       = cTmpFont;
-                chtMain.AntiAliasing = AntiAliasingStyles.None;
-                chtMain.Dock         = DockStyle.Fill;
-
-                clsGuiUtil.EndUpdate(chtMain);
+                    clsGuiUtil.EndUpdate(chtMain);
+                }
 
                 CLS_LOG.WriteOneLine("<<-- Output capture image End.", true);
                 bReturn = true;
