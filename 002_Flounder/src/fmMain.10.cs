@@ -94,10 +94,9 @@ namespace Flounder
                         Byte[] bt;
                         bt = objTiff.SetImgByteData();
 
-                        // File.OpenWrite does not shorten an existing file, so if the new image is
-                        // smaller than the old file, bytes from the old file remain after the new
-                        // data.
-                        using (Stream objStream = File.OpenWrite(_sDetcOutputPath))
+                        // File.Create shortens an existing file to zero length, so no bytes from
+                        // an older, larger file remain after the new data.
+                        using (Stream objStream = File.Create(_sDetcOutputPath))
                         {
                             using (BinaryWriter objWriter = new BinaryWriter(objStream))
                             {
