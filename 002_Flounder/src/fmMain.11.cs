@@ -32,7 +32,7 @@ namespace Flounder
     {
         private bool RefCalibrationParam(object sender, DoWorkEventArgs e)
         {
-            // bRet is never set to true in this method, so callers always receive false.
+            // bRet is set to true only when the refinement pass finishes without an error.
             bool bRet = false;
             BackgroundWorker worker = (BackgroundWorker)sender;
             string sLbl = "";
@@ -676,6 +676,7 @@ namespace Flounder
                     arrDebugList = new List<string>(SetRefResultLog(AFTER_CALI_PARAM));
 
                     sLbl = "<cap>All Complete!\t<notvis>";
+                    bRet = true;
                 }
             }
             catch (Exception exRS)
