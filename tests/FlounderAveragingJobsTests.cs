@@ -103,6 +103,24 @@ namespace Tests
             Assert.InRange(Col(Data("out/s_0002.dat"), 1).Max(), 1000, 1500);         // the ring's 2000 left out
         }
 
+        // serial coordinates (MaxParallelism 1) with the pitch 1 / 2: every half-pixel radius is averaged, and the ring
+        // (15 px at 1000 mm, 0.172 mm pixels, 1.5 A) peaks at its q
+        [Fact]
+        public void AveRun_SerialHalfPitch_RingAtItsQ()
+        {
+            AveTab(Data("in"));
+            Image(Data("in/s_0001.tif"), 1);
+            Ctl<CheckBox>("ckbPrcAllIndiv").Checked = true;
+            Ctl<ComboBox>("cmbAveMulti").SelectedItem = "1 / 2";
+            Setup.CLS_CONF_PRC.SYSTEM_INFO.MaxParallelism = 1;
+
+            fx.Click("btnAveRun");
+
+            Assert.Equal("Are you ready?", fx.Messages.Single());
+            double[] arrQ = Col(Data("out/s_0001.dat"), 0), arrI = Col(Data("out/s_0001.dat"), 1);
+            Assert.Equal(4 * Math.PI * Math.Sin(Math.Atan(15 * 0.172 / 1000) / 2) / 0.15, arrQ[Array.IndexOf(arrI, arrI.Max())], 3);
+        }
+
         // counter file normalisation with dark images: I = (I - dark) / ((I0 - dark I0) * 0.1 * 1); s_0003 has no counter entry
         private void Normalise()
         {

@@ -111,11 +111,9 @@ namespace Flounder
                 {
                     if (CLS_SETUP.CLS_CONF_PRC.SYSTEM_INFO.MaxParallelism == 1)
                     {
-                        // Serial mode walks iMaxRange divided by the pixel pitch, whereas the
-                        // parallel branches walk the full lMaxDist; with a pitch of 2 and a range
-                        // of 500, this loop fills indices 0-249 and leaves the rest of arrCoord
-                        // null.
-                        int iRange = (int)(Math.Round((double)iMaxRange / m_stAveragingInfo.dPixPitch, 0, MidpointRounding.AwayFromZero));
+                        // Serial mode walks the full iMaxRange, the same count the parallel
+                        // branches walk as lMaxDist, so every slot of arrCoord is filled.
+                        int iRange = iMaxRange;
 
                         for (int iAveRange = 0; iAveRange < iRange; iAveRange++)
                         {
@@ -125,9 +123,8 @@ namespace Flounder
                             }
                             iPrc = iAveRange;
                             ParallelCoordinate(cSlope, iPrc, (int)CLS_SETUP.CLS_CONF_PRC.CONFIG_INFO.ImgWidth, (int)CLS_SETUP.CLS_CONF_PRC.CONFIG_INFO.ImgHeight, m_stAveragingInfo.dPixPitch, ref arrCoord);
-                            // Progress is taken against iMaxRange, not iRange, so with a pitch
-                            // above 1 the bar stops short of 100 percent; with a range of 500 and
-                            // a pitch of 2 it ends at 50.
+                            // Progress is taken against iMaxRange, which equals iRange, so the
+                            // bar ends at 100 percent.
                             dParcent = Math.Round((((double)iAveRange + 1) / (double)iMaxRange) * 100, 0, MidpointRounding.AwayFromZero);
                             sSend = "<cap>Preparing[Coordinate]...\t<vis>\t<percent>";
                             bw.ReportProgress((int)dParcent, sSend);
@@ -220,6 +217,7 @@ namespace Flounder
                 {
                     string sMsg = ex.Message + "\r\n" + ex.StackTrace;
                     Console.WriteLine(sMsg);
+                    return bRet;
                 }
                 CLS_LOG.WriteOneLine("<<-- Preparing[Coordinate] End.", true);
             }
@@ -483,7 +481,13 @@ namespace Flounder
                                                         // Sample i is paired with unit i, which assumes
                                                         // m_arrCategorySample lines up one to one with the
                                                         // individual units. iStartIndex is not applied here.
-                                                        parallelAverage(i, arrProcess[i], cDarkArr, cSample[i], false);
+                                                        if (parallelAverage(i, arrProcess[i], cDarkArr, cSample[i], false))
+                                                        {
+                                                            lock (_syncLock)
+                                                            {
+                                                                _arrProcessedPlot.Add(arrProcess[i].sProcessName);
+                                                            }
+                                                        }
                                                         if (!clsGuiUtil.checkRunProcCancel(bw, e))
                                                         {
                                                             bRet = false;
