@@ -200,6 +200,7 @@ namespace Flounder
                 this.ErrMsg = string.Format("Failed to aggregate Dark information.");
                 e.Cancel = true;
                 functionReturnValue = false;
+                return functionReturnValue;
             }
             sw.Stop();
             strStopWatchMsg = string.Format(" -->[{0}] funcAggregateDark...{1}ms", stInfo.ThreadId, sw.ElapsedMilliseconds);
