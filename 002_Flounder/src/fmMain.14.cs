@@ -247,7 +247,7 @@ namespace Flounder
                     {
                         ss = new clsSubtract3Func(m_cAutoSubtract3Cond.ConversionFactorType, fileBackground.OutputType, m_cAutoSubtract3Cond.ConversionFactor);
                         ss.Background = fileBackground.Clone();
-                        if (bCell)
+                        if (bCell && fileCell != null)
                         {
                             ss.Cell = fileCell.Clone();
                         }
