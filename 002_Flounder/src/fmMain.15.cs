@@ -398,11 +398,12 @@ namespace Flounder
             oSetup.InitMaskData((int)m_stCalibrationDetector.lWidth, (int)m_stCalibrationDetector.lHeight);
 
             // If the file does not match the detector's width and height, the error is shown and
-            // the action panel, shown above, stays visible.
+            // the action panel, shown above, is hidden again.
             if (!oSetup.LoadMaskData(strFile, (int)m_stCalibrationDetector.lWidth, (int)m_stCalibrationDetector.lHeight))
             {
                 clsCommonUtil.showMsg(oSetup.ErrMsg, 0);
                 oSetup = null;
+                uclPict.pnlAction_Show(false);
             }
             else
             {
