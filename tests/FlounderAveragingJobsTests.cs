@@ -228,6 +228,34 @@ namespace Tests
             Assert.Single(Directory.GetFiles(Data("out")));
         }
 
+        // the dialog's sample counter No 2 of the Ave tab's two counter files: autorun's base sample for new images takes the
+        // second file
+        [Fact]
+        public void Autorun_SampleCounterNo_BaseSampleTakesItsCounterFile()
+        {
+            AveTab(Data("in"));
+            Ctl<CheckBox>("ckbPrcAllIndiv").Checked = true;
+            Normalise();
+            File.Copy(Data("counts.csv"), Data("c2.csv"));
+            fx.OnDialog = f =>
+            {
+                Call(f, "SetList", new[] { Data("counts.csv"), Data("c2.csv") }.AsEnumerable());
+                Fld<Button>(f, "btnOK").PerformClick();
+            };
+            fx.Click("btnCounterFile");
+            fx.OnDialog = f =>
+            {
+                Fld<RadioButton>(f, "rdbAverage").Checked = true;
+                Fld<ComboBox>(f, "cmbSampleNo").SelectedIndex = 1;
+                Fld<Button>(f, "btnOK").PerformClick();
+            };
+            fx.Click("btnAveAuto");
+            string sCounter = fx.Get<clsCategoryDataInfo>("m_cAutorunBaseSample").CounterFile;
+            fx.Click("btnAveAuto");
+
+            Assert.Equal(Data("c2.csv"), sCounter);
+        }
+
         // PickAverage: the test runner's exe folder has no PointPickViewer.exe, so the viewer from the build output is started
         // through fmMain's clsRemoteTraceFunc as StartPointPickViewer starts it; autorun then finds it running and sends it
         // the new .dat (the URI label is filled on the first send that gets through)

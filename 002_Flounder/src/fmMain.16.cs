@@ -436,9 +436,8 @@ namespace Flounder
                     iRefineMode = fmAS.RefineMode;
                     m_stAutorunInfo.sPrefix = fmAS.RefinePrefix;
                     ConversionFactor = fmAS.ConversionFactor;
-                    // The factor type is always reset to absorbance here, whatever type the dialog
-                    // returned; m_stAutorunInfo keeps the dialog's type.
-                    ConversionFactorType = clsImgAggrPrj.emAbsBaseType.absorbance;
+                    // The factor type follows the dialog's type, as m_stAutorunInfo does.
+                    ConversionFactorType = fmAS.ConversionFactorType;
 
                     cFac = null;
                     if (m_stAutorunInfo.sFacilityId.Length > 0)
@@ -484,7 +483,7 @@ namespace Flounder
                     // CounterNo is 1-based; after the decrement, a value that is not a number or
                     // lies outside 1..Count leaves the sample counter file empty. For example "2"
                     // selects m_arrCounterFile[1].
-                    if (Int32.TryParse(m_cAutorunBaseSample.CounterNo, out iSampleCounterNo))
+                    if (Int32.TryParse(m_stAutorunInfo.sSampleCounterNo, out iSampleCounterNo))
                     {
                         iSampleCounterNo--;
                     }
@@ -493,8 +492,8 @@ namespace Flounder
                         sSampleCounterFile = m_arrCounterFile[iSampleCounterNo];
                     }
 
-                    // Note the index above is read from the base sample's previous CounterNo,
-                    // before it is replaced with the dialog's number here.
+                    // The index above is read from the dialog's number, which the base sample
+                    // also takes here.
                     m_cAutorunBaseSample.CounterNo = m_stAutorunInfo.sSampleCounterNo;
                     m_cAutorunBaseSample.CounterFile = sSampleCounterFile;
                     // The base sample starts with no files; autorun adds them as measurements
