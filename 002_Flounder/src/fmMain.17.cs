@@ -120,11 +120,8 @@ namespace Flounder
                 return;
             }
             int iIndex = -1;
-            if (this.dgvMskRange.SelectedRows.Count > 0)
-            {
-                iIndex = this.dgvMskRange.SelectedRows[0].Index;
-            }
-            // The selected row must map to an entry in ARR_MASK_RANGE; the grid rows and that list
+            iIndex = e.RowIndex;
+            // The entered row must map to an entry in ARR_MASK_RANGE; the grid rows and that list
             // are assumed to share indexes.
             if (iIndex < 0 || this.ARR_MASK_RANGE.Count <= iIndex)
             {
@@ -657,7 +654,7 @@ namespace Flounder
                 if (bCopy)
                 {
                     // copy
-                    sTmp = DG_EDIT.CurrentCell.Value.ToString();
+                    sTmp = Convert.ToString(DG_EDIT.CurrentCell.Value);
                     if (sTmp.Length > 0) { Clipboard.SetText(sTmp); }
                 }
                 else
@@ -766,7 +763,7 @@ namespace Flounder
         {
             List<string> arrNo = new List<string>();
 
-            clsCategoryDataAll cCat = null;
+            clsCategoryDataAll cCat = this.m_cCategoryData;
             emFileCategory emCat = GetFileCategoryToDgvRow(0);
             clsCategoryDataInfo cForCat = cCat.GetCategoryDataInfo(emCat);
 
