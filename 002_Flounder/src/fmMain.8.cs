@@ -14,8 +14,8 @@ namespace Flounder
     public partial class fmMain : clsInvisibleForm
     {
         /// <summary>
-        /// Replaces the whole autorun record with a fresh one from the given values. dCellMulti and
-        /// dBackgroundMulti are reset to 1, and dAirMulti keeps the struct default. Any multipliers
+        /// Replaces the whole autorun record with a fresh one from the given values. dAirMulti,
+        /// dCellMulti and dBackgroundMulti are reset to 1. Any multipliers
         /// read earlier from the configuration are therefore dropped.
         /// </summary>
         private void SetAverageAutorunInfo(emAutorunMode emMode, double dPoint, string sOutput,
@@ -28,6 +28,7 @@ namespace Flounder
             m_stAutorunInfo.dPoint = dPoint;
             m_stAutorunInfo.sOutputPath = sOutput;
             m_stAutorunInfo.sAirFile = sAirFile;
+            m_stAutorunInfo.dAirMulti = 1;
             m_stAutorunInfo.sCellFile = sCellFile;
             m_stAutorunInfo.dCellMulti = 1;
             m_stAutorunInfo.sBackgroundFile = sBackgroundFile;
