@@ -1170,6 +1170,7 @@ namespace Flounder
 				}
 
 				CLS_LOG.WriteOneLine("<<-- MaskSave End.", true);
+				bRet = true;
 			}
 			catch (Exception ex)
 			{
@@ -1186,8 +1187,8 @@ namespace Flounder
 				}
 			}
 
-			// bRet is never set to true in this method, so callers always receive false, even
-			// after a full save.
+			// bRet is set to true only after all rows are written, so callers receive false on
+			// any early return or error.
 			return bRet;
 		}
 	}
