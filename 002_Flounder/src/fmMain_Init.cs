@@ -79,8 +79,7 @@ namespace Flounder
 
 			List<int> listDevalue = new List<int>();
 			listDevalue.Clear();
-			// Stays -1 when no non-negative number is parsed; the array size is then negative and
-			// the constructor throws OverflowException.
+			// Stays -1 when no non-negative number is parsed; the array is then empty.
 			int iMax = (-1);
 			for (int i = 0; i < sEach.Length; i++)
 			{
@@ -95,11 +94,9 @@ namespace Flounder
 				}
 			}
 
-			// Sizes the array as the highest non-negative entry minus the count of negative
-			// entries. Example: "8,-3,-5" gives 8 - 2 = 6 slots (1/1, 1/2, 1/4, 1/6, 1/7, 1/8). If
-			// a negative entry is not within 1..max, or is repeated, fewer divisors get skipped
-			// than slots were removed and trailing slots stay null.
-			m_stArrAvePixPitch = new stComboInfo[iMax - listDevalue.Count];
+			// Sizes the array as the highest non-negative entry minus the count of distinct negative
+			// entries within 1..max. Example: "8,-3,-5" gives 8 - 2 = 6 slots (1/1, 1/2, 1/4, 1/6, 1/7, 1/8).
+			m_stArrAvePixPitch = new stComboInfo[Math.Max(0, iMax - listDevalue.Select(v => -v).Where(v => v >= 1 && v <= iMax).Distinct().Count())];
 
 			int iIdx = 0;
 			// Divisors run from 1 to iMax inclusive (iCurr + 1). Each one is kept unless some
