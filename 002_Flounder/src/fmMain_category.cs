@@ -89,9 +89,8 @@ namespace Flounder
                     }
                 }
             }
-            // DarkData is dereferenced here without the null check used above, so it must not be
-            // null at this point.
-            bRet = EntryCategoryFile(emFileCategory.Dark, sPath, this.m_cCategoryData.DarkData.Files, true, ref lstRetRef);
+            // DarkData may still be null here, and then no files are passed in.
+            bRet = EntryCategoryFile(emFileCategory.Dark, sPath, this.m_cCategoryData.DarkData != null ? this.m_cCategoryData.DarkData.Files : null, true, ref lstRetRef);
             if (bRet)
             {
                 this.m_cCategoryData.SetFile(emFileCategory.Dark, lstRetRef.ToArray(), 0);
@@ -198,8 +197,16 @@ namespace Flounder
             Color clrSelecting = Color.Red;
             int iAlignAverage = (int)DataGridViewContentAlignment.MiddleCenter;    // =32
 
-            this.dgvAveRangeList.Visible = true;
-            this.dgvAveRangeList.Enabled = true;
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(
+                    delegate () { this.dgvAveRangeList.Visible = true; this.dgvAveRangeList.Enabled = true; }));
+            }
+            else
+            {
+                this.dgvAveRangeList.Visible = true;
+                this.dgvAveRangeList.Enabled = true;
+            }
 
             sCategory = this.m_cCategoryData.DarkData.GetCategoryStr(false, true);
             sFileNum = this.m_cCategoryData.DarkData.FileCount.ToString();
@@ -216,9 +223,12 @@ namespace Flounder
                 {
                     double dAvePx = -1;
 
-                    if (this.cmbNormCol.SelectedItem != null)
+                    object oNormCol = this.InvokeRequired
+                        ? this.Invoke(new Func<object>(() => this.cmbNormCol.SelectedItem))
+                        : this.cmbNormCol.SelectedItem;
+                    if (oNormCol != null)
                     {
-                        dAvePx = this.m_cCategoryData.DarkData.ChAve.GetCh(this.cmbNormCol.SelectedItem.ToString()).dCh;
+                        dAvePx = this.m_cCategoryData.DarkData.ChAve.GetCh(oNormCol.ToString()).dCh;
                     }
 
                     if (clsCommonUtil.checkDoubleValueEnable(dAvePx))
@@ -294,10 +304,10 @@ namespace Flounder
             else
             {
                 int iLen = iLength - 1;
-                // Log10 is not defined for negative values and gives NaN, and Convert.ToInt32
-                // throws on NaN. A value between 0 and 1 gives a negative or zero digit count,
-                // which can ask Math.Round for more than 15 decimals, and that throws.
-                double dDigit = Math.Log10(dValue);
+                // Log10 is not defined for negative values, so the absolute value is used. A value
+                // between 0 and 1 gives a negative or zero digit count, and since Math.Round
+                // accepts at most 15 decimals, the decimal count is capped there.
+                double dDigit = Math.Log10(Math.Abs(dValue));
                 int iSeisuDigit = Convert.ToInt32(Math.Floor(dDigit)) + 1;
                 double dAve = 0;
                 if (iSeisuDigit > iLen)
@@ -305,7 +315,7 @@ namespace Flounder
                     dAve = Math.Round(dValue, 0, MidpointRounding.AwayFromZero);
                 }
                 else {
-                    int iChange = iLen - iSeisuDigit;
+                    int iChange = Math.Min(iLen - iSeisuDigit, 15);
                     dAve = Math.Round(dValue, iChange, MidpointRounding.AwayFromZero);
                 }
                 sRet = dAve.ToString();
