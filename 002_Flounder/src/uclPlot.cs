@@ -324,19 +324,15 @@ namespace Flounder
 
             // The parent must be an fmMain; any other form makes this cast throw.
             FORM_MAIN = (fmMain)frm;
+
+            this.Disposed += this.uclPlot_Disposed;
         }
 
-        #endregion
-
-        #region デストラクタ
-
         /// <summary>
-        /// デストラクタ
+        /// Releases the picture box images and the grid on the thread that disposes the control.
         /// </summary>
-        ~uclPlot()
+        private void uclPlot_Disposed(object sender, EventArgs e)
         {
-            // The finalizer releases the picture box images and the grid; it runs on the finalizer
-            // thread.
             if (this.pbxColorLine.Image != null)
             {
                 this.pbxColorLine.Image.Dispose();
@@ -351,6 +347,19 @@ namespace Flounder
                  this.dgvPlotFile.Dispose();
                  this.dgvPlotFile = null;
             }
+        }
+
+        #endregion
+
+        #region デストラクタ
+
+        /// <summary>
+        /// デストラクタ
+        /// </summary>
+        ~uclPlot()
+        {
+            // The finalizer runs on the finalizer thread, so it touches no controls; the picture
+            // box images and the grid are released when the control is disposed.
             this.CLS_COLORTABLE = null;
             this.CLS_SETUP = null;
             FORM_MAIN = null;
