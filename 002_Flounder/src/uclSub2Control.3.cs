@@ -1085,6 +1085,7 @@ namespace Flounder
                     }
                 }
                 #endregion
+                CategoryData.SetCategoryDataInfo(emFileCategory.Air, cWkCat, 0);
             }
             else
             {
