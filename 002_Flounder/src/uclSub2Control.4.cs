@@ -1001,10 +1001,10 @@ namespace Flounder
             {
                 double dMulti = 0;
                 // A multiplier that fails to parse becomes 0.
-                double.TryParse(dgv.CurrentCell.Value.ToString(), out dMulti);
+                double.TryParse(Convert.ToString(dgv.Rows[e.RowIndex].Cells[e.ColumnIndex].Value), out dMulti);
 
                 // ファイルカラム
-                string sCategoryPath = dgv.Rows[e.RowIndex].Cells[(int)emDgvCategory.FILE].Value.ToString();
+                string sCategoryPath = Convert.ToString(dgv.Rows[e.RowIndex].Cells[(int)emDgvCategory.FILE].Value);
 
                 switch (dgv.Name)
                 {
