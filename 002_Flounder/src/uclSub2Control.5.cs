@@ -419,6 +419,10 @@ namespace Flounder
             {
                 // カテゴリ行に対するカテゴリ情報を取得
                 clsCategoryDataInfo cCategoryInfo = GetCategoryDataToDgvRow(e.RowIndex);
+                if (cCategoryInfo == null)
+                {
+                    return;
+                }
 
                 // 背景色更新
                 clsGuiUtil.dgv_setBackColorToValue(dgvCategory[e.ColumnIndex, e.RowIndex], Color.White, FORM_MAIN.COLOR_DGV_COUNTER_NON);
