@@ -174,22 +174,29 @@ namespace Flounder {
             // Builds the designer-declared controls; every field below that names a control stays
             // null until this runs, so Init must not be called before construction finishes.
             InitializeComponent();
+            this.Disposed += uclSub2Control_Disposed;
         }
 
         /// <summary>
         /// デストラクタ
         /// </summary>
         ~uclSub2Control() {
-            // Runs on the finalizer thread, not the UI thread. It drops the shared references and
-            // disposes the grids and the picture box bitmaps, so nothing may touch these controls
-            // after finalization starts.
+            // Runs on the finalizer thread, not the UI thread. It drops the shared references;
+            // the grids and the picture box bitmaps are released when the control is disposed.
             FORM_MAIN = null;
             CategoryData = null;
             CounterFiles = null;
             CLS_SETUP = null;
             CLS_LOG = null;
             UCL_PLOT = null;
+        }
 
+        /// <summary>
+        /// 破棄時の解放
+        /// </summary>
+        private void uclSub2Control_Disposed(object sender, EventArgs e) {
+            // Runs on the UI thread when the control is disposed, so nothing may touch these
+            // controls after disposal starts.
             // The Phi picture box image is disposed before the reference is cleared so its GDI
             // handle is released here rather than waiting for another collection.
             if (pbxPhi.Image != null) {
