@@ -1372,7 +1372,7 @@ namespace Flounder
             CLS_SETUP.CLS_CONF_PRC.CONFIG_INFO.ConversionFactorType = (int)m_cSubtraction.ConversionFactorType;
 
             //ここまで
-            FORM_MAIN.SetConfigToCommonToControl(m_cSubtraction.Facility.Name, m_cSubtraction.ColCounter0.Name, m_cSubtraction.ColCounter1.Name);
+            FORM_MAIN.SetConfigToCommonToControl(m_cSubtraction.Facility.Name, (m_cSubtraction.ColCounter0 != null) ? m_cSubtraction.ColCounter0.Name : "", (m_cSubtraction.ColCounter1 != null) ? m_cSubtraction.ColCounter1.Name : "");
 
         }
 

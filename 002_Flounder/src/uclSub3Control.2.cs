@@ -314,7 +314,7 @@ namespace Flounder {
 			this.CLS_SETUP.CLS_CONF_PRC.CONFIG_INFO.ConversionFactorType = (int)this.m_cSubtraction.ConversionFactorType;
 
 			//Facility/Counterをセット
-			this.FORM_MAIN.SetConfigToCommonToControl(this.m_cSubtraction.Facility.Name, this.m_cSubtraction.ColCounter0.Name, this.m_cSubtraction.ColCounter1.Name);
+			this.FORM_MAIN.SetConfigToCommonToControl(this.m_cSubtraction.Facility.Name, (this.m_cSubtraction.ColCounter0 != null) ? this.m_cSubtraction.ColCounter0.Name : "", (this.m_cSubtraction.ColCounter1 != null) ? this.m_cSubtraction.ColCounter1.Name : "");
 		}
 
 		//クラス情報からカテゴリー毎情報をセット
