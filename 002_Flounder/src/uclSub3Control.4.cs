@@ -1243,7 +1243,7 @@ namespace Flounder
                 // A multiplier that does not parse is read as 0 and is stored as 0 if it differs
                 // from the current value.
                 double dMulti = 0;
-                double.TryParse(dgv.CurrentCell.Value.ToString(), out dMulti);
+                double.TryParse(Convert.ToString(dgv.Rows[e.RowIndex].Cells[e.ColumnIndex].Value), out dMulti);
 
                 string sFile = dgvCategoryFile_getData(dgv, 0, 2);
 
