@@ -987,7 +987,7 @@ namespace Flounder
                 bool bChkFlg = false;
                 // Only a real change of counter number updates the category and notifies the other
                 // screens. Writing back the same value does nothing.
-                if (cCategory.CounterNo != strCounterNo) bChkFlg = true;
+                if (cCategory != null && cCategory.CounterNo != strCounterNo) bChkFlg = true;
 
                 if (bChkFlg)
                 {
