@@ -170,6 +170,7 @@ namespace Flounder {
         /// </summary>
         public uclSub3Control() {
             InitializeComponent();
+            Disposed += uclSub3Control_Disposed;
         }
 
         /// <summary>
@@ -184,7 +185,12 @@ namespace Flounder {
             if (UCL_PLOT  != null) UCL_PLOT  = null;
             if (CategoryData != null) CategoryData = null;
             if (CounterFiles!=null) CounterFiles = null;
+        }
 
+        /// <summary>
+        /// 破棄時にコントロールと画像を解放する（UIスレッドで実行）
+        /// </summary>
+        private void uclSub3Control_Disposed(object sender, EventArgs e) {
             dgvBackground.Dispose();
             dgvBackground = null;
 
