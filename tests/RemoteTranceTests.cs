@@ -39,7 +39,7 @@ class Server {
             mcs.WaitForExit();
             Assert.Equal(0, mcs.ExitCode);
 
-            // as Flounder starts PointPickViewer (fmMain.14.cs:556-590) and drives it (14.cs:792, 632/636, 16.cs:577)
+            // as Flounder starts PointPickViewer (StartPointPickViewer in fmMain_Autorun.cs) and drives it (fmMain_Autorun.cs, fmMain_Buttons.cs)
             string process = "PointPick_" + Guid.NewGuid().ToString("N").Substring(0, 5);
             var remote = new Flounder.clsRemoteTraceFunc();
             Assert.True(remote.StartServerExe(Path.Combine(dir, "Server.exe"), true, new System.Drawing.Point(20, 50),
@@ -60,7 +60,7 @@ class Server {
             Assert.True(Process.GetProcessById(remote.ServerPid).WaitForExit(10000));
             File.Delete(Path.Combine(Path.GetTempPath(), process));   // Mono's unix socket stays after exit
 
-            // Flounder's names arrive as the ones PointPickViewer's ReceiveCommand switches on (fmMain.7.cs:197)
+            // Flounder's names arrive as the ones PointPickViewer's ReceiveCommand switches on (fmMain_Events.cs)
             string[] arrExpect = {
                 (int)emRemoteTraceCommand.CommandInputData + "|1.5|a.dat,b.dat",
                 (int)emRemoteTraceCommand.CommandMonitorStart + "|0|",
