@@ -13,7 +13,7 @@ using Flounder;
 namespace Tests
 {
     /// <summary>
-    /// Flounder's main form started as Program.Main starts it (the GUI branch of fmMain's constructor, fmMain.2.cs:188:
+    /// Flounder's main form started as Program.Main starts it (the GUI branch of fmMain's constructor, fmMain_Startup.cs:
     /// Init, Show, the start-up thread loading the configuration, ReflectForm), on a copy of the shipped configuration
     /// files in a temp folder (Dir) with the log there. A timer answers what the form shows modally: message boxes get
     /// Answer (else their first button; the texts are kept in Messages) and file dialogs get the next path of Files

@@ -87,10 +87,10 @@ namespace Tests
             Assert.Equal(new[] { 0, 1, 1, 1, 1, 0 }, arrMask[3].Skip(1).Take(6));
         }
 
-        // Mask tab "Save" then "Uniformity" (fmMain.15.cs:442): Flounder opens its RemoteTrance server and starts
+        // Mask tab "Save" then "Uniformity" (fmMain_Workers.cs): Flounder opens its RemoteTrance server and starts
         // AzimuthalIntensityHistogram.exe from its exe folder; the test runner's exe folder has none, so the test starts the
         // stand-in from the build output with the arguments Flounder passes. Its Flounder_FilterSum answer goes through
-        // clsFileInfo_OnTrance into ReceiveData (fmMain.11.cs:804): threshold and mask file to the Ave tab.
+        // clsFileInfo_OnTrance into ReceiveData (fmMain_RefineReceive.cs): threshold and mask file to the Ave tab.
         [Fact]
         public void MaskUniformity_ThresholdOfStandInReachesAveTab()
         {

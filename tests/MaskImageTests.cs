@@ -37,7 +37,7 @@ namespace Tests
             return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
         }
 
-        // fmMain holding only what the Mask tab's Set / Save use, the image shown as fmMain.LoadImage shows it (fmMain.5.cs:477-506)
+        // fmMain holding only what the Mask tab's Set / Save use, the image shown as fmMain.LoadImage shows it (fmMain_CalibrationMask.cs)
         private static fmMain MaskTab(uclPictBox uclPict)
         {
             clsSetup cSetup = new clsSetup();
@@ -96,7 +96,7 @@ namespace Tests
             }
         }
 
-        // Mask tab "Save" (SaveMaskData fmMain.9.cs:1051) writes the shown mask, "Read" / Draw (clsSetup.LoadMaskData) loads it back
+        // Mask tab "Save" (SaveMaskData in fmMain_LockAndCheck.cs) writes the shown mask, "Read" / Draw (clsSetup.LoadMaskData) loads it back
         [Fact]
         public void SaveMask_ThenLoadMaskData_SameMask()
         {

@@ -1,7 +1,7 @@
 namespace Flounder
 {
     /// <summary>
-    /// tabMain のページ番号 (fmMain.19.cs の Controls.Add の順).
+    /// tabMain のページ番号 (fmMain.Designer.cs の Controls.Add の順).
     /// </summary>
     public enum emTabMainIndex
     {

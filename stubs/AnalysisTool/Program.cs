@@ -1,4 +1,4 @@
-// Stand-in for AnalysisTool.exe, which Flounder's Analysis menu starts (fmMain.15.cs AnalysisToolToolStripMenuItem_Click,
+// Stand-in for AnalysisTool.exe, which Flounder's Analysis menu starts (fmMain_Workers.cs AnalysisToolToolStripMenuItem_Click,
 // arguments ParentPID= Flounder=1 [Debug=1]) and which is not in the repository.
 // It shows the arguments it was given and closes with its Close button or the window's close box.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for AzimuthalIntensityHistogram.exe, which Flounder's Mask tab "Uniformity" starts (fmMain.15.cs
+// Stand-in for AzimuthalIntensityHistogram.exe, which Flounder's Mask tab "Uniformity" starts (fmMain_Workers.cs
 // btnMskUniformity_Click) and which is not in the repository. It takes Flounder's arguments
 // (ParentPID= Process= Marshal= MaskFile= Ext= Debug=), computes a threshold from the image of the mask file, sends it
 // back through RemoteTrance as Flounder_FilterSum (point = threshold, files = { mask file }; Flounder's ReceiveData sets

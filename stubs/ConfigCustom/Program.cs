@@ -1,4 +1,4 @@
-// Stand-in for ConfigCustom.exe, which Flounder's ConfigCustom menu starts (fmMain.15.cs configCustomToolStripMenuItem_Click,
+// Stand-in for ConfigCustom.exe, which Flounder's ConfigCustom menu starts (fmMain_Workers.cs configCustomToolStripMenuItem_Click,
 // argument "debug" in debug mode) and which is not in the repository.
 // It shows the arguments it was given and closes with its Close button or the window's close box.
 using System;
