@@ -744,14 +744,14 @@ namespace PointPickViewer
         {
             if (_cThread.Result.Equals(emResultState.Success))
             {
-                //#33 グラフ描画中はオペレーションを受け付けない
+                //グラフ描画中はオペレーションを受け付けない
                 pnlAction_SetVisible(true, "Drawing ...");
                 LockControl(true);
 
                 // The row-enter handler is detached while the data is rebuilt and attached again
                 // afterwards, so filling the grid does not set off selection handling; it is only
                 // attached again on success.
-                dgvFileList.RowEnter -= new DataGridViewCellEventHandler(dgvFileList_RowEnter);   //#97
+                dgvFileList.RowEnter -= new DataGridViewCellEventHandler(dgvFileList_RowEnter);
 
                 m_bSelectPlotOn = false;
                 m_iSelectBefIndex = -1;
@@ -811,12 +811,12 @@ namespace PointPickViewer
                 SetShowRangeIndex(iMin);
 
 
-                //#101 それ用にデータを抽出する
+                //それ用にデータを抽出する
                 SetPointData();
 
                 SetData();
 
-                dgvFileList.RowEnter += new DataGridViewCellEventHandler(dgvFileList_RowEnter);    //#97
+                dgvFileList.RowEnter += new DataGridViewCellEventHandler(dgvFileList_RowEnter);
 
                 LockControl(false);
                 pnlAction_SetVisible(false, "");

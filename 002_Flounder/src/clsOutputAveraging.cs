@@ -184,7 +184,7 @@ namespace Flounder
 			CounterFile = "";
 			DarkCounterFile = "";
 
-			// 閾値・コメント関係 #190612
+			// 閾値・コメント関係
 			AdoptionThreshold = 0.0;
 			AdoptionDetailOutput = false;
 
@@ -325,7 +325,7 @@ namespace Flounder
 				m_arrLines.Add(sLine);
 			}
 
-			// #190612 閾値が設定されていない場合"None."と出力 
+			// 閾値が設定されていない場合"None."と出力 
 			sTmp = "None.";
 			// A threshold of zero or less is written as "None."
 			if (AdoptionThreshold > 0.0)
@@ -496,7 +496,7 @@ namespace Flounder
 			}
 
 
-			// #190612 詳細データ出力
+			// 詳細データ出力
 			if (AdoptionDetailOutput)
 			{
 				sTmp = "# 4th. Column: Total intensity.";
@@ -563,7 +563,6 @@ namespace Flounder
 
 				sTmp = "";
 
-				// #190612
 				sTmp2 = string.Empty;
 				if (AdoptionDetailOutput)
 				{
