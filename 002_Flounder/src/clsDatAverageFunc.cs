@@ -172,9 +172,9 @@ namespace Flounder
         {
             // Col1 is scaled by 10^7 and truncated, so values closer than 1e-7 compare as equal.
             // For example, 0.12345678 and 0.12345679 both become 1234567.
-            double iCol1A = Math.Truncate(a.DatData.Col1 * Math.Pow(10, 7));
-            double iCol1B = Math.Truncate(b.DatData.Col1 * Math.Pow(10, 7));
-            return iCol1A.CompareTo(iCol1B);
+            double dCol1A = Math.Truncate(a.DatData.Col1 * Math.Pow(10, 7));
+            double dCol1B = Math.Truncate(b.DatData.Col1 * Math.Pow(10, 7));
+            return dCol1A.CompareTo(dCol1B);
         }
     }
 }

@@ -113,9 +113,7 @@ namespace Flounder
                     {
                         // Serial mode walks the full iMaxRange, the same count the parallel
                         // branches walk as lMaxDist, so every slot of arrCoord is filled.
-                        int iRange = iMaxRange;
-
-                        for (int iAveRange = 0; iAveRange < iRange; iAveRange++)
+                        for (int iAveRange = 0; iAveRange < iMaxRange; iAveRange++)
                         {
                             if (!clsGuiUtil.checkRunProcCancel(bw, e))
                             {
@@ -123,8 +121,7 @@ namespace Flounder
                             }
                             iPrc = iAveRange;
                             ParallelCoordinate(cSlope, iPrc, (int)CLS_SETUP.CLS_CONF_PRC.CONFIG_INFO.ImgWidth, (int)CLS_SETUP.CLS_CONF_PRC.CONFIG_INFO.ImgHeight, m_stAveragingInfo.dPixPitch, ref arrCoord);
-                            // Progress is taken against iMaxRange, which equals iRange, so the
-                            // bar ends at 100 percent.
+                            // Progress is taken against iMaxRange, so the bar ends at 100 percent.
                             dParcent = Math.Round((((double)iAveRange + 1) / (double)iMaxRange) * 100, 0, MidpointRounding.AwayFromZero);
                             sSend = "<cap>Preparing[Coordinate]...\t<vis>\t<percent>";
                             bw.ReportProgress((int)dParcent, sSend);
