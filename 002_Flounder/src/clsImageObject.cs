@@ -389,7 +389,7 @@ namespace Flounder
         public bool TotalFile(emImageExtension emExt, clsCategoryDataInfo[] arrSample)
         {
             bool bRet = false;
-            object m_cTemp = null;
+            object cTemp = null;
             object cSum = null;
             SumImageData = null;
             return bRet;
@@ -406,7 +406,7 @@ namespace Flounder
             // succeeds, and a failure leaves it null with ErrMsg and ErrTrace set where a message
             // is available.
             bool bRet = false;
-            object m_cTemp = null;
+            object cTemp = null;
             object cSum = null;
             SumImageData = null;
 
@@ -414,30 +414,30 @@ namespace Flounder
             {
                 switch (emExt)
                 {
-                    // m_cTemp receives each loaded file and cSum accumulates the total. With None,
+                    // cTemp receives each loaded file and cSum accumulates the total. With None,
                     // both stay null.
-                    case emImageExtension.Tif: m_cTemp = new clsPilatusTif(); cSum = new clsPilatusTif(); break;
-                    case emImageExtension.Cbf: m_cTemp = new clsPilatusCbf(); cSum = new clsPilatusCbf(); break;
+                    case emImageExtension.Tif: cTemp = new clsPilatusTif(); cSum = new clsPilatusTif(); break;
+                    case emImageExtension.Cbf: cTemp = new clsPilatusCbf(); cSum = new clsPilatusCbf(); break;
                     case emImageExtension.Stl:
-                    case emImageExtension.Osc: m_cTemp = new clsRaxisImg(); cSum = new clsRaxisImg(); break;
+                    case emImageExtension.Osc: cTemp = new clsRaxisImg(); cSum = new clsRaxisImg(); break;
                 }
-                bool m_bParallel = false;
+                bool bParallel = false;
                 //対象ファイルの取得
                 //加算制限数より対象ファイル多い場合→順次加算
                 if ((SumMax > 1) || (SumMax == 0))
                 {
                     if (_arrFile.Count > SumMax)
                     {
-                        m_bParallel = true;
+                        bParallel = true;
                     }
                 }
                 else
                 {
-                    m_bParallel = false;
+                    bParallel = false;
                 }
 
                 //並列処理を行うか否か
-                if (m_bParallel)
+                if (bParallel)
                 {
                     //加算指定数で分割する
                     List<string[]> arrSplit = GetSplitArrFile();
@@ -508,7 +508,7 @@ namespace Flounder
                         switch (emExt)
                         {
                             case emImageExtension.Tif:
-                                if (!((clsPilatusTif)m_cTemp).SetImageFile(_arrFile[Index], (emDataType)(-1)))
+                                if (!((clsPilatusTif)cTemp).SetImageFile(_arrFile[Index], (emDataType)(-1)))
                                 {
                                     return bRet;
                                 }
@@ -526,16 +526,16 @@ namespace Flounder
                                         return bRet;
                                     }
                                     //対象ファイルの正規化を実行（正規化係数が-1のときはデータに変更は加えない）
-                                    if (!((clsImgData)m_cTemp).adjustStdData((clsImgData)this.DarkData, NormalizeFactor))
+                                    if (!((clsImgData)cTemp).adjustStdData((clsImgData)this.DarkData, NormalizeFactor))
                                     {
-                                        this.ErrMsg = ((clsPilatusTif)m_cTemp).ErrMsg;
-                                        this.ErrTrace = ((clsPilatusTif)m_cTemp).ErrTrace;
+                                        this.ErrMsg = ((clsPilatusTif)cTemp).ErrMsg;
+                                        this.ErrTrace = ((clsPilatusTif)cTemp).ErrTrace;
                                         return bRet;
                                     }
                                 }
 
                                 //加算データを積む
-                                if (!((clsPilatusTif)cSum).SumImgData((clsPilatusTif)m_cTemp))
+                                if (!((clsPilatusTif)cSum).SumImgData((clsPilatusTif)cTemp))
                                 {
                                     this.ErrMsg = ((clsPilatusTif)cSum).ErrMsg;
                                     this.ErrTrace = ((clsPilatusTif)cSum).ErrTrace;
@@ -543,7 +543,7 @@ namespace Flounder
                                 }
                                 break;
                             case emImageExtension.Cbf:
-                                if (!((clsPilatusCbf)m_cTemp).SetImageFile(_arrFile[Index], (emDataType)(-1)))
+                                if (!((clsPilatusCbf)cTemp).SetImageFile(_arrFile[Index], (emDataType)(-1)))
                                 {
                                     return bRet;
                                 }
@@ -559,16 +559,16 @@ namespace Flounder
                                         return bRet;
                                     }
                                     //対象ファイルの正規化を実行（正規化係数が-1のときはデータに変更は加えない）
-                                    if (!((clsImgData)m_cTemp).adjustStdData((clsImgData)this.DarkData, NormalizeFactor))
+                                    if (!((clsImgData)cTemp).adjustStdData((clsImgData)this.DarkData, NormalizeFactor))
                                     {
-                                        this.ErrMsg = ((clsPilatusCbf)m_cTemp).ErrMsg;
-                                        this.ErrTrace = ((clsPilatusCbf)m_cTemp).ErrTrace;
+                                        this.ErrMsg = ((clsPilatusCbf)cTemp).ErrMsg;
+                                        this.ErrTrace = ((clsPilatusCbf)cTemp).ErrTrace;
                                         return bRet;
                                     }
                                 }
 
                                 //加算データを積む
-                                if (!((clsPilatusCbf)cSum).SumImgData((clsPilatusCbf)m_cTemp))
+                                if (!((clsPilatusCbf)cSum).SumImgData((clsPilatusCbf)cTemp))
                                 {
                                     this.ErrMsg = ((clsPilatusCbf)cSum).ErrMsg;
                                     this.ErrTrace = ((clsPilatusCbf)cSum).ErrTrace;
@@ -577,7 +577,7 @@ namespace Flounder
                                 break;
                             case emImageExtension.Stl:
                             case emImageExtension.Osc:
-                                if (!((clsRaxisImg)m_cTemp).SetImageFile(_arrFile[Index]))
+                                if (!((clsRaxisImg)cTemp).SetImageFile(_arrFile[Index]))
                                 {
                                     return bRet;
                                 }
@@ -593,16 +593,16 @@ namespace Flounder
                                         return bRet;
                                     }
                                     //対象ファイルの正規化を実行（正規化係数が-1のときはデータに変更は加えない）
-                                    if (!((clsImgData)m_cTemp).adjustStdData((clsImgData)this.DarkData, NormalizeFactor))
+                                    if (!((clsImgData)cTemp).adjustStdData((clsImgData)this.DarkData, NormalizeFactor))
                                     {
-                                        this.ErrMsg = ((clsRaxisImg)m_cTemp).ErrMsg;
-                                        this.ErrTrace = ((clsRaxisImg)m_cTemp).ErrTrace;
+                                        this.ErrMsg = ((clsRaxisImg)cTemp).ErrMsg;
+                                        this.ErrTrace = ((clsRaxisImg)cTemp).ErrTrace;
                                         return bRet;
                                     }
                                 }
 
                                 //加算データを積む
-                                if (!((clsRaxisImg)cSum).SumImgData((clsRaxisImg)m_cTemp))
+                                if (!((clsRaxisImg)cSum).SumImgData((clsRaxisImg)cTemp))
                                 {
                                     this.ErrMsg = ((clsRaxisImg)cSum).ErrMsg;
                                     this.ErrTrace = ((clsRaxisImg)cSum).ErrTrace;
