@@ -14,8 +14,8 @@ namespace PointPickViewer {
         void ResetControlColor() {
             // Setting Color to Empty puts back the chart's automatic colour, and the line width is put back.
             for (int i = 0; i < chtPointPick.Series.Count; i+=1) {
-                ((Series)chtPointPick.Series[i]).Color = Color.Empty;
-                ((Series)chtPointPick.Series[i]).BorderWidth = NUM_PLOT_WIDTH_SELECT;
+                chtPointPick.Series[i].Color = Color.Empty;
+                chtPointPick.Series[i].BorderWidth = NUM_PLOT_WIDTH_SELECT;
             }
         }
 
@@ -24,8 +24,8 @@ namespace PointPickViewer {
         /// </summary>
         /// <param name="iIndex"></param>
         public void SelectPlotDraw(int iIndex) {
-            ((Series)chtPointPick.Series[iIndex]).Color = Color.Blue;
-            ((Series)chtPointPick.Series[iIndex]).BorderWidth = NUM_PLOT_WIDTH_SELECT * 3;
+            chtPointPick.Series[iIndex].Color = Color.Blue;
+            chtPointPick.Series[iIndex].BorderWidth = NUM_PLOT_WIDTH_SELECT * 3;
             lblDisplayPlot.Visible = true;
         }
 
