@@ -108,6 +108,18 @@ namespace Tests
             Assert.False(string.IsNullOrEmpty(img.ErrMsg));
         }
 
+        [Fact]
+        public void SumImageFile_ExtensionOfNoReader_Fails()
+        {
+            string path = Write("tif", PIX);
+            string img = Path.ChangeExtension(path, ".img");
+            File.Move(path, img);
+            var cObj = new Flounder.clsImageObject(1, 1);
+            cObj.SetParam(new[] { img }, "u", false, default(Flounder.clsImageObject.emNormalizeMode), 1.0, -1, 0, 0, false, false, 0, null);
+            Assert.False(cObj.SumImageFile(img, new clsCategoryDataInfo[0]));
+            Assert.Null(cObj.SumImageData);
+        }
+
         [Theory]
         [InlineData(2.0, new[] { -0.5, 1.5 })]
         [InlineData(-1.0, new[] { 4.0, 9.0 })] // -1: data left as is

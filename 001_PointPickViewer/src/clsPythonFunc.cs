@@ -412,8 +412,10 @@ namespace PointPickViewer
             {
                 if (this._PyCtrl != null)
                 {
-                    this._PyCtrl.Close();
-
+                    using (Py.GIL())
+                    {
+                        this._PyCtrl.Close();
+                    }
                 }
 
 

@@ -206,7 +206,8 @@ namespace Flounder
         /// </summary>
         public void Flush()
         {
-            // Flush has no mode check and needs LOG_TL to be set by a successful SetPath.
+            if (this.m_bOutputMode == false || LOG_TL == null) return;
+
             LOG_TL.Flush();
         }
 

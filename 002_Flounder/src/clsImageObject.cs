@@ -146,7 +146,7 @@ namespace Flounder
         {
             bool bRet = false;
             // The extension must match one of the lower-case cases exactly. Anything else gives
-            // None, and SumFile then creates no image objects.
+            // None, and SumFile then fails.
             emImageExtension emExt = GetImageExtension(sFile);
             // Information items are cleared on each call, so ErrItems holds only the latest run.
             _arrErrItems.Clear();
@@ -414,12 +414,13 @@ namespace Flounder
             {
                 switch (emExt)
                 {
-                    // cTemp receives each loaded file and cSum accumulates the total. With None,
-                    // both stay null.
+                    // cTemp receives each loaded file and cSum accumulates the total. None fails
+                    // here.
                     case emImageExtension.Tif: cTemp = new clsPilatusTif(); cSum = new clsPilatusTif(); break;
                     case emImageExtension.Cbf: cTemp = new clsPilatusCbf(); cSum = new clsPilatusCbf(); break;
                     case emImageExtension.Stl:
                     case emImageExtension.Osc: cTemp = new clsRaxisImg(); cSum = new clsRaxisImg(); break;
+                    default: return bRet;
                 }
                 bool bParallel = false;
                 //対象ファイルの取得

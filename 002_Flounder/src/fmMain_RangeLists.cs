@@ -742,8 +742,6 @@ namespace Flounder
             switch (emMode)
             {
                 case emCategoryMode.Average:
-                    break;
-
                 case emCategoryMode.Subtract_2:
                     cCat = this.m_cCategoryData;
                     break;

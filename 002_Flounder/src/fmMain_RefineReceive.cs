@@ -720,7 +720,7 @@ namespace Flounder
         }
 
         /// <summary>
-        /// Only Subtract_2 sets cCate. In Average mode, or any other mode, cCate stays null, so the
+        /// Average and Subtract_2 read m_cCategoryData. In any other mode cCate stays null, so the
         /// following call fails with a null reference.
         /// </summary>
         private clsCategoryDataInfo GetCategoryDataToDgvRow(int iIndex, emCategoryMode emMode)
@@ -732,7 +732,6 @@ namespace Flounder
             switch (emMode)
             {
                 case emCategoryMode.Average:
-                    break;
                 case emCategoryMode.Subtract_2:
                     cCate = m_cCategoryData;
                     break;
