@@ -535,9 +535,8 @@ namespace Flounder
             lstCounterFile.Clear();
 
             int iPos = 0;
-            // Only Average supplies the source list, read through dgvCategory's counter No column.
-            // For None, a null array is returned because dgvData stays null. Other modes return
-            // null immediately.
+            // Only Average supplies the source list. For None, a null array is returned because
+            // dgvData stays null. Other modes return null immediately.
             switch (emMode)
             {
                 case emCategoryMode.Average:
