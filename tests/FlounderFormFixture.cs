@@ -37,6 +37,8 @@ namespace Tests
         public FlounderFormFixture()
         {
             Directory.CreateDirectory(Dir);
+            // Mono's file dialog falls back to the Desktop when its last folder (kept in ~/.mono) is gone, and stops on a message if that is missing too
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             foreach (string sName in new[] { "System.xml", "Facility.xml", "Detector.xml", "Calibrant.xml", "Config.xml" })
             {
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sName), Path.Combine(Dir, sName));
